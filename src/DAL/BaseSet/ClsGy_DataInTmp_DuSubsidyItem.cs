@@ -1,0 +1,146 @@
+using System;
+using System.Data;
+using Model;
+using Pub_Class;
+using SQLHelper;
+using Pub_Control;
+
+namespace BaseSet
+{
+public class ClsGy_DataInTmp_DuSubsidyItem
+{
+    SQLHelper.ClsCN oCN = new SQLHelper.ClsCN();
+
+    private string _mvarItemKey;
+    public string MvarItemKey
+    {
+        get
+        {
+            return _mvarItemKey;
+        }
+        set
+        {
+            _mvarItemKey = value;
+        }
+    }
+
+    private string _mvarReportTitle;
+    public string MvarReportTitle
+    {
+        get
+        {
+            return _mvarReportTitle;
+        }
+        set
+        {
+            _mvarReportTitle = value;
+        }
+    }
+
+    public ClsGy_DataInTmp_DuSubsidyItem() : base()
+    {
+        MvarItemKey = "Xt_Xtgnb";
+        MvarReportTitle = "系统功能表设置";
+    }
+
+    public long HItemID;
+    public string HNumber;
+    public string HHelpCode;
+    public string HName;
+    public string HShortNumber;
+    public bool HEndFlag;
+    public bool HStopflag;
+    public string HRemark;
+    public long HLevel;
+    public long HParentID;
+    public string HOldNumber;
+    public bool AddNew()
+    {
+    return true;
+    }
+
+    public bool ModifyByID(long sItemID)
+    {
+    return true;
+    }
+
+    public string GetInfoByName(string sName, int sColName)
+    {
+        DataSet ds = new DataSet();
+        string b = "";
+        try
+        {
+            var _with2 = (ClsSqlHelper)oCN;
+            ds = _with2.RunProcReturn("Select * from h_v_Gy_DataInTmp_DuSubsidyItem Where HName='" + sName.Replace("'", "''") + "' and HColName='" + sColName.ToString() + "'", "h_v_Gy_DataInTmp_DuSubsidyItem");
+            if (ds.Tables[0].Rows.Count == 0)
+            {
+                 return b;
+            }
+
+            b = ClsPub.isStrNull(ds.Tables[0].Rows[0]["HFieldName"]);
+            return b;
+        }
+        catch (Exception ex)
+        {
+            return b;
+        }
+    }
+
+    public bool HavChildCodes(long sItemID)
+    {
+        try
+        {
+            var _with3 = (ClsSqlHelper)oCN;
+            string sprocName = (_with3.RunProcReturn("Select id from Xt_Xtgnb Where sjgnbm='" + sItemID + "'", "Xt_Xtgnb")).Tables[0].Rows.Count == 0 ? "False" : "True";
+            if (sprocName == "False")
+            {
+                 return false;
+            }
+
+            return true;
+        }
+        catch (Exception ex)
+        {
+            return false;
+        }
+    }
+    
+    public bool HavParentCode(string sCode, long sItemID)
+    {
+    return true;
+    }
+    public bool HavSameNumber(long sItemID, string sNumber)
+    {
+        try
+        {
+            var _with4 = (ClsSqlHelper)oCN;
+            string sprocName = (_with4.RunProcReturn("Select id from Xt_Xtgnb Where id<>'" + sItemID + "' and gnbm='" + (sNumber ?? "").Replace("'", "''") + "'", "Xt_Xtgnb")).Tables[0].Rows.Count == 0 ? "False" : "True";
+            if (sprocName == "False")
+            {
+                 return false;
+            }
+
+            return true;
+        }
+        catch (Exception ex)
+        {
+            return false;
+        }
+    }
+
+    public bool DeleteByID(long sItemID, ref string s)
+    {
+        try
+        {
+            var _with5 = (ClsSqlHelper)oCN;
+            _with5.RunProc("Delete from Xt_Xtgnb where id='" + sItemID + "'");
+            return true;
+        }
+        catch (Exception ex)
+        {
+            s = ex.Message;
+            return false;
+        }
+    }
+}
+}
