@@ -44,9 +44,21 @@ namespace DBUtility
                 return;
             }
             SQLHelper.ClsCN oCn = new SQLHelper.ClsCN();
-            DataSet ds = oCn.RunProcReturn("select * from " + ViewName + " " + tSQL, ViewName);
-            oCn.CnDispose();
-            grdMain.DataSource = ds.Tables[0];
+            try
+            {
+                DataSet ds = oCn.RunProcReturn("select * from " + ViewName + " " + tSQL, ViewName);
+                grdMain.DataSource = ds.Tables[0];
+            }
+            catch (Exception e1)
+            {
+                //查询出错时（如条件写错）不抛出窗体，列表为空并显示原因，由用户取消
+                Pub_Class.ClsPub.sExeReturnInfo = "返回单据列表失败！" + e1.Message;
+                lblCaption.Text = Pub_Class.ClsPub.sExeReturnInfo;
+            }
+            finally
+            {
+                oCn.CnDispose();
+            }
         }
 
         private void cmdOK_Click(object sender, EventArgs e)

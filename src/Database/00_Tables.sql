@@ -108,7 +108,8 @@ create table Kf_ICStockBillMain (
     HExplanation nvarchar(200) default '',
     HInnerBillNo varchar(50) default '',
     HRedBlueFlag bit default 0,
-    HCusID bigint default 0
+    HCusID bigint default 0,
+    HOWNERID bigint default 0
 )
 GO
 -- 出入库单表体

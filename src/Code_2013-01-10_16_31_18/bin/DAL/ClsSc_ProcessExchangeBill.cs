@@ -240,12 +240,12 @@ namespace DAL
                     SubMod.HQty = ClsPub.isDoule(ods1.Tables[0].Rows[i]["HQty"]);
                     SubMod.HTimeUnit = ods1.Tables[0].Rows[i]["HTimeUnit"].ToString().Trim();
                     SubMod.HPlanWorkTimes = ClsPub.isSingle(ods1.Tables[0].Rows[i]["HPlanWorkTimes"]);
-                    SubMod.HPlanBeginDate = ClsPub.isDate(ods1.Tables[0].Rows[0]["HPlanBeginDate"]);
-                    SubMod.HPlanEndDate = ClsPub.isDate(ods1.Tables[0].Rows[0]["HPlanEndDate"]);
+                    SubMod.HPlanBeginDate = ClsPub.isDate(ods1.Tables[0].Rows[i]["HPlanBeginDate"]);
+                    SubMod.HPlanEndDate = ClsPub.isDate(ods1.Tables[0].Rows[i]["HPlanEndDate"]);
 
                     //============================================差异 工时费用
-                    SubMod.HRelBeginDate = ClsPub.isDate(ods1.Tables[0].Rows[0]["HRelBeginDate"]);
-                    SubMod.HRelEndDate = ClsPub.isDate(ods1.Tables[0].Rows[0]["HRelEndDate"]);
+                    SubMod.HRelBeginDate = ClsPub.isDate(ods1.Tables[0].Rows[i]["HRelBeginDate"]);
+                    SubMod.HRelEndDate = ClsPub.isDate(ods1.Tables[0].Rows[i]["HRelEndDate"]);
                     SubMod.HReadyTime = ClsPub.isSingle(ods1.Tables[0].Rows[i]["HReadyTime"]);
                     SubMod.HQueueTime = ClsPub.isSingle(ods1.Tables[0].Rows[i]["HQueueTime"]);
                     SubMod.HMoveTime = ClsPub.isSingle(ods1.Tables[0].Rows[i]["HMoveTime"]);
@@ -486,12 +486,12 @@ namespace DAL
                     SubMod.HQty = ClsPub.isDoule(ods1.Tables[0].Rows[i]["HQty"]);
                     SubMod.HTimeUnit = ods1.Tables[0].Rows[i]["HTimeUnit"].ToString().Trim();
                     SubMod.HPlanWorkTimes = ClsPub.isSingle(ods1.Tables[0].Rows[i]["HPlanWorkTimes"]);
-                    SubMod.HPlanBeginDate = ClsPub.isDate(ods1.Tables[0].Rows[0]["HPlanBeginDate"]);
-                    SubMod.HPlanEndDate = ClsPub.isDate(ods1.Tables[0].Rows[0]["HPlanEndDate"]);
+                    SubMod.HPlanBeginDate = ClsPub.isDate(ods1.Tables[0].Rows[i]["HPlanBeginDate"]);
+                    SubMod.HPlanEndDate = ClsPub.isDate(ods1.Tables[0].Rows[i]["HPlanEndDate"]);
 
                     //============================================差异 工时费用
-                    SubMod.HRelBeginDate = ClsPub.isDate(ods1.Tables[0].Rows[0]["HRelBeginDate"]);
-                    SubMod.HRelEndDate = ClsPub.isDate(ods1.Tables[0].Rows[0]["HRelEndDate"]);
+                    SubMod.HRelBeginDate = ClsPub.isDate(ods1.Tables[0].Rows[i]["HRelBeginDate"]);
+                    SubMod.HRelEndDate = ClsPub.isDate(ods1.Tables[0].Rows[i]["HRelEndDate"]);
                     SubMod.HReadyTime = ClsPub.isSingle(ods1.Tables[0].Rows[i]["HReadyTime"]);
                     SubMod.HQueueTime = ClsPub.isSingle(ods1.Tables[0].Rows[i]["HQueueTime"]);
                     SubMod.HMoveTime = ClsPub.isSingle(ods1.Tables[0].Rows[i]["HMoveTime"]);
@@ -659,12 +659,12 @@ namespace DAL
                     SubMod.HQty = ClsPub.isDoule(ods1.Tables[0].Rows[i]["HCFQty"]);
                     SubMod.HTimeUnit = ods1.Tables[0].Rows[i]["HTimeUnit"].ToString().Trim();
                     SubMod.HPlanWorkTimes = ClsPub.isSingle(ods1.Tables[0].Rows[i]["HPlanWorkTimes"]);
-                    SubMod.HPlanBeginDate = ClsPub.isDate(ods1.Tables[0].Rows[0]["HPlanBeginDate"]);
-                    SubMod.HPlanEndDate = ClsPub.isDate(ods1.Tables[0].Rows[0]["HPlanEndDate"]);
+                    SubMod.HPlanBeginDate = ClsPub.isDate(ods1.Tables[0].Rows[i]["HPlanBeginDate"]);
+                    SubMod.HPlanEndDate = ClsPub.isDate(ods1.Tables[0].Rows[i]["HPlanEndDate"]);
 
                     //============================================差异 工时费用
-                    SubMod.HRelBeginDate = ClsPub.isDate(ods1.Tables[0].Rows[0]["HRelBeginDate"]);
-                    SubMod.HRelEndDate = ClsPub.isDate(ods1.Tables[0].Rows[0]["HRelEndDate"]);
+                    SubMod.HRelBeginDate = ClsPub.isDate(ods1.Tables[0].Rows[i]["HRelBeginDate"]);
+                    SubMod.HRelEndDate = ClsPub.isDate(ods1.Tables[0].Rows[i]["HRelEndDate"]);
                     SubMod.HReadyTime = ClsPub.isSingle(ods1.Tables[0].Rows[i]["HReadyTime"]);
                     SubMod.HQueueTime = ClsPub.isSingle(ods1.Tables[0].Rows[i]["HQueueTime"]);
                     SubMod.HMoveTime = ClsPub.isSingle(ods1.Tables[0].Rows[i]["HMoveTime"]);
