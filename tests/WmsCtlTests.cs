@@ -37,6 +37,15 @@ namespace Tests
             return string.Join(" ", dt.Rows[0].ItemArray);
         }
 
+        // The named columns of the scan lines matching sWhere, in insert order: columns joined by spaces, lines by commas.
+        static string All(string sWhere, string sCols)
+        {
+            DataTable dt = TestDb.Query("select " + sCols + " from " + Temp + " where " + sWhere + " order by HItemID");
+            string[] a = new string[dt.Rows.Count];
+            for (int i = 0; i < a.Length; i++) a[i] = string.Join(" ", dt.Rows[i].ItemArray);
+            return string.Join(",", a);
+        }
+
         static long Count(string sTable, string sWhere)
         {
             return Convert.ToInt64(TestDb.Scalar("select count(*) from " + sTable + " where " + sWhere));
@@ -167,6 +176,29 @@ namespace Tests
             ReleaseAbandonedTransactions();
 
             Assert.Equal(2, Count(Temp, "HInterID=100"));
+
+            // AddNew_sQty: due and source from the bill's due line (source check for unique barcodes only); none left refuses; no due line, no source
+            DueLine(110, "1201", 11, 10, 900, 1);
+            BarCode("U1", 11, "L2", 2, "唯一条码");
+            BarCode("M12", 12, "L3", 5);
+            Assert.True(Scan(110, "1201", 11, "BATCH1", 0).AddNew_sQty(4, ref sReturn), sReturn);
+            Assert.True(Scan(110, "1201", 11, "BATCH1", 0).AddNew_sQty(0, ref sReturn), sReturn);
+            Assert.False(Scan(110, "1201", 11, "BATCH1", 0).AddNew_sQty(0, ref sReturn));
+            Assert.Equal("检查数量是否小于等于应收数量！", sReturn);
+            ReleaseAbandonedTransactions();
+            Assert.False(Scan(110, "1201", 11, "U1", 2).AddNew_sQty(0, ref sReturn));
+            Assert.Equal("有源单单据，不允许扫描无源单条码！", sReturn);
+            Assert.True(Scan(110, "1201", 12, "M12", 0, 900, 1).AddNew_sQty(3, ref sReturn), sReturn);
+            Assert.Equal("11 4 900 SRC900,11 6 900 SRC900,12 3 0 ", All("HInterID=110 and HQty<>0", "HMaterID, HQty, HSourceInterID, HSourceBillNo"));
+
+            // AddNew_CheckAdd(sQty): the same caps against the due line of the bill's material
+            DueLine(120, "24", 11, 10, 950, 1);
+            Assert.True(Scan(120, "24", 11, "BATCH1", 0).AddNew_CheckAdd(3, ref sReturn), sReturn);
+            Assert.True(Scan(120, "24", 11, "BATCH1", 0).AddNew_CheckAdd(0, ref sReturn), sReturn);
+            Assert.False(Scan(120, "24", 11, "BATCH1", 0).AddNew_CheckAdd(2, ref sReturn));
+            Assert.Equal("扫描数量总和不能大于实际数量！", sReturn);
+            ReleaseAbandonedTransactions();
+            Assert.Equal("3 950 SRC950,7 950 SRC950", All("HInterID=120 and HQty<>0", "HQty, HSourceInterID, HSourceBillNo"));
         }
 
         [Fact]
@@ -216,6 +248,27 @@ namespace Tests
             Assert.True(oCtl.AddNew_Clear_ChangGui(100, 11, 0, 1, 2, 3, 4, "LOTD", 900, 1, "", "21", 6));
             Assert.Equal(0, Count(Temp, "HBatchNo='LOTD'"));
             Assert.Equal(1, Count(Temp, "HQty=0 and HQtyMust=50"));
+
+            // the class's own inserts: as given (AddNew), or with due / source / warehouse and place from the bill's line of that material
+            oCtl = Scan(100, "21", 11, "P1", 1);
+            oCtl.oModel.HWhID = 9;
+            Assert.True(oCtl.AddNew());
+            Assert.True(Scan(100, "21", 11, "P2", 2).AddNew_Sell());
+            Assert.True(Scan(100, "21", 11, "P3", 3, 900, 1).AddNew_Select());
+            oCtl = Scan(100, "21", 11, "P4", 4, 900, 1);
+            oCtl.oModel.HBatchNo = "LP4";
+            Assert.True(oCtl.AddNew_Select(ref sReturn), sReturn);
+            Assert.True(Scan(100, "21", 11, "P5", 5, 900, 1).AddNew_Select_Check(ref sReturn), sReturn);
+            oCtl = Scan(100, "21", 11, "P6", 6);
+            oCtl.oModel.HBatchNo = "LP6";
+            Assert.True(oCtl.AddNew_CheckAdd(ref sReturn), sReturn);
+            Assert.Equal("P1 1 0 9 0 0  ,P2 2 50 0 0 900 SRC900 ,P3 3 50 0 0 900 SRC900 ,P4 4 50 0 0 900  LP4,P5 5 0 5 6 900  ,P6 6 0 0 0 900 SRC900 LP6",
+                All("HBarCode like 'P%'", "HBarCode, HQty, HQtyMust, HWhID, HStockPlaceID, HSourceInterID, HSourceBillNo, HBatchNo"));
+            Assert.False(Scan(100, "21", 12, "P7", 1).AddNew_Sell());
+            ReleaseAbandonedTransactions();
+            Assert.False(Scan(100, "21", 11, "P7", 1, 901, 1).AddNew_Select());
+            ReleaseAbandonedTransactions();
+            Assert.Equal(0, Count(Temp, "HBarCode='P7'"));
         }
 
         [Fact]
@@ -244,6 +297,13 @@ namespace Tests
             Assert.False(oCtl.IsBarCode("B1", 100, 0, "1201", 1, 2, 0, 0, false));
             Assert.True(oCtl.IsBarCode("B1", 100, 0, "1201", 1, 3, 0, 0, false));
             Assert.True(oCtl.IsBarCode("B1", 100, 0, "1201", 1, 2, 0, 0, true));
+
+            // a pack barcode is refused once scanned into the same bill; HavParentCode has no rule (always true)
+            TestDb.Exec("update " + Temp + " set HBarCode_Pack='PK1'");
+            Assert.False(oCtl.IsBarCode_Pack("PK1", 100, "1201"));
+            Assert.True(oCtl.IsBarCode_Pack("PK1", 101, "1201"));
+            Assert.True(oCtl.IsBarCode_Pack("PK2", 100, "1201"));
+            Assert.True(oCtl.HavParentCode("B1", 1));
 
             // stock count: book lines from the inventory, then the check against the inventory
             TestDb.Exec("insert into Kf_ICInventory (HMaterID, HWHID, HSPID, HBatchNo, HBarCode, HQty) values (11,7,0,'L1','X1',3)");
@@ -294,6 +354,23 @@ namespace Tests
             TestDb.Exec("insert into " + Temp + " (HInterID, HBillType, HMaterID, HQty, HSourceInterID, HSourceEntryID) values (301,'1201',11,5,900,1)");
             Assert.True(oCtl.DeleteByInterIDAndSource(301, 11, 0, "", 900, 1, "1201"));
             Assert.Equal(2, Count(Temp, "HInterID=301"));
+
+            // scan-line deletes: a barcode of a bill and type; a bill's type; a source line's lines of a type; one bill line; a whole bill
+            foreach (string s in new[] { "302,'1201','X1',0", "302,'1201','X2',0", "302,'24','X1',0", "303,'1201','X1',910", "303,'24','X3',910", "303,'1201','X4',0" })
+            {
+                TestDb.Exec("insert into " + Temp + " (HInterID, HBillType, HBarCode, HSourceInterID, HSourceEntryID, HQty, HBillNo) values (" + s + ",1,1,'W303')");
+            }
+            Assert.True(oCtl.DeleteByBarCode(302, "X1", "1201"));
+            Assert.Equal("X2,X1", All("HInterID=302", "HBarCode"));
+            Assert.True(oCtl.UpDateByRelationInterID(302, "1201"));
+            Assert.Equal("X2", All("HRelationInterID=1", "HBarCode"));
+            Assert.True(oCtl.DeleteByInterID(302, "24"));
+            Assert.Equal("X2", All("HInterID=302", "HBarCode"));
+            Assert.True(oCtl.DeleteByInterID(910, 1, "1201"));
+            Assert.Equal("X3,X4", All("HInterID=303", "HBarCode"));
+            Assert.True(oCtl.DeleteBill(303, "W303", "24", "X3"));
+            Assert.True(oCtl.DeleteBillList(302));
+            Assert.Equal("X4", All("HInterID>=302", "HBarCode"));
         }
 
         [Fact]
@@ -347,6 +424,18 @@ namespace Tests
             Assert.Equal("4 3 1 10 900", Cols("HInterID=130 and HBarCode='F1'", "HQty, HWhID, HStockPlaceID, HQtyMust, HSourceInterID"));
             Assert.True(oCtl.AddNew_Source_FIFO_CLD(0, "FO140", "24", "CLD01", "1101", 3, "0", ref sReturn), sReturn);
             Assert.Equal(2, Count("Kf_ICInventory_FIFO_Tmp", "HBillNo='FO140' and HSumQtyMust=8"));
+
+            // AddNew_sQty_FIFO: the list's no-stock line (HQty 0) of the bill number, material, warehouse and place gives source and due
+            TestDb.Exec("insert into Kf_ICInventory_FIFO_Tmp (HBillNo, HBillType, HMaterID, HWHID, HSPID, HQty, HSumQtyMust, HSourceInterID, HSourceEntryID, HSourceBillNo) values ('FO140','24',11,3,1,0,8,960,1,'CLD01')");
+            oFifo = Scan(140, "24", 11, "", 0);
+            oFifo.oModel.HBillNo = "FO140"; oFifo.oModel.HWhID = 3; oFifo.oModel.HStockPlaceID = 1;
+            Assert.True(oFifo.AddNew_sQty_FIFO("", ref sReturn), sReturn);
+            Assert.True(oFifo.AddNew_sQty_FIFO("2.5", ref sReturn), sReturn);
+            oFifo.oModel.HStockPlaceID = 2;
+            Assert.False(oFifo.AddNew_sQty_FIFO("", ref sReturn));
+            Assert.Equal("物料、批次、仓位没有对应上，重新扫描！", sReturn);
+            ReleaseAbandonedTransactions();
+            Assert.Equal("8 1 960 CLD01,2.5 1 960 CLD01", All("HInterID=140", "HQty, HStockPlaceID, HSourceInterID, HSourceBillNo"));
         }
     }
 }

@@ -1,6 +1,6 @@
 // SQL Server stand-in: the T-SQL text handling. Splits scripts into GO batches and batches into ';'
 // statements, reads "create procedure" and "exec" statements, and rewrites the T-SQL that SQLite lacks
-// (top N, isnull, getdate(), convert, len, N'..', dateadd, identity columns). All matching is done on a
+// (top N, isnull, getdate(), convert, len, N'..', identity columns). All matching is done on a
 // "masked" copy of the text in which string literals and comments are blanked out, so nothing inside
 // them is ever split or rewritten.
 using System;
@@ -339,7 +339,6 @@ namespace SqlServerStub
             s = Replace(s, Len, m => "length(");
             s = Replace(s, GetDate, m => "datetime('now','localtime')");
             s = RewriteCalls(s, "convert", ConvertCall);
-            s = RewriteCalls(s, "dateadd", DateAddCall);
             s = TopToLimit(s);
             if (CreateTable.IsMatch(Mask(s, true)))
                 s = Replace(s, Identity, m => "integer primary key autoincrement");
@@ -412,26 +411,6 @@ namespace SqlServerStub
                 default:
                     return null;
             }
-        }
-
-        // dateadd(day, n, expr) -> datetime(expr, (n) || ' days'); also month, year, hour, minute, second, week.
-        static string DateAddCall(List<string> args)
-        {
-            if (args.Count != 3) return null;
-            string unit;
-            string n = "(" + args[1] + ")";
-            switch (args[0].Trim().ToLowerInvariant())
-            {
-                case "day": case "dd": case "d": case "dayofyear": case "dy": case "y": unit = "days"; break;
-                case "week": case "wk": case "ww": unit = "days"; n = "(" + args[1] + ") * 7"; break;
-                case "month": case "mm": case "m": unit = "months"; break;
-                case "year": case "yy": case "yyyy": unit = "years"; break;
-                case "hour": case "hh": unit = "hours"; break;
-                case "minute": case "mi": case "n": unit = "minutes"; break;
-                case "second": case "ss": case "s": unit = "seconds"; break;
-                default: return null;
-            }
-            return "datetime(" + args[2] + ", " + n + " || ' " + unit + "')";
         }
 
         // select [distinct] top N ... -> select [distinct] ... limit N
