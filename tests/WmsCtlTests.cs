@@ -66,14 +66,6 @@ namespace Tests
             return oCtl;
         }
 
-        // Some refusals return after BeginTran with no Commit/RollBack (first commit): the lock stays until finalized.
-        static void ReleaseAbandonedTransactions()
-        {
-            GC.Collect();
-            GC.WaitForPendingFinalizers();
-            GC.Collect();
-        }
-
         [Fact]
         public void ImportedSourceBillThenScannedBarcodeGivesLineFromBarcodeArchive()
         {
@@ -142,10 +134,8 @@ namespace Tests
             // AddNew_Source(sQty) checks the source written in the barcode archive
             Assert.False(Scan(100, "1201", 11, "U2", 2, 900, 1).AddNew_Source(0, ref sReturn));
             Assert.Equal("有源单单据，不允许扫描无源单条码！", sReturn);
-            ReleaseAbandonedTransactions();
             Assert.False(Scan(100, "1201", 11, "U3", 2, 900, 1).AddNew_Source(0, ref sReturn));
             Assert.Equal("扫描条码源单，与所选源单不匹配！", sReturn);
-            ReleaseAbandonedTransactions();
 
             Assert.Equal(2, Count(Temp, "HQty<>0"));
         }
@@ -167,13 +157,11 @@ namespace Tests
             oCtl.oModel.HQtyMust = 10;
             Assert.False(oCtl.AddNew_Source(2, ref sReturn));
             Assert.Equal("扫描数量总和不能大于实际数量！", sReturn);
-            ReleaseAbandonedTransactions();
 
             oCtl = Scan(100, "24", 11, "BATCH1", 0, 900, 1);
             oCtl.oModel.HQtyMust = 10;
             Assert.False(oCtl.AddNew_Source(-1, ref sReturn));
             Assert.Equal("输入的数量不能小于0！", sReturn);
-            ReleaseAbandonedTransactions();
 
             Assert.Equal(2, Count(Temp, "HInterID=100"));
 
@@ -185,7 +173,6 @@ namespace Tests
             Assert.True(Scan(110, "1201", 11, "BATCH1", 0).AddNew_sQty(0, ref sReturn), sReturn);
             Assert.False(Scan(110, "1201", 11, "BATCH1", 0).AddNew_sQty(0, ref sReturn));
             Assert.Equal("检查数量是否小于等于应收数量！", sReturn);
-            ReleaseAbandonedTransactions();
             Assert.False(Scan(110, "1201", 11, "U1", 2).AddNew_sQty(0, ref sReturn));
             Assert.Equal("有源单单据，不允许扫描无源单条码！", sReturn);
             Assert.True(Scan(110, "1201", 12, "M12", 0, 900, 1).AddNew_sQty(3, ref sReturn), sReturn);
@@ -197,7 +184,6 @@ namespace Tests
             Assert.True(Scan(120, "24", 11, "BATCH1", 0).AddNew_CheckAdd(0, ref sReturn), sReturn);
             Assert.False(Scan(120, "24", 11, "BATCH1", 0).AddNew_CheckAdd(2, ref sReturn));
             Assert.Equal("扫描数量总和不能大于实际数量！", sReturn);
-            ReleaseAbandonedTransactions();
             Assert.Equal("3 950 SRC950,7 950 SRC950", All("HInterID=120 and HQty<>0", "HQty, HSourceInterID, HSourceBillNo"));
         }
 
@@ -265,9 +251,7 @@ namespace Tests
             Assert.Equal("P1 1 0 9 0 0  ,P2 2 50 0 0 900 SRC900 ,P3 3 50 0 0 900 SRC900 ,P4 4 50 0 0 900  LP4,P5 5 0 5 6 900  ,P6 6 0 0 0 900 SRC900 LP6",
                 All("HBarCode like 'P%'", "HBarCode, HQty, HQtyMust, HWhID, HStockPlaceID, HSourceInterID, HSourceBillNo, HBatchNo"));
             Assert.False(Scan(100, "21", 12, "P7", 1).AddNew_Sell());
-            ReleaseAbandonedTransactions();
             Assert.False(Scan(100, "21", 11, "P7", 1, 901, 1).AddNew_Select());
-            ReleaseAbandonedTransactions();
             Assert.Equal(0, Count(Temp, "HBarCode='P7'"));
         }
 
@@ -434,7 +418,6 @@ namespace Tests
             oFifo.oModel.HStockPlaceID = 2;
             Assert.False(oFifo.AddNew_sQty_FIFO("", ref sReturn));
             Assert.Equal("物料、批次、仓位没有对应上，重新扫描！", sReturn);
-            ReleaseAbandonedTransactions();
             Assert.Equal("8 1 960 CLD01,2.5 1 960 CLD01", All("HInterID=140", "HQty, HStockPlaceID, HSourceInterID, HSourceBillNo"));
         }
     }

@@ -90,8 +90,9 @@ namespace SqlServerStub
         {
             if (_sqlite == null) throw new InvalidOperationException("BeginTransaction requires an open connection.");
             if (_transaction != null) throw new InvalidOperationException("SqlServerStub does not support parallel transactions.");
-            // SqliteConnection.BeginTransaction() is BEGIN IMMEDIATE: the write lock is taken at once.
-            _transaction = new StubTransaction(this, _sqlite.BeginTransaction());
+            // A deferred transaction (BEGIN) takes the write lock at its first write, as SQL Server locks only
+            // what it writes: one that only read and was abandoned blocks nobody.
+            _transaction = new StubTransaction(this, _sqlite.BeginTransaction(true));
             return _transaction;
         }
 
