@@ -1,5 +1,6 @@
 using System;
 using System.Data;
+using System.Linq;
 using DAL;
 using Pub_Class;
 using Xunit;
@@ -148,6 +149,33 @@ namespace Tests
             Assert.Equal(4.5, oAgain.omodel.HPrice_PO);
             Assert.Equal("李四", oAgain.omodel.HUser);
             Assert.Equal(new DateTime(2026, 3, 6), oAgain.omodel.HDate);
+        }
+
+        // The bill date is written in the user's culture (2026/3/5 in zh-CN); a where clause on it, ISO or as the
+        // query form's date picker writes it, finds it as a date, and the bills sort by date.
+        [Fact]
+        public void PlanPriceBillIsFoundByItsDateInIsoOrTheDatePickersText()
+        {
+            TestDb.Fresh();
+            System.Globalization.CultureInfo oCulture = System.Threading.Thread.CurrentThread.CurrentCulture;
+            System.Threading.Thread.CurrentThread.CurrentCulture = new System.Globalization.CultureInfo("zh-CN");
+            try
+            {
+                string sReturn = "";
+                foreach (DateTime dDate in new[] { new DateTime(2026, 12, 1), new DateTime(2026, 3, 5) })
+                {
+                    ClsSc_PlanPriceBill oBill = new ClsSc_PlanPriceBill();
+                    oBill.omodel.HBillNo = "JH" + dDate.Month;
+                    oBill.omodel.HDate = dDate;
+                    Assert.True(oBill.AddBill(ref sReturn), sReturn);
+                }
+                Func<string, string> BillNos = sWhere => string.Join(",", TestDb.Query("select HBillNo from Sc_PlanPriceBillMain " + sWhere).Rows.Cast<DataRow>().Select(r => r[0]));
+                Assert.Equal("JH12", BillNos("where HDate >= '2026-06-01'"));
+                Assert.Equal("JH12", BillNos("where HDate >= '" + new DateTime(2026, 6, 1).ToShortDateString() + "'"));
+                Assert.Equal("JH3", BillNos("where HDate = '" + new DateTime(2026, 3, 5).ToShortDateString() + "'"));
+                Assert.Equal("JH3,JH12", BillNos("order by HDate"));
+            }
+            finally { System.Threading.Thread.CurrentThread.CurrentCulture = oCulture; }
         }
 
         [Fact]

@@ -170,13 +170,13 @@ namespace Tests
             });
         }
 
-        // Puts the cell in edit mode, types the key into the editing control and ends the edit.
+        // Makes the cell current (as a click does: the grid starts editing it), types the key into the editing control and ends the edit.
         // Returns the other dialogs that came up unanswered ("caption: message"); they are closed after a second.
         private static List<string> Press(frmBillQueryCondition_Base oFrm, int iRow, int iCol, Keys eKey)
         {
             DataGridView oGrid = oFrm.grdCondition;
+            oGrid.CurrentCell = null;
             oGrid.CurrentCell = oGrid.Rows[iRow].Cells[iCol];
-            Assert.True(oGrid.BeginEdit(true));
             Application.DoEvents();
             Control oEdit = oGrid.EditingControl;
             Assert.IsType<DataGridViewTextBoxEditingControl>(oEdit);

@@ -56,6 +56,7 @@ namespace Pub_Control
             this.grdCondition.Columns[4].HeaderText = "值";
             this.grdCondition.Columns[5].HeaderText = "逻辑";
             this.grdCondition.Dock = System.Windows.Forms.DockStyle.Fill;
+            this.grdCondition.EditMode = System.Windows.Forms.DataGridViewEditMode.EditOnEnter;
             this.grdCondition.Name = "grdCondition";
             this.grdCondition.EditingControlShowing += new System.Windows.Forms.DataGridViewEditingControlShowingEventHandler(this.grdCondition_EditingControlShowing);
             // 

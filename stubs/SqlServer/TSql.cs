@@ -29,6 +29,9 @@ namespace SqlServerStub
         static readonly Regex Number = new Regex(@"^[+-]?(?:\d+\.?\d*|\.\d+)(?:e[+-]?\d+)?$", Options);
         static readonly Regex ParameterName = new Regex(@"(?<![@\w])@(\w+)", Options);
 
+        static readonly Regex Literal = new Regex(@"'[^']*'", Options); // on masked text: a whole '...' literal
+        static readonly Regex IsoStart = new Regex(@"^\d{4}-\d{2}-\d{2}", Options);
+        static readonly Regex DateStart = new Regex(@"^\d{1,4}[-/.]\d{1,2}[-/.]\d{1,4}(?:\s|$)", Options);
         static readonly Regex NPrefix = new Regex(@"(?<![\w'])N(?=')", Options);
         static readonly Regex IsNull = new Regex(@"\bisnull\s*\(", Options);
         static readonly Regex Len = new Regex(@"\blen\s*\(", Options);
@@ -246,7 +249,7 @@ namespace SqlServerStub
             if (t.Length >= 2 && t[0] == '\'' && t[t.Length - 1] == '\'')
             {
                 string inner = t.Substring(1, t.Length - 2);
-                if (!inner.Replace("''", "").Contains("'")) return inner.Replace("''", "'");
+                if (!inner.Replace("''", "").Contains("'")) return IsoDate(inner) ?? inner.Replace("''", "'");
             }
             else if (t.Equals("null", StringComparison.OrdinalIgnoreCase)) return DBNull.Value;
             else if (t.Equals("true", StringComparison.OrdinalIgnoreCase)) return 1L;
@@ -340,10 +343,27 @@ namespace SqlServerStub
             s = Replace(s, GetDate, m => "datetime('now','localtime')");
             s = RewriteCalls(s, "convert", ConvertCall);
             s = TopToLimit(s);
+            s = Replace(s, Literal, m => { string iso = IsoDate(s.Substring(m.Index + 1, m.Length - 2)); return iso == null ? s.Substring(m.Index, m.Length) : "'" + iso + "'"; });
             if (CreateTable.IsMatch(Mask(s, true)))
                 s = Replace(s, Identity, m => "integer primary key autoincrement");
             s = Replace(s, ParameterName, m => "@" + ParameterKey(m.Groups[1].Value));
             return s;
+        }
+
+        // A literal that is wholly a date, or a date and time, in the current or the invariant culture's own form
+        // (as .NET writes dates into SQL text) in the ISO form that dates are stored in, so that they compare and
+        // sort as dates: "yyyy-MM-dd", with " HH:mm:ss" when the time is not midnight. Null for anything else.
+        static string IsoDate(string text)
+        {
+            if (IsoStart.IsMatch(text) || !DateStart.IsMatch(text)) return null;
+            DateTime d;
+            foreach (var culture in new[] { CultureInfo.CurrentCulture, CultureInfo.InvariantCulture })
+            {
+                var patterns = "dgG".SelectMany(c => culture.DateTimeFormat.GetAllDateTimePatterns(c)).ToArray();
+                if (DateTime.TryParseExact(text, patterns, culture, DateTimeStyles.None, out d))
+                    return d.ToString(d.TimeOfDay == TimeSpan.Zero ? "yyyy-MM-dd" : "yyyy-MM-dd HH:mm:ss", CultureInfo.InvariantCulture);
+            }
+            return null;
         }
 
         // Regex replace that only sees text outside literals and comments.
