@@ -232,6 +232,11 @@ namespace Tests
         {
             TestDb.Fresh();
             AddProductionOrder();
+            // 导入生产任务单的两行应扫行（HQty 0），只有扫描行成为分录
+            TestDb.Exec("insert into K3_WMS_SourceBillEntry (HBillNo,HBillType,HInterID,HEntryID,HMaterID,HWHID,HBatchNo,HQty) values ('MO001','85',500,1,11,2,'B1',50),('MO001','85',500,2,11,2,'B1',20)");
+            string sImport = "";
+            Assert.True(new ClsKF_PonderationBillMain_Temp_Ctl().AddNew_Source(900, "PI900", "1202", "MO001", "85", "0", ref sImport), sImport);
+            TestDb.Exec("insert into K3_SystemProfile (HCategory,HKey,HValue) values ('IC','CurrentYear','2026'),('IC','CurrentPeriod','3')");
             Scan(900, "BC1", 30);
             Scan(900, "BC2", 20);
             Scan(901, "BC3", 5);
@@ -257,29 +262,38 @@ namespace Tests
             Assert.Equal(16L, oK3.Rows[0]["HCheckerID"]);
             Assert.Equal(1L, oK3.Rows[0]["HStockFlag"]);
             Assert.Equal(7L, oK3.Rows[0]["HDeptID"]);
+            Assert.Equal(2L, Value("select count(*) from K3_ProductInBillSub where HInterID=900"));
             Assert.Equal(50.0, Value("select sum(HQty) from K3_ProductInBillSub where HInterID=900"));
             Assert.Equal(50.0, Value("select HQty from K3_ICInventory where HMaterID=11 and HWHID=2 and HBatchNo='B1'"));
             Assert.Equal(50.0, K3OrderQty());
 
-            // 即时库存按物料、仓库、批次汇总
-            TestDb.Exec("insert into Kf_ICInventory (HMaterID,HWHID,HBatchNo,HBarCode,HQty) values (11,2,'B1','BC1',3),(11,2,'B1','BC2',-2),(11,2,'B0','BC9',0)");
+            // 扫描条码记入WMS即时库存；即时库存按物料、仓库、批次汇总
+            Assert.Equal(30.0, Value("select HQty from Kf_ICInventory where HBarCode='BC1' and HMaterID=11 and HWHID=2 and HBatchNo='B1'"));
+            TestDb.Exec("insert into Kf_ICInventory (HMaterID,HWHID,HBatchNo,HBarCode,HQty) values (11,2,'B0','BC9',0)");
             Assert.True(oShow.CheckStockQty(11, 2, "B1"));
             Assert.False(oShow.CheckStockQty(11, 2, "B0"));
             Assert.False(oShow.CheckStockQty(11, 3, "B1"));
+
+            // 早于K3当前库存期间（2026年3期）的单据日期不允许保存
+            ClsKf_ProductInBill oEarly = NewProductIn(901);
+            oEarly.omodel.HDate = new DateTime(2026, 2, 28);
+            Assert.False(oEarly.AddBill_PDA(ref sReturn));
+            Assert.Equal("单据日期所在期间（2026年2期）早于K3当前期间（2026年3期），不允许保存！", sReturn);
+            Assert.Equal(0L, Value("select count(*) from Kf_ICStockBillMain where HInterID=901"));
         }
 
         [Fact]
-        public void RedProductInBillIsRefusedWhenABarcodeHasLessStock()
+        public void ReceivedBarcodesCanBeRedReversedUpToTheirStock()
         {
             TestDb.Fresh();
             AddProductionOrder();
-            TestDb.Exec("insert into Kf_ICStockBillMain (HInterID,HBillNo,HBillType) values (800,'PI800','1202')");
-            TestDb.Exec("insert into Kf_ICStockBillSub (HInterID,HEntryID,HMaterID,HQty,HSourceInterID,HSourceEntryID,HSourceBillType) values (800,1,11,50,500,1,'85')");
-            TestDb.Exec("insert into Kf_ICInventory (HMaterID,HWHID,HBatchNo,HBarCode,HQty) values (11,2,'B1','BC1',30),(11,2,'B1','BC2',5)");
+            Scan(800, "BC1", 30);
+            Scan(800, "BC2", 5);
             Scan(910, "BC1", 10);
             Scan(911, "BC1", 4);
             Scan(911, "BC2", 8);
             string sReturn = "";
+            Assert.True(NewProductIn(800).AddBill_PDA(ref sReturn), sReturn);
 
             ClsKf_ProductInBill oRed = NewProductIn(910);
             oRed.omodel.HRedBlueFlag = true;
@@ -288,7 +302,7 @@ namespace Tests
             Assert.Equal(2L, oMain.Rows[0]["HBillStatus"]);
             Assert.True(ClsPub.isBool(oMain.Rows[0]["HRedBlueFlag"]));
             Assert.Equal(-10.0, Value("select HQty from Kf_ICStockBillSub where HInterID=910"));
-            Assert.Equal(40.0, MesOrderQty());
+            Assert.Equal(25.0, MesOrderQty());
 
             ClsKf_ProductInBill oTooMuch = NewProductIn(911);
             oTooMuch.omodel.HRedBlueFlag = true;
@@ -296,7 +310,7 @@ namespace Tests
             Assert.Equal("条码红冲数量大于条码库存数量！", sReturn);
             Assert.Equal(0L, Value("select count(*) from Kf_ICStockBillMain where HInterID=911"));
             Assert.Equal(0L, Value("select count(*) from Kf_ICStockBillSub where HInterID=911"));
-            Assert.Equal(40.0, MesOrderQty());
+            Assert.Equal(25.0, MesOrderQty());
         }
 
         private static ClsXt_SystemParameterMain Settings(string sUpdateStockWhenSave, string sAutoCheck)
@@ -321,6 +335,7 @@ namespace Tests
             Scan(920, "BC1", 12);
             Assert.True(NewProductIn(920).AddBill_StationOut_Bad("3710", Settings("1", "N"), ref sMsg), sMsg);
             Assert.Equal(12.0, Value(sStock));
+            Assert.Equal(12.0, Value("select HQty from Kf_ICInventory where HBarCode='BC1'"));
             Assert.Equal(0L, Value("select HStatus from K3_ProductInBillMain where HInterID=920"));
             Assert.Equal("", ClsPub.isStrNull(Value("select HChecker from Kf_ICStockBillMain where HInterID=920")));
             Assert.Equal(12.0, MesOrderQty());

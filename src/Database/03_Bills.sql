@@ -379,38 +379,38 @@ select case when not exists (select 1 from Sc_ProcessExchangeBillMain where HInt
         when exists (select 1 from Sc_ProcessExchangeBillSub where HInterID = @HInterID and (isnull(HReportQty,0) <> 0 or isnull(HRelationQty,0) <> 0 or isnull(HRelationQty_Bad,0) <> 0)) then '流转卡已有汇报数量，不能删除！'
         else '' end HBackRemark
 GO
--- 产品入库单：本单（HInterID）的PDA扫描行写为入库单分录（重存时先删旧分录）
+-- 产品入库单：本单（HInterID）的PDA扫描行（HQty<>0，不含导入的应扫行）写为入库单分录（重存时先删旧分录）
 create procedure h_p_Kf_ProductInBillSub_Insert @HInterID bigint, @HBillNo varchar(50) as
 delete from Kf_ICStockBillSub where HInterID = @HInterID;
 insert into Kf_ICStockBillSub (HInterID, HEntryID, HSourceInterID, HSourceEntryID, HSourceBillType, HSourceBillNo, HMaterID, HUnitID, HQtyMust, HQty,
         HWHID, HSCWHID, HSPID, HBatchNo, HBarCode, HRemark)
-select @HInterID, (select count(*) from KF_PonderationBillMain_Temp t2 where t2.HInterID = t.HInterID and t2.HBillType = t.HBillType and t2.HItemID <= t.HItemID),
+select @HInterID, (select count(*) from KF_PonderationBillMain_Temp t2 where t2.HInterID = t.HInterID and t2.HBillType = t.HBillType and t2.HQty <> 0 and t2.HItemID <= t.HItemID),
     t.HSourceInterID, t.HSourceEntryID, t.HSourceBillType, t.HSourceBillNo, t.HMaterID, isnull((select m.HUnitID from h_v_IF_Material m where m.HItemID = t.HMaterID), 0),
     t.HQtyMust, t.HQty, t.HWhID, t.HSCWHID, t.HStockPlaceID, t.HBatchNo, t.HBarCode, ''
 from KF_PonderationBillMain_Temp t
-where t.HInterID = @HInterID and t.HBillType = '1202'
+where t.HInterID = @HInterID and t.HBillType = '1202' and t.HQty <> 0
 GO
 -- 产品入库单红冲：扫描行写为负数量的分录
 create procedure h_p_Kf_ProductInBillSub_Red_Insert @HInterID bigint, @HBillNo varchar(50) as
 delete from Kf_ICStockBillSub where HInterID = @HInterID;
 insert into Kf_ICStockBillSub (HInterID, HEntryID, HSourceInterID, HSourceEntryID, HSourceBillType, HSourceBillNo, HMaterID, HUnitID, HQtyMust, HQty,
         HWHID, HSCWHID, HSPID, HBatchNo, HBarCode, HRemark)
-select @HInterID, (select count(*) from KF_PonderationBillMain_Temp t2 where t2.HInterID = t.HInterID and t2.HBillType = t.HBillType and t2.HItemID <= t.HItemID),
+select @HInterID, (select count(*) from KF_PonderationBillMain_Temp t2 where t2.HInterID = t.HInterID and t2.HBillType = t.HBillType and t2.HQty <> 0 and t2.HItemID <= t.HItemID),
     t.HSourceInterID, t.HSourceEntryID, t.HSourceBillType, t.HSourceBillNo, t.HMaterID, isnull((select m.HUnitID from h_v_IF_Material m where m.HItemID = t.HMaterID), 0),
     -abs(t.HQtyMust), -abs(t.HQty), t.HWhID, t.HSCWHID, t.HStockPlaceID, t.HBatchNo, t.HBarCode, ''
 from KF_PonderationBillMain_Temp t
-where t.HInterID = @HInterID and t.HBillType = '1202'
+where t.HInterID = @HInterID and t.HBillType = '1202' and t.HQty <> 0
 GO
 -- 发货站出库到坏货站入库：扫描行写为分录，源单类型取调用方；写入了分录返回 OK
 create procedure h_p_Kf_ProductInBillSub_Insert_StationOutBad @HInterID bigint, @HBillNo varchar(50), @HSourceBillType varchar(50) as
 delete from Kf_ICStockBillSub where HInterID = @HInterID;
 insert into Kf_ICStockBillSub (HInterID, HEntryID, HSourceInterID, HSourceEntryID, HSourceBillType, HSourceBillNo, HMaterID, HUnitID, HQtyMust, HQty,
         HWHID, HSCWHID, HSPID, HBatchNo, HBarCode, HRemark)
-select @HInterID, (select count(*) from KF_PonderationBillMain_Temp t2 where t2.HInterID = t.HInterID and t2.HBillType = t.HBillType and t2.HItemID <= t.HItemID),
+select @HInterID, (select count(*) from KF_PonderationBillMain_Temp t2 where t2.HInterID = t.HInterID and t2.HBillType = t.HBillType and t2.HQty <> 0 and t2.HItemID <= t.HItemID),
     t.HSourceInterID, t.HSourceEntryID, @HSourceBillType, t.HSourceBillNo, t.HMaterID, isnull((select m.HUnitID from h_v_IF_Material m where m.HItemID = t.HMaterID), 0),
     t.HQtyMust, t.HQty, t.HWhID, t.HSCWHID, t.HStockPlaceID, t.HBatchNo, t.HBarCode, ''
 from KF_PonderationBillMain_Temp t
-where t.HInterID = @HInterID and t.HBillType = '1202';
+where t.HInterID = @HInterID and t.HBillType = '1202' and t.HQty <> 0;
 select case when exists (select 1 from Kf_ICStockBillSub where HInterID = @HInterID) then 'OK' else '没有扫描记录' end HBack
 GO
 -- 生产指令单已入库数量 = 全部产品入库单（含红字）指向该行的数量合计；只重算本单涉及的行
@@ -486,7 +486,7 @@ GO
 create procedure h_p_IFK3_ToERP_ProductInBill_Check_New @HInterID bigint, @HBillerID bigint as
 update K3_ProductInBillMain set HStatus = 1, HCheckerID = @HBillerID, HCheckDate = getdate() where HInterID = @HInterID
 GO
--- 更新K3即时库存（每张单只更新一次，HStockFlag 记下）
+-- 更新K3即时库存，并把本单扫描条码的数量记入WMS即时库存 Kf_ICInventory（每张单只更新一次，HStockFlag 记下）
 create procedure h_p_IFK3_ToERP_ProdInBill_UpdateStock @HInterID bigint as
 update K3_ICInventory set HQty = HQty + (select sum(s.HQty) from K3_ProductInBillSub s where s.HInterID = @HInterID
         and s.HMaterID = K3_ICInventory.HMaterID and s.HWHID = K3_ICInventory.HWHID and s.HSPID = K3_ICInventory.HSPID and s.HBatchNo = K3_ICInventory.HBatchNo)
@@ -498,6 +498,16 @@ select s.HMaterID, s.HWHID, s.HSPID, s.HBatchNo, sum(s.HQty) from K3_ProductInBi
 where s.HInterID = @HInterID and exists (select 1 from K3_ProductInBillMain m where m.HInterID = @HInterID and m.HStockFlag = 0)
     and not exists (select 1 from K3_ICInventory i where i.HMaterID = s.HMaterID and i.HWHID = s.HWHID and i.HSPID = s.HSPID and i.HBatchNo = s.HBatchNo)
 group by s.HMaterID, s.HWHID, s.HSPID, s.HBatchNo;
+update Kf_ICInventory set HQty = HQty + (select sum(s.HQty) from Kf_ICStockBillSub s where s.HInterID = @HInterID and s.HMaterID = Kf_ICInventory.HMaterID
+        and s.HWHID = Kf_ICInventory.HWHID and s.HSPID = Kf_ICInventory.HSPID and s.HBatchNo = Kf_ICInventory.HBatchNo and s.HBarCode = Kf_ICInventory.HBarCode)
+    where exists (select 1 from K3_ProductInBillMain m where m.HInterID = @HInterID and m.HStockFlag = 0)
+    and exists (select 1 from Kf_ICStockBillSub s where s.HInterID = @HInterID and s.HMaterID = Kf_ICInventory.HMaterID
+        and s.HWHID = Kf_ICInventory.HWHID and s.HSPID = Kf_ICInventory.HSPID and s.HBatchNo = Kf_ICInventory.HBatchNo and s.HBarCode = Kf_ICInventory.HBarCode);
+insert into Kf_ICInventory (HMaterID, HWHID, HSPID, HBatchNo, HBarCode, HQty)
+select s.HMaterID, s.HWHID, s.HSPID, s.HBatchNo, s.HBarCode, sum(s.HQty) from Kf_ICStockBillSub s
+where s.HInterID = @HInterID and exists (select 1 from K3_ProductInBillMain m where m.HInterID = @HInterID and m.HStockFlag = 0)
+    and not exists (select 1 from Kf_ICInventory i where i.HMaterID = s.HMaterID and i.HWHID = s.HWHID and i.HSPID = s.HSPID and i.HBatchNo = s.HBatchNo and i.HBarCode = s.HBarCode)
+group by s.HMaterID, s.HWHID, s.HSPID, s.HBatchNo, s.HBarCode;
 update K3_ProductInBillMain set HStockFlag = 1 where HInterID = @HInterID
 GO
 create procedure h_p_IFK3_ToERP_ProductInBill_UpdateStock_New @HInterID bigint as
@@ -511,6 +521,16 @@ select s.HMaterID, s.HWHID, s.HSPID, s.HBatchNo, sum(s.HQty) from K3_ProductInBi
 where s.HInterID = @HInterID and exists (select 1 from K3_ProductInBillMain m where m.HInterID = @HInterID and m.HStockFlag = 0)
     and not exists (select 1 from K3_ICInventory i where i.HMaterID = s.HMaterID and i.HWHID = s.HWHID and i.HSPID = s.HSPID and i.HBatchNo = s.HBatchNo)
 group by s.HMaterID, s.HWHID, s.HSPID, s.HBatchNo;
+update Kf_ICInventory set HQty = HQty + (select sum(s.HQty) from Kf_ICStockBillSub s where s.HInterID = @HInterID and s.HMaterID = Kf_ICInventory.HMaterID
+        and s.HWHID = Kf_ICInventory.HWHID and s.HSPID = Kf_ICInventory.HSPID and s.HBatchNo = Kf_ICInventory.HBatchNo and s.HBarCode = Kf_ICInventory.HBarCode)
+    where exists (select 1 from K3_ProductInBillMain m where m.HInterID = @HInterID and m.HStockFlag = 0)
+    and exists (select 1 from Kf_ICStockBillSub s where s.HInterID = @HInterID and s.HMaterID = Kf_ICInventory.HMaterID
+        and s.HWHID = Kf_ICInventory.HWHID and s.HSPID = Kf_ICInventory.HSPID and s.HBatchNo = Kf_ICInventory.HBatchNo and s.HBarCode = Kf_ICInventory.HBarCode);
+insert into Kf_ICInventory (HMaterID, HWHID, HSPID, HBatchNo, HBarCode, HQty)
+select s.HMaterID, s.HWHID, s.HSPID, s.HBatchNo, s.HBarCode, sum(s.HQty) from Kf_ICStockBillSub s
+where s.HInterID = @HInterID and exists (select 1 from K3_ProductInBillMain m where m.HInterID = @HInterID and m.HStockFlag = 0)
+    and not exists (select 1 from Kf_ICInventory i where i.HMaterID = s.HMaterID and i.HWHID = s.HWHID and i.HSPID = s.HSPID and i.HBatchNo = s.HBatchNo and i.HBarCode = s.HBarCode)
+group by s.HMaterID, s.HWHID, s.HSPID, s.HBatchNo, s.HBarCode;
 update K3_ProductInBillMain set HStockFlag = 1 where HInterID = @HInterID
 GO
 -- K3生产任务单已入库数量 = 已更新库存的K3产品入库单指向该行的数量合计；只重算本单涉及的行

@@ -1,5 +1,5 @@
 -- Kingdee K3 ERP stand-in: what the product-in bill hands to K3 (h_p_IFK3_ToERP_*, h_p_IFK3_SaveUpdateStock), as plain tables.
--- K3 can't be had here; tests read what arrived and set the stock-update option. K3's production order is K3_ICMOBillMain/Sub (K3_SourceBills.sql), its stock K3_ICInventory (K3_WMS_View.sql).
+-- K3 can't be had here; tests read what arrived and set the stock-update option and the current stock period. K3's production order is K3_ICMOBillMain/Sub (K3_SourceBills.sql), its stock K3_ICInventory (K3_WMS_View.sql).
 
 -- K3产品入库单表头（HStatus 1 已审核；HStockFlag 1 已更新库存）
 create table K3_ProductInBillMain (
@@ -33,7 +33,7 @@ create table K3_ProductInBillSub (
     primary key (HInterID, HEntryID)
 )
 GO
--- K3系统选项（IC / UpdateStockWhenSave：1 保存时更新库存，0 审核时更新）
+-- K3系统选项（IC / UpdateStockWhenSave：1 保存时更新库存，0 审核时更新；IC / CurrentYear、CurrentPeriod：当前库存期间，未设时单据日期不受期间限制）
 create table K3_SystemProfile (
     HCategory varchar(50) not null,
     HKey varchar(50) not null,
