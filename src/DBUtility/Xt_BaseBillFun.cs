@@ -19,8 +19,7 @@ namespace DBUtility
             SQLHelper.ClsCN oCn = new SQLHelper.ClsCN();
             try
             {
-                DataSet ds = oCn.RunProcReturn("select (select HValue from K3_SystemProfile where HCategory='IC' and HKey='CurrentYear') HYear," +
-                    "(select HValue from K3_SystemProfile where HCategory='IC' and HKey='CurrentPeriod') HPeriod", "K3_SystemProfile");
+                DataSet ds = oCn.RunProcReturn("exec h_p_IFK3_GetCurrentPeriod", "h_p_IFK3_GetCurrentPeriod");
                 long lCurYear = ClsPub.isLong(ds.Tables[0].Rows[0]["HYear"]);
                 long lCurPeriod = ClsPub.isLong(ds.Tables[0].Rows[0]["HPeriod"]);
                 if (lCurYear == 0 || lCurPeriod == 0)

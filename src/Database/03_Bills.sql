@@ -546,6 +546,11 @@ update K3_ICMOBillSub set HStockInQty = (select isnull(sum(s.HQty),0) from K3_Pr
     where exists (select 1 from K3_ProductInBillSub s where s.HInterID = @HInterID and s.HSourceBillType in ('85','3710')
         and s.HSourceInterID = K3_ICMOBillSub.HInterID and s.HSourceEntryID = K3_ICMOBillSub.HEntryID)
 GO
+-- K3当前库存期间（系统选项 IC：CurrentYear、CurrentPeriod；未设时为空）
+create procedure h_p_IFK3_GetCurrentPeriod as
+select (select HValue from K3_SystemProfile where HCategory = 'IC' and HKey = 'CurrentYear') HYear,
+    (select HValue from K3_SystemProfile where HCategory = 'IC' and HKey = 'CurrentPeriod') HPeriod
+GO
 -- K3库存更新方式：第二个结果集 1 = 保存时更新库存，0 = 审核时更新
 create procedure h_p_IFK3_SaveUpdateStock as
 select HCategory, HKey, HValue from K3_SystemProfile where HCategory = 'IC' and HKey = 'UpdateStockWhenSave';
