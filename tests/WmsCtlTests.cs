@@ -228,9 +228,11 @@ namespace Tests
             Assert.Equal("MTO1 1 2 3 4 5 900 1 SRC900", Cols("HBatchNo='LOTB'", "HMTONo, HWhID, HStockPlaceID, HSCWHID, HOutStockPlaceID, HQty, HSourceInterID, HSourceEntryID, HSourceBillNo"));
             Assert.Equal(" 1 2 3 4 6 900 1", Cols("HBatchNo='LOTD'", "HMTONo, HWhID, HStockPlaceID, HSCWHID, HOutStockPlaceID, HQty, HSourceInterID, HSourceEntryID"));
 
-            Assert.True(oCtl.AddNew_Clear_ChangGui(100, 11, 0, "MTO1", 1, 2, 3, 4, "LOTB", 900, 1, "", "21", 2, ref sReturn));
+            // a clear takes the quantity off the matching lines from the newest back (5 then 1, less 4: 2 left)
+            Assert.True(oCtl.AddNew_More_ChangGui(100, 11, 0, "MTO1", 1, 2, 3, 4, "LOTB", 900, 1, "", "21", 1, ref sReturn), sReturn);
+            Assert.True(oCtl.AddNew_Clear_ChangGui(100, 11, 0, "MTO1", 1, 2, 3, 4, "LOTB", 900, 1, "", "21", 4, ref sReturn));
             Assert.Equal("减少成功！", sReturn);
-            Assert.Equal("3", Cols("HBatchNo='LOTB'", "HQty"));
+            Assert.Equal("2", All("HBatchNo='LOTB'", "HQty"));
             Assert.True(oCtl.AddNew_Clear_ChangGui(100, 11, 0, 1, 2, 3, 4, "LOTD", 900, 1, "", "21", 6));
             Assert.Equal(0, Count(Temp, "HBatchNo='LOTD'"));
             Assert.Equal(1, Count(Temp, "HQty=0 and HQtyMust=50"));
@@ -395,30 +397,48 @@ namespace Tests
             Assert.True(oCtl.AddNew_Source_ChangeBox(120, "CB120", "CB", "PO001", "71", "0", 100, "WIN100", "tester", ref sReturn), sReturn);
             Assert.Equal(2, Count(Temp, "HInterID=120 and HRelationInterID=100 and HRelationBillNo='WIN100'"));
 
-            // FIFO lists: the source materials' stock barcodes in the warehouse; a FIFO scan is capped at the barcode's stock
+            // FIFO lists: the source materials' stock barcodes in the warehouse, and a no-stock row (HQty 0) per source line
             TestDb.Exec("insert into Kf_ICInventory (HMaterID, HWHID, HSPID, HBatchNo, HBarCode, HQty) values (11,3,1,'LOT1','F1',4)");
             TestDb.Exec("insert into Kf_ICInventory (HMaterID, HWHID, HSPID, HBatchNo, HBarCode, HQty) values (11,3,1,'LOT2','F2',6)");
             TestDb.Exec("insert into Kf_ICInventory (HMaterID, HWHID, HSPID, HBatchNo, HBarCode, HQty) values (11,4,1,'LOT3','F3',6)");
             Assert.True(oCtl.AddNew_Source_FIFO(130, "FO130", "24", "PO001", "71", 3, "0", ref sReturn), sReturn);
-            Assert.Equal(2, Count("Kf_ICInventory_FIFO_Tmp", "HInterID=130 and HSumQtyMust=10 and HSourceEntryID=1"));
+            Assert.Equal(2, Count("Kf_ICInventory_FIFO_Tmp", "HInterID=130 and HSumQtyMust=10 and HSourceEntryID=1 and HQty>0"));
+            Assert.Equal(2, Count("Kf_ICInventory_FIFO_Tmp", "HInterID=130 and HQty=0 and HBarCode='' and HWHID=3"));
             Assert.False(oCtl.AddNew_Source_FIFO(131, "FO131", "24", "PO999", "71", 3, "0", ref sReturn));
+
+            // a barcode scan takes the list's barcode row, capped at its stock; a quantity scan the source line's row (due and source)
             ClsKF_PonderationBillMain_Temp_Ctl oFifo = Scan(130, "24", 11, "F1", 9);
             oFifo.oModel.HBatchNo = "LOT1";
             Assert.True(oFifo.AddNew_FIFO(ref sReturn), sReturn);
             Assert.Equal("4 3 1 10 900", Cols("HInterID=130 and HBarCode='F1'", "HQty, HWhID, HStockPlaceID, HQtyMust, HSourceInterID"));
-            Assert.True(oCtl.AddNew_Source_FIFO_CLD(0, "FO140", "24", "CLD01", "1101", 3, "0", ref sReturn), sReturn);
-            Assert.Equal(2, Count("Kf_ICInventory_FIFO_Tmp", "HBillNo='FO140' and HSumQtyMust=8"));
+            oFifo = Scan(130, "24", 11, "", 0);
+            oFifo.oModel.HBillNo = "FO130"; oFifo.oModel.HWhID = 3; oFifo.oModel.HBatchNo = "LOT1";
+            Assert.True(oFifo.AddNew_sQty_FIFO("", ref sReturn), sReturn);
+            Assert.Equal("10 900 1 71 PO001", Cols("HInterID=130 and HBarCode=''", "HQty, HSourceInterID, HSourceEntryID, HSourceBillType, HSourceBillNo"));
 
-            // AddNew_sQty_FIFO: the list's no-stock line (HQty 0) of the bill number, material, warehouse and place gives source and due
-            TestDb.Exec("insert into Kf_ICInventory_FIFO_Tmp (HBillNo, HBillType, HMaterID, HWHID, HSPID, HQty, HSumQtyMust, HSourceInterID, HSourceEntryID, HSourceBillNo) values ('FO140','24',11,3,1,0,8,960,1,'CLD01')");
+            // the list and its check answer for the barcode rows only: a batch not on the list is still refused
+            ClsKF_PonderationBillMain_Temp_View oView = new ClsKF_PonderationBillMain_Temp_View();
+            Assert.Equal(2, oView.GetInfoByID_View_Sub_FIFO(130, "24", "").Tables[0].Rows.Count);
+            Assert.True(oView.CheckICInventory_FIFO_Tmp(130, "24", ref sReturn), sReturn);
+            Assert.True(Scan(130, "24", 11, "X9", 1).AddNew());
+            Assert.False(oView.CheckICInventory_FIFO_Tmp(130, "24", ref sReturn));
+            Assert.Equal("扫描的批次不在先进先出清单中，请先出早批次！", sReturn);
+
+            // own source bill: the list goes under the scan bill of that number and type
+            Assert.True(oCtl.AddNew_Source_CLD(140, "FO140", "24", "CLD01", "1101", "0", ref sReturn), sReturn);
+            Assert.True(oCtl.AddNew_Source_FIFO_CLD(140, "FO140", "24", "CLD01", "1101", 3, "0", ref sReturn), sReturn);
+            Assert.Equal(3, Count("Kf_ICInventory_FIFO_Tmp", "HInterID=140 and HBillNo='FO140' and HSumQtyMust=8"));
+            oFifo = Scan(140, "24", 11, "F2", 6);
+            oFifo.oModel.HBatchNo = "LOT2";
+            Assert.True(oFifo.AddNew_FIFO(ref sReturn), sReturn);
             oFifo = Scan(140, "24", 11, "", 0);
-            oFifo.oModel.HBillNo = "FO140"; oFifo.oModel.HWhID = 3; oFifo.oModel.HStockPlaceID = 1;
+            oFifo.oModel.HBillNo = "FO140"; oFifo.oModel.HWhID = 3;
             Assert.True(oFifo.AddNew_sQty_FIFO("", ref sReturn), sReturn);
             Assert.True(oFifo.AddNew_sQty_FIFO("2.5", ref sReturn), sReturn);
             oFifo.oModel.HStockPlaceID = 2;
             Assert.False(oFifo.AddNew_sQty_FIFO("", ref sReturn));
             Assert.Equal("物料、批次、仓位没有对应上，重新扫描！", sReturn);
-            Assert.Equal("8 1 960 CLD01,2.5 1 960 CLD01", All("HInterID=140", "HQty, HStockPlaceID, HSourceInterID, HSourceBillNo"));
+            Assert.Equal("6 1 960 F2,8 0 960 ,2.5 0 960 ", All("HInterID=140 and HQty<>0", "HQty, HStockPlaceID, HSourceInterID, HBarCode"));
         }
     }
 }

@@ -141,10 +141,19 @@ left join KF_PonderationBillMain_Temp s on s.HItemID = (select min(x.HItemID) fr
       and x.HSourceInterID = case when @HQty is null then @HBatchNo else @HSourceInterID end
       and x.HSourceEntryID = case when @HQty is null then @HSourceInterID else @HSourceEntryID end)
 GO
--- 常规物料按批次、仓库仓位、源单行减少数量：从最后一行扣减，扣完的行删除（参数同h_p_KF_PonderationBillMain_Temp_Add_BatchNo）
+-- 常规物料按批次、仓库仓位、源单行减少数量：从最后一行往前扣减，直到扣完，扣完的行删除（参数同h_p_KF_PonderationBillMain_Temp_Add_BatchNo）
+-- 每行余下：本行及其后各同条件行的数量之和减去减少数量，不小于0、不大于本行数量
 create procedure h_p_KF_PonderationBillMain_Temp_Clear_BatchNo @HInterID bigint, @HBillType varchar(50), @HMaterID bigint, @HAuxPropID bigint, @HMTONo varchar(50), @HWhID bigint, @HSPID bigint, @HSCWhID bigint, @HSCSPID varchar(50), @HBatchNo varchar(50), @HSourceInterID bigint, @HSourceEntryID varchar(50), @HBarCode varchar(100), @HQty float = null as
-update KF_PonderationBillMain_Temp set HQty = HQty - case when @HQty is null then @HBarCode else @HQty end
-where HItemID = (select max(x.HItemID) from KF_PonderationBillMain_Temp x
+update KF_PonderationBillMain_Temp set HQty = (select case when sum(y.HQty) - case when @HQty is null then @HBarCode else @HQty end < 0 then 0
+        when sum(y.HQty) - case when @HQty is null then @HBarCode else @HQty end > KF_PonderationBillMain_Temp.HQty then KF_PonderationBillMain_Temp.HQty
+        else sum(y.HQty) - case when @HQty is null then @HBarCode else @HQty end end
+    from KF_PonderationBillMain_Temp y
+    where y.HItemID >= KF_PonderationBillMain_Temp.HItemID and y.HInterID = KF_PonderationBillMain_Temp.HInterID and y.HBillType = KF_PonderationBillMain_Temp.HBillType
+      and y.HMaterID = KF_PonderationBillMain_Temp.HMaterID and y.HAuxPropID = KF_PonderationBillMain_Temp.HAuxPropID and y.HQtyMust = 0 and y.HQty > 0
+      and y.HMTONo = KF_PonderationBillMain_Temp.HMTONo and y.HWhID = KF_PonderationBillMain_Temp.HWhID and y.HStockPlaceID = KF_PonderationBillMain_Temp.HStockPlaceID
+      and y.HSCWHID = KF_PonderationBillMain_Temp.HSCWHID and y.HOutStockPlaceID = KF_PonderationBillMain_Temp.HOutStockPlaceID and y.HBatchNo = KF_PonderationBillMain_Temp.HBatchNo
+      and y.HSourceInterID = KF_PonderationBillMain_Temp.HSourceInterID and y.HSourceEntryID = KF_PonderationBillMain_Temp.HSourceEntryID and y.HBarCode = KF_PonderationBillMain_Temp.HBarCode)
+where HItemID in (select x.HItemID from KF_PonderationBillMain_Temp x
     where x.HInterID = @HInterID and x.HBillType = @HBillType and x.HMaterID = @HMaterID and x.HAuxPropID = @HAuxPropID and x.HQtyMust = 0 and x.HQty > 0
       and x.HMTONo = case when @HQty is null then '' else @HMTONo end
       and x.HWhID = case when @HQty is null then @HMTONo else @HWhID end
@@ -251,7 +260,8 @@ from K3_WMS_SourceBillEntry e
 where e.HBillNo = @HSourceBillNo and e.HBillType = @HSourceBillType
   and not exists (select 1 from KF_PonderationBillMain_Temp t where t.HInterID = @HInterID and t.HBillType = @HBillType and t.HQty = 0 and t.HSourceBillNo = @HSourceBillNo and t.HSourceBillType = @HSourceBillType)
 GO
--- 先进先出清单（K3源单）：源单各物料在该仓库的库存条码，HQty=条码库存，HSumQtyMust=源单数量；1源单不存在，9成功
+-- 先进先出清单（K3源单）：源单各物料在该仓库的库存条码，HQty=条码库存，HSumQtyMust=源单数量；
+-- 另有每个源单行一行（HQty=0，无条码，传入的仓库、源单行的仓位），供按数量扫描（AddNew_sQty_FIFO）取应扫数量和源单；1源单不存在，9成功
 create procedure h_p_K3_SourceBill_Check_FIFO_Add @HInterID bigint, @HBillNo varchar(50), @HBillType varchar(50), @HSourceBillNo varchar(50), @HSourceBillType varchar(50), @HWHID bigint as
 select case when exists (select 1 from K3_WMS_SourceBillEntry where HBillNo = @HSourceBillNo and HBillType = @HSourceBillType) then 9 else 1 end HBack;
 delete from Kf_ICInventory_FIFO_Tmp where HInterID = @HInterID and HBillType = @HBillType
@@ -260,14 +270,22 @@ insert into Kf_ICInventory_FIFO_Tmp (HInterID, HBillNo, HBillType, HMaterID, HWH
 select @HInterID, @HBillNo, @HBillType, e.HMaterID, i.HWHID, i.HSPID, i.HBatchNo, i.HBarCode, i.HQty, e.HQty, e.HInterID, e.HEntryID, e.HBillType, e.HBillNo, 0
 from K3_WMS_SourceBillEntry e join Kf_ICInventory i on i.HMaterID = e.HMaterID and i.HWHID = @HWHID and i.HQty > 0
 where e.HBillNo = @HSourceBillNo and e.HBillType = @HSourceBillType
+union all
+select @HInterID, @HBillNo, @HBillType, e.HMaterID, @HWHID, e.HSPID, '', '', 0, e.HQty, e.HInterID, e.HEntryID, e.HBillType, e.HBillNo, 0
+from K3_WMS_SourceBillEntry e where e.HBillNo = @HSourceBillNo and e.HBillType = @HSourceBillType
 GO
--- 先进先出清单（本系统源单）：调用方不传单据内码，清单按单据号记录（HInterID=0）；1源单不存在，9成功
+-- 先进先出清单（本系统源单）：调用方不传单据内码，清单记在该单据号、类型的扫描单的内码下；行同h_p_K3_SourceBill_Check_FIFO_Add；1源单不存在，9成功
 create procedure h_p_CLD_SourceBill_Check_FIFO_Add @HBillNo varchar(50), @HBillType varchar(50), @HSourceBillNo varchar(50), @HSourceBillType varchar(50), @HWHID bigint as
 select case when exists (select 1 from WMS_SourceBillEntry where HBillNo = @HSourceBillNo and HBillType = @HSourceBillType) then 9 else 1 end HBack;
 delete from Kf_ICInventory_FIFO_Tmp where HBillNo = @HBillNo and HBillType = @HBillType
   and exists (select 1 from WMS_SourceBillEntry where HBillNo = @HSourceBillNo and HBillType = @HSourceBillType);
 insert into Kf_ICInventory_FIFO_Tmp (HInterID, HBillNo, HBillType, HMaterID, HWHID, HSPID, HBatchNo, HBarCode, HQty, HSumQtyMust, HSourceInterID, HSourceEntryID, HSourceBillType, HSourceBillNo, HlineStatus)
-select 0, @HBillNo, @HBillType, e.HMaterID, i.HWHID, i.HSPID, i.HBatchNo, i.HBarCode, i.HQty, e.HQty, e.HInterID, e.HEntryID, e.HBillType, e.HBillNo, 0
-from WMS_SourceBillEntry e join Kf_ICInventory i on i.HMaterID = e.HMaterID and i.HWHID = @HWHID and i.HQty > 0
-where e.HBillNo = @HSourceBillNo and e.HBillType = @HSourceBillType
+select isnull((select max(t.HInterID) from KF_PonderationBillMain_Temp t where t.HBillNo = @HBillNo and t.HBillType = @HBillType), 0),
+    @HBillNo, @HBillType, l.HMaterID, l.HWHID, l.HSPID, l.HBatchNo, l.HBarCode, l.HQty, l.HSumQtyMust, l.HSourceInterID, l.HSourceEntryID, l.HSourceBillType, l.HSourceBillNo, 0
+from (select e.HMaterID, i.HWHID, i.HSPID, i.HBatchNo, i.HBarCode, i.HQty, e.HQty HSumQtyMust, e.HInterID HSourceInterID, e.HEntryID HSourceEntryID, e.HBillType HSourceBillType, e.HBillNo HSourceBillNo
+    from WMS_SourceBillEntry e join Kf_ICInventory i on i.HMaterID = e.HMaterID and i.HWHID = @HWHID and i.HQty > 0
+    where e.HBillNo = @HSourceBillNo and e.HBillType = @HSourceBillType
+    union all
+    select e.HMaterID, @HWHID, e.HSPID, '', '', 0, e.HQty, e.HInterID, e.HEntryID, e.HBillType, e.HBillNo
+    from WMS_SourceBillEntry e where e.HBillNo = @HSourceBillNo and e.HBillType = @HSourceBillType) l
 GO

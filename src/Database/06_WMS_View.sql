@@ -44,7 +44,7 @@ select HInterID, HBillNo, HBillType, HMaker, sum(HQty) HQty, count(*) HBarCodeCo
 from KF_PonderationBillMain_Temp
 group by HInterID, HBillNo, HBillType, HMaker
 GO
--- 先进先出清单（未关闭的行）
+-- 先进先出清单（未关闭的库存条码行；HQty=0的源单行只供按数量扫描）
 create view h_v_Kf_ICInventory_FIFO_Tmp as
 select f.HInterID, f.HBillNo, f.HBillType, f.HMaterID, m.HNumber HMaterNumber, m.HName HMaterName, m.HModel HMaterModel,
     f.HWHID, w.HName HWHName, f.HSPID, sp.HName HSPName, f.HBatchNo, f.HBarCode, f.HQty, f.HSumQtyMust,
@@ -53,7 +53,7 @@ from Kf_ICInventory_FIFO_Tmp f
 left join h_v_IF_Material m on m.HItemID = f.HMaterID
 left join h_v_IF_Warehouse w on w.HItemID = f.HWHID
 left join h_v_IF_StockPlace sp on sp.HItemID = f.HSPID
-where f.HlineStatus = 0
+where f.HlineStatus = 0 and f.HQty > 0
 GO
 -- 先进先出清单，带本单已扫数量
 create view h_v_Kf_ICInventory_FIFO_Tmp_New as
@@ -65,7 +65,7 @@ from Kf_ICInventory_FIFO_Tmp f
 left join h_v_IF_Material m on m.HItemID = f.HMaterID
 left join h_v_IF_Warehouse w on w.HItemID = f.HWHID
 left join h_v_IF_StockPlace sp on sp.HItemID = f.HSPID
-where f.HlineStatus = 0
+where f.HlineStatus = 0 and f.HQty > 0
 GO
 -- 一次性出库：扫描条码及其客户料号（K3客户物料对应表）
 create view h_v_K3_GetCusAndBarCodeList as
@@ -313,15 +313,15 @@ GO
 -- 先进先出检查：扫描的批次须在先进先出清单中，且数量不超出清单
 create procedure h_p_Kf_ICInventory_FIFO_Tmp_Check @HInterID bigint, @HBillType varchar(50) as
 select case when exists (select 1 from KF_PonderationBillMain_Temp t where t.HInterID = @HInterID and t.HBillType = @HBillType and t.HQty > 0
-            and not exists (select 1 from Kf_ICInventory_FIFO_Tmp f where f.HInterID = t.HInterID and f.HBillType = t.HBillType and f.HlineStatus = 0
+            and not exists (select 1 from Kf_ICInventory_FIFO_Tmp f where f.HInterID = t.HInterID and f.HBillType = t.HBillType and f.HlineStatus = 0 and f.HQty > 0
                 and f.HMaterID = t.HMaterID and f.HBatchNo = t.HBatchNo)) then 1
-        when exists (select 1 from Kf_ICInventory_FIFO_Tmp f where f.HInterID = @HInterID and f.HBillType = @HBillType and f.HlineStatus = 0
+        when exists (select 1 from Kf_ICInventory_FIFO_Tmp f where f.HInterID = @HInterID and f.HBillType = @HBillType and f.HlineStatus = 0 and f.HQty > 0
             and (select isnull(sum(t.HQty), 0) from KF_PonderationBillMain_Temp t where t.HInterID = f.HInterID and t.HBillType = f.HBillType and t.HBarCode = f.HBarCode) > f.HQty) then 1
         else 0 end HBack,
     case when exists (select 1 from KF_PonderationBillMain_Temp t where t.HInterID = @HInterID and t.HBillType = @HBillType and t.HQty > 0
-            and not exists (select 1 from Kf_ICInventory_FIFO_Tmp f where f.HInterID = t.HInterID and f.HBillType = t.HBillType and f.HlineStatus = 0
+            and not exists (select 1 from Kf_ICInventory_FIFO_Tmp f where f.HInterID = t.HInterID and f.HBillType = t.HBillType and f.HlineStatus = 0 and f.HQty > 0
                 and f.HMaterID = t.HMaterID and f.HBatchNo = t.HBatchNo)) then '扫描的批次不在先进先出清单中，请先出早批次！'
-        when exists (select 1 from Kf_ICInventory_FIFO_Tmp f where f.HInterID = @HInterID and f.HBillType = @HBillType and f.HlineStatus = 0
+        when exists (select 1 from Kf_ICInventory_FIFO_Tmp f where f.HInterID = @HInterID and f.HBillType = @HBillType and f.HlineStatus = 0 and f.HQty > 0
             and (select isnull(sum(t.HQty), 0) from KF_PonderationBillMain_Temp t where t.HInterID = f.HInterID and t.HBillType = f.HBillType and t.HBarCode = f.HBarCode) > f.HQty) then '扫描数量超出先进先出清单数量！'
         else '' end HBackRemark
 GO
