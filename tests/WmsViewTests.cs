@@ -41,6 +41,99 @@ namespace Tests
             return Convert.ToDouble(ds.Tables[0].Rows[iRow][sCol]);
         }
 
+        // Bills made as the system makes them: source lines imported by AddNew_Source (due rows), barcodes scanned by AddNew.
+        // Bill 700: material 1 due 12, scanned B1 5 + B2 4 (L1); material 2 due 30, scanned BC-B1 7 (L5).
+        // Bill 703: material 1 due 20 and 30, scanned B3 25. BC-B2 (material 2, L6) is not scanned.
+        static void ImportAndScan()
+        {
+            Seed();
+            TestDb.Exec("update Gy_BarCodeBill set HBarCodeType='唯一条码'");
+            TestDb.Exec("insert into Gy_BarCodeBill (HBarCode, HMaterID, HBatchNo, HQty, HBarCodeType) values ('B3', 1, 'L1', 25, '唯一条码')");
+            TestDb.Exec("insert into Gy_BarCodeBill (HBarCode, HMaterID, HBatchNo, HQty, HBarCodeType) values ('BC-B1', 2, 'L5', 7, '唯一条码')");
+            TestDb.Exec("insert into Gy_BarCodeBill (HBarCode, HMaterID, HBatchNo, HQty, HBarCodeType) values ('BC-B2', 2, 'L6', 12, '唯一条码')");
+            TestDb.Exec("insert into K3_WMS_SourceBillEntry (HBillNo, HBillType, HInterID, HEntryID, HMaterID, HQty) values"
+                + " ('SO700', '81', 70, 1, 1, 12), ('SO700', '81', 70, 2, 2, 30), ('SO703', '81', 73, 1, 1, 20), ('SO703', '81', 73, 2, 1, 30)");
+            TestDb.Exec("insert into K3_CusMaterial (HCusID, HMaterID, HCusMaterNumber) values (9, 1, 'C-001'), (9, 2, 'C-002')");
+            ClsKF_PonderationBillMain_Temp_Ctl oCtl = new ClsKF_PonderationBillMain_Temp_Ctl();
+            string sReturn = "";
+            Assert.True(oCtl.AddNew_Source(700, "OUT700", "1204", "SO700", "81", "0", ref sReturn), sReturn);
+            Assert.True(oCtl.AddNew_Source(703, "OUT703", "1204", "SO703", "81", "0", ref sReturn), sReturn);
+            foreach (string sScan in new[] { "700 B1 1 L1 5", "700 B2 1 L1 4", "700 BC-B1 2 L5 7", "703 B3 1 L1 25" })
+            {
+                string[] a = sScan.Split(' ');
+                oCtl = new ClsKF_PonderationBillMain_Temp_Ctl();
+                oCtl.oModel.HInterID = long.Parse(a[0]);
+                oCtl.oModel.HBillNo = "OUT" + a[0];
+                oCtl.oModel.HBillType = "1204";
+                oCtl.oModel.HBarCode = a[1];
+                oCtl.oModel.HMaterID = long.Parse(a[2]);
+                oCtl.oModel.HBatchNo = a[3];
+                oCtl.oModel.HQty = double.Parse(a[4]);
+                oCtl.oModel.HWhID = 1;
+                oCtl.oModel.HStockPlaceID = 11;
+                oCtl.oModel.HMaker = "tester";
+                Assert.True(oCtl.AddNew(ref sReturn), sReturn);
+            }
+        }
+
+        [Fact]
+        public void ImportedBillsSumDueFromDueRowsAndScannedFromScannedRows()
+        {
+            ImportAndScan();
+            ClsKF_PonderationBillMain_Temp_View oView = new ClsKF_PonderationBillMain_Temp_View();
+            string sMould = "N", sFIFO = "N", sErr = "";
+
+            // per material and source line: due 12 / 30, scanned 9 / 7; bill 703's second line, not scanned yet, is listed
+            DataSet ds = oView.GetBillEntry_TmpList(700, "OUT700", "1204", ref sMould, ref sFIFO, ref sErr);
+            Assert.Equal(2, ds.Tables[0].Rows.Count);
+            Assert.Equal("12 9 2", Num(ds, "HQtyMust") + " " + Num(ds, "HQty") + " " + Num(ds, "HBarCodeCount"));
+            Assert.Equal("30 7 1", Num(ds, "HQtyMust", 1) + " " + Num(ds, "HQty", 1) + " " + Num(ds, "HBarCodeCount", 1));
+            ds = oView.GetBillEntry_TmpList(703, "OUT703", "1204", ref sMould, ref sFIFO, ref sErr);
+            Assert.Equal(2, ds.Tables[0].Rows.Count);
+            Assert.Equal("30 0", Num(ds, "HQtyMust") + " " + Num(ds, "HQty"));
+
+            ds = oView.GetInfoByID_View_Sum(700, "1204", " and HMaterID=1");
+            Assert.Equal("12 9 2", Num(ds, "HQtyMust") + " " + Num(ds, "HQty") + " " + Num(ds, "HBarCodeCount"));
+            Assert.Equal(50, Num(oView.GetInfoByID_View_Sum(703, "1204", ""), "HQtyMust"));
+
+            // one row per bill, counting the scanned barcodes
+            ds = oView.GetInfoByID_View("1204", " order by HInterID");
+            Assert.Equal(2, ds.Tables[0].Rows.Count);
+            Assert.Equal("3 16 tester", Num(ds, "HBarCodeCount") + " " + Num(ds, "HQty") + " " + ds.Tables[0].Rows[0]["HMaker"]);
+            ds = oView.GetKf_PonderationBillMain_TempList("1204", "OUT700");
+            Assert.Equal(1, ds.Tables[0].Rows.Count);
+            Assert.Equal(3, Num(ds, "HBarCodeCount"));
+
+            Assert.Equal(3, oView.GetCusAndBarCodeByID_View(700, " and HCusID=9").Tables[0].Rows.Count);
+        }
+
+        [Fact]
+        public void ImportedBillsQuantityChecksUseTheDueRowsAndTheBarcodesBatch()
+        {
+            ImportAndScan();
+            Stock(2, 1, 11, "L6", "BC-B2", 12);
+            TestDb.Exec("insert into K3_ICInventory (HMaterID, HWHID, HSPID, HBatchNo, HQty) values (2, 1, 11, 'L6', 12), (2, 1, 11, 'L5', 7)");
+            Scan("KF_PonderationBillMain_Audit_Temp", 900, "AUD900", "BC-B1", 2, "L5", 1, 11, 20);
+            ClsKF_PonderationBillMain_Temp_View oView = new ClsKF_PonderationBillMain_Temp_View();
+            ClsKF_PonderationBillMain_Audit_Temp_View oAudit = new ClsKF_PonderationBillMain_Audit_Temp_View();
+            long lWh = 0, lSP = 0;
+
+            // due 12 with 9 scanned: 3 remain; bill 703: due 20 + 30 with 25 scanned: 25 remain
+            double dRel = 5;
+            Assert.False(oView.CheckQtyByBarCodeBill(700, "1204", "L1", "B1", ref dRel));
+            Assert.Equal(3, dRel);
+            dRel = 10;
+            Assert.True(oView.CheckQtyByBarCodeBill(703, "1204", "", "B3", ref dRel));
+            Assert.Equal(10, dRel);
+
+            // K3 holds 12 of L6; the 7 (20 on the audit bill) of L5 scanned are another batch
+            Assert.True(oView.CheckQtyByBarCode(700, "1204", "BC-B2", ref lWh, ref lSP, 10, ref dRel));
+            Assert.Equal(10, dRel);
+            lWh = 0; lSP = 0;
+            Assert.True(oAudit.CheckQtyByBarCode(900, "1204", "BC-B2", ref lWh, ref lSP, 1, ref dRel));
+            Assert.Equal(1, dRel);
+        }
+
         [Fact]
         public void ScanTableQueriesListDetailAndSumTheScannedLines()
         {
@@ -212,7 +305,8 @@ namespace Tests
             Assert.False(oView.CheckQtyByBarCode(100, "1204", "B1", ref lWh, ref lSP, 1, ref dRel));
             Assert.Equal(0, dRel);
             // what this bill has scanned already is taken off: 10 - 6 in WMS, 8 - 6 in K3
-            Scan("KF_PonderationBillMain_Temp", 100, "OUT001", "B1", 1, "L1", 1, 11, 6, ",HQtyMust", ",10");
+            Scan("KF_PonderationBillMain_Temp", 100, "OUT001", "B1", 1, "L1", 1, 11, 6);
+            Scan("KF_PonderationBillMain_Temp", 100, "OUT001", "", 1, "", 0, 0, 0, ",HQtyMust", ",10");   // the source line's due row
             lWh = 0;
             Assert.False(oView.CheckQtyByBarCode(100, "1204", "B1", ref lWh, ref lSP, 3, ref dRel));
             Assert.Equal(2, dRel);

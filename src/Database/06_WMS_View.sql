@@ -30,19 +30,19 @@ left join h_v_IF_Warehouse w on w.HItemID = t.HWhID
 left join h_v_IF_StockPlace sp on sp.HItemID = t.HStockPlaceID
 group by t.HInterID, t.HBillType, t.HMaterID, m.HNumber, m.HName, t.HWhID, w.HName, t.HStockPlaceID, sp.HName, t.HSCWHID, t.HOutStockPlaceID
 GO
--- 按物料汇总
+-- 按物料汇总：应扫数量取应扫行（HQty=0）之和，条码数只数扫描行
 create view h_v_KF_PonderationBillMain_Temp_Sum as
 select t.HInterID, t.HBillType, t.HMaterID, m.HNumber HMaterNumber, m.HName HMaterName, m.HModel HMaterModel,
-    sum(t.HQty) HQty, max(t.HQtyMust) HQtyMust, count(*) HBarCodeCount
+    sum(t.HQty) HQty, sum(case when t.HQty = 0 then t.HQtyMust else 0 end) HQtyMust, sum(case when t.HQty <> 0 then 1 else 0 end) HBarCodeCount
 from KF_PonderationBillMain_Temp t
 left join h_v_IF_Material m on m.HItemID = t.HMaterID
 group by t.HInterID, t.HBillType, t.HMaterID, m.HNumber, m.HName, m.HModel
 GO
--- 脱机单据列表：每张扫描单一行
+-- 脱机单据列表：每张扫描单一行（应扫行没有制单人，取扫描人）
 create view h_v_KF_PonderationBillMain_Temp_OffLine as
-select HInterID, HBillNo, HBillType, HMaker, sum(HQty) HQty, count(*) HBarCodeCount, max(HMakeDate) HMakeDate
+select HInterID, HBillNo, HBillType, max(HMaker) HMaker, sum(HQty) HQty, sum(case when HQty <> 0 then 1 else 0 end) HBarCodeCount, max(HMakeDate) HMakeDate
 from KF_PonderationBillMain_Temp
-group by HInterID, HBillNo, HBillType, HMaker
+group by HInterID, HBillNo, HBillType
 GO
 -- 先进先出清单（未关闭的行）
 create view h_v_Kf_ICInventory_FIFO_Tmp as
@@ -75,6 +75,7 @@ from KF_PonderationBillMain_Temp t
 join K3_CusMaterial c on c.HMaterID = t.HMaterID
 left join h_v_IF_Customer cu on cu.HItemID = c.HCusID
 left join h_v_IF_Material m on m.HItemID = t.HMaterID
+where t.HQty <> 0
 GO
 -- 稽核临时表：每条扫描行
 create view h_v_KF_PonderationBillMain_Audit_Temp as
@@ -110,16 +111,28 @@ select HInterID, HBillNo, HBillType, HMaker, sum(HQty) HQty, count(*) HBarCodeCo
 from KF_PonderationBillMain_Audit_Temp
 group by HInterID, HBillNo, HBillType, HMaker
 GO
--- 单据物料明细（按物料、批次、仓库、仓位、源单行汇总），带系统参数开关
+-- 单据物料明细（扫描行按物料、批次、仓库、仓位、源单行汇总，应扫数量取该源单行的应扫行；未扫的应扫行单列），带系统参数开关
 create procedure h_p_WMS_BillEntryTmpList @HInterID bigint, @HBillType varchar(50), @HMouldManagerCtl varchar(1), @HFIFOCtl varchar(1), @HSimpleMode varchar(1) as
 select t.HInterID, t.HBillType, t.HMaterID, m.HNumber HMaterNumber, m.HName HMaterName, m.HModel HMaterModel, t.HBatchNo, t.HWhID, t.HStockPlaceID,
-    t.HSourceInterID, t.HSourceEntryID, t.HSourceBillNo, max(t.HQtyMust) HQtyMust, sum(t.HQty) HQty, count(*) HBarCodeCount,
+    t.HSourceInterID, t.HSourceEntryID, t.HSourceBillNo,
+    (select isnull(sum(d.HQtyMust), 0) from KF_PonderationBillMain_Temp d where d.HInterID = t.HInterID and d.HBillType = t.HBillType and d.HQty = 0
+        and d.HMaterID = t.HMaterID and d.HSourceInterID = t.HSourceInterID and d.HSourceEntryID = t.HSourceEntryID) HQtyMust,
+    sum(t.HQty) HQty, count(*) HBarCodeCount,
     @HMouldManagerCtl HMouldManagerCtl, @HFIFOCtl HFIFOCtl, @HSimpleMode HSimpleMode
 from KF_PonderationBillMain_Temp t
 left join h_v_IF_Material m on m.HItemID = t.HMaterID
 where t.HInterID = @HInterID and t.HBillType = @HBillType and t.HQty <> 0
 group by t.HInterID, t.HBillType, t.HMaterID, m.HNumber, m.HName, m.HModel, t.HBatchNo, t.HWhID, t.HStockPlaceID, t.HSourceInterID, t.HSourceEntryID, t.HSourceBillNo
-order by t.HMaterID, t.HBatchNo
+union all
+select d.HInterID, d.HBillType, d.HMaterID, m.HNumber, m.HName, m.HModel, d.HBatchNo, d.HWhID, d.HStockPlaceID,
+    d.HSourceInterID, d.HSourceEntryID, d.HSourceBillNo, sum(d.HQtyMust), 0, 0, @HMouldManagerCtl, @HFIFOCtl, @HSimpleMode
+from KF_PonderationBillMain_Temp d
+left join h_v_IF_Material m on m.HItemID = d.HMaterID
+where d.HInterID = @HInterID and d.HBillType = @HBillType and d.HQty = 0
+    and not exists (select 1 from KF_PonderationBillMain_Temp t where t.HInterID = d.HInterID and t.HBillType = d.HBillType and t.HQty <> 0
+        and t.HMaterID = d.HMaterID and t.HSourceInterID = d.HSourceInterID and t.HSourceEntryID = d.HSourceEntryID)
+group by d.HInterID, d.HBillType, d.HMaterID, m.HNumber, m.HName, m.HModel, d.HBatchNo, d.HWhID, d.HStockPlaceID, d.HSourceInterID, d.HSourceEntryID, d.HSourceBillNo
+order by HMaterID, HBatchNo
 GO
 -- 本人、本货主未完成的扫描单
 create procedure h_p_KF_GetPonderationBillMain_TempList_New @HBillType varchar(50), @HMaker nvarchar(50), @HOWNERID bigint as
@@ -151,20 +164,23 @@ GO
 create procedure h_p_IF_ICInventory_WMS_GetWHAndSP @HInterID bigint, @HBillType varchar(50), @HBarCode varchar(100), @HWHID bigint, @HSPID bigint as
 select k.HWHID HWhID, k.HSPID,
     sum(k.HQty) - (select isnull(sum(t.HQty), 0) from KF_PonderationBillMain_Temp t where t.HInterID = @HInterID and t.HBillType = @HBillType
-        and t.HMaterID = b.HMaterID and t.HWhID = k.HWHID and t.HStockPlaceID = k.HSPID) HKFQty
+        and t.HMaterID = b.HMaterID and (t.HBatchNo = b.HBatchNo or b.HBatchNo = '') and t.HWhID = k.HWHID and t.HStockPlaceID = k.HSPID) HKFQty
 from K3_ICInventory k
 join Gy_BarCodeBill b on b.HMaterID = k.HMaterID and (k.HBatchNo = b.HBatchNo or b.HBatchNo = '')
 where b.HBarCode = @HBarCode and k.HWHID = @HWHID and k.HSPID = @HSPID
-group by k.HWHID, k.HSPID, b.HMaterID
+group by k.HWHID, k.HSPID, b.HMaterID, b.HBatchNo
 GO
--- 每单最多可出数量：超出源单应发数量时返回剩余可出数量
+-- 每单最多可出数量：条码物料的应扫行（HQty=0）数量之和减已扫数量，超出时返回剩余可出数量；
+-- 应扫行写明该批次时只算该批次的应扫行和扫描行
 create procedure h_p_Kf_CheckBarCodeQty @HInterID bigint, @HBillType varchar(50), @HBatchNo varchar(50), @HBarCode varchar(100), @HQty float as
-select max(t.HQtyMust) - sum(t.HQty) HQtyMust
+select sum(case when t.HQty = 0 then t.HQtyMust else 0 end) - sum(t.HQty) HQtyMust
 from KF_PonderationBillMain_Temp t
 join Gy_BarCodeBill b on b.HMaterID = t.HMaterID
-where b.HBarCode = @HBarCode and t.HInterID = @HInterID and t.HBillType = @HBillType and (t.HBatchNo = @HBatchNo or @HBatchNo = '')
+where b.HBarCode = @HBarCode and t.HInterID = @HInterID and t.HBillType = @HBillType
+    and (t.HBatchNo = @HBatchNo or not exists (select 1 from KF_PonderationBillMain_Temp d where d.HInterID = t.HInterID and d.HBillType = t.HBillType
+        and d.HMaterID = t.HMaterID and d.HQty = 0 and d.HBatchNo = @HBatchNo and @HBatchNo <> ''))
 group by t.HMaterID
-having max(t.HQtyMust) > 0 and @HQty > max(t.HQtyMust) - sum(t.HQty)
+having sum(case when t.HQty = 0 then t.HQtyMust else 0 end) > 0 and @HQty > sum(case when t.HQty = 0 then t.HQtyMust else 0 end) - sum(t.HQty)
 GO
 -- 条码在仓库、仓位的WMS库存（6参：辅助属性、批号、计划跟踪号；4参时第4个参数是批号）
 create procedure h_p_KF_ICInventory_WMS @HBarCode varchar(100), @HWHID bigint, @HSPID bigint, @HAuxPropID varchar(50), @HBatchNo varchar(50) = null, @HMTONo varchar(50) = null as
@@ -231,13 +247,13 @@ GO
 create procedure h_p_KF_PonderationBillMain_Temp_FIFO_Bill @HBillNo varchar(50), @HBillType varchar(50) as
 select * from h_v_Kf_ICInventory_FIFO_Tmp_New where HBillNo = @HBillNo and HBillType = @HBillType order by HMaterID, HBatchNo, HBarCode
 GO
--- 扫描单列表（sWhere 当作单号或条码）
+-- 扫描单列表（sWhere 当作单号或条码），每张扫描单一行
 create procedure h_p_KF_GetPonderationBillMain_TempList @HBillType varchar(50), @HWhere varchar(4000) as
-select HInterID, HBillNo, HBillType, HMaker, sum(HQty) HQty, count(*) HBarCodeCount, max(HMakeDate) HMakeDate
+select HInterID, HBillNo, HBillType, max(HMaker) HMaker, sum(HQty) HQty, sum(case when HQty <> 0 then 1 else 0 end) HBarCodeCount, max(HMakeDate) HMakeDate
 from KF_PonderationBillMain_Temp
 where HBillType = @HBillType
     and (ltrim(rtrim(@HWhere)) = '' or ltrim(@HWhere) like 'and %' or ltrim(@HWhere) like 'where %' or HBillNo = @HWhere or HBarCode = @HWhere)
-group by HInterID, HBillNo, HBillType, HMaker
+group by HInterID, HBillNo, HBillType
 order by HInterID
 GO
 -- 换箱：扫描单的条码行（sWhere 当作单号或条码）
@@ -348,11 +364,11 @@ GO
 create procedure h_p_K3_ICInventory_WMS_GetWHAndSP_Audit @HInterID bigint, @HBillType varchar(50), @HBarCode varchar(100), @HWHID bigint, @HSPID bigint as
 select k.HWHID HWhID, k.HSPID,
     sum(k.HQty) - (select isnull(sum(t.HQty), 0) from KF_PonderationBillMain_Audit_Temp t where t.HInterID = @HInterID and t.HBillType = @HBillType
-        and t.HMaterID = b.HMaterID and t.HWhID = k.HWHID and t.HStockPlaceID = k.HSPID) HKFQty
+        and t.HMaterID = b.HMaterID and (t.HBatchNo = b.HBatchNo or b.HBatchNo = '') and t.HWhID = k.HWHID and t.HStockPlaceID = k.HSPID) HKFQty
 from K3_ICInventory k
 join Gy_BarCodeBill b on b.HMaterID = k.HMaterID and (k.HBatchNo = b.HBatchNo or b.HBatchNo = '')
 where b.HBarCode = @HBarCode and k.HWHID = @HWHID and k.HSPID = @HSPID
-group by k.HWHID, k.HSPID, b.HMaterID
+group by k.HWHID, k.HSPID, b.HMaterID, b.HBatchNo
 GO
 -- 稽核：条码是否已在本稽核单
 create procedure h_p_KF_CheckInfoByBarCode_Audit @HInterID bigint, @HBarCode varchar(100) as
