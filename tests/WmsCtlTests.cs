@@ -108,6 +108,12 @@ namespace Tests
 
             Assert.Equal("10", Cols("HBarCode='BATCH1'", "HQty"));
             Assert.Equal("3 900 SRC900", Cols("HBarCode='U1'", "HQty, HSourceInterID, HSourceBillNo"));
+
+            // a weighed material's due quantity is not rounded
+            DueLine(101, "24", 12, 2.5, 900, 2);
+            BarCode("BATCH2", 12, "L3", 3);
+            Assert.True(Scan(101, "24", 12, "BATCH2", 3).AddNew(ref sReturn), sReturn);
+            Assert.Equal("2.5", Cols("HBarCode='BATCH2'", "HQty"));
         }
 
         [Fact]
@@ -147,6 +153,7 @@ namespace Tests
             BarCode("BATCH1", 11, "L1", 20);
             TestDb.Exec("insert into " + Temp + " (HInterID, HBillType, HMaterID, HQty, HSourceInterID, HSourceEntryID, HBarCode) values (100,'24',11,4,900,1,'OLD')");
             string sReturn = "";
+            double dQty;
 
             ClsKF_PonderationBillMain_Temp_Ctl oCtl = Scan(100, "24", 11, "BATCH1", 0, 900, 1);
             oCtl.oModel.HQtyMust = 10;
@@ -185,6 +192,15 @@ namespace Tests
             Assert.False(Scan(120, "24", 11, "BATCH1", 0).AddNew_CheckAdd(2, ref sReturn));
             Assert.Equal("扫描数量总和不能大于实际数量！", sReturn);
             Assert.Equal("3 950 SRC950,7 950 SRC950", All("HInterID=120 and HQty<>0", "HQty, HSourceInterID, HSourceBillNo"));
+
+            // a barcode with a quote in it is checked, scanned and deleted like any other
+            BarCode("Q''1", 11, "L9", 2);
+            dQty = 0;
+            Assert.True(new ClsKF_PonderationBillMain_Temp_Ctl().IsBarCode("Q'1", "24", false, ref dQty, ref sReturn), sReturn);
+            Assert.True(Scan(130, "24", 11, "Q'1", 2).AddNew_Source(0, ref sReturn), sReturn);
+            Assert.False(oCtl.IsBarCode("Q'1", 130, "24"));
+            Assert.True(oCtl.DeleteBill(130, "W130", "24", "Q'1"));
+            Assert.Equal(0, Count(Temp, "HInterID=130"));
         }
 
         [Fact]
@@ -378,6 +394,9 @@ namespace Tests
             Assert.Equal("您扫描的源单已经被关联！不能再次操作！", sReturn);
             Assert.False(oCtl.AddNew_Source(101, "WIN101", "1201", "PO999", "71", "0", ref sReturn));
             Assert.Equal("输入源单信息不准确，请输入较完整的单据号！", sReturn);
+            K3Line("PO''02", "71", 901, 1, 11, 7, 3);
+            Assert.True(oCtl.AddNew_Source(101, "WIN101", "1201", "PO'02", "71", "0", ref sReturn), sReturn);
+            Assert.Equal("7 PO'02", Cols("HInterID=101", "HQtyMust, HSourceBillNo"));
 
             // production BOM complement: plan mode must match; due = unit usage x sets
             Assert.False(oCtl.AddNew_Source_MateOut(102, "MO102", "1204", "PP001", "88", "0", "tester", 3, 2, ref sReturn));

@@ -217,6 +217,15 @@ namespace Tests
             Assert.Null(oView.Get_ICInventoryByBarCodeList("B2", 1, 0, ""));
             Assert.Equal(2, oView.Get_ICInventoryByMaterID(1, 0, "").Tables[0].Rows.Count);
             Assert.Equal("原料仓", oView.Get_ICInventoryByMaterID(1, 2, "").Tables[0].Rows[0]["HWHName"]);
+
+            // a barcode or a place code with a quote in it
+            TestDb.Exec("insert into K3_StockPlace (HItemID, HNumber, HName) values (13, 'SP''03', '三号位')");
+            TestDb.Exec("insert into Gy_BarCodeBill (HBarCode, HMaterID, HBatchNo, HQty) values ('B''7', 1, 'L1', 3)");
+            Stock(1, 1, 13, "L1", "B''7", 3);
+            Assert.Equal(3, Num(oView.GetMaterByBarCode_View("B'7"), "HKFQty"));
+            Assert.Equal(3, oView.GetICInventoryByBarCode_View("B'7").Tables[0].Rows.Count);
+            Assert.Equal("B'7", oView.GetMaterByBarCodeSP_View("SP'03").Tables[0].Rows[0]["HBarCode"]);
+            Assert.Equal(3, Num(oView.GetICInventoryByBarCodeSP_View("SP'03"), "HQty"));
         }
 
         [Fact]
@@ -295,6 +304,13 @@ namespace Tests
             Assert.Equal(5, dRel);
             Assert.Equal(1, lWh);
             Assert.Equal(11, lSP);
+            // as much as WMS holds (10) is still more than K3 holds (8): K3's quantity
+            Assert.False(oView.CheckQtyByBarCode(100, "1204", "B1", ref lWh, ref lSP, 10, ref dRel));
+            Assert.Equal(8, dRel);
+            Assert.False(oView.CheckQtyByBarCode("B1", 1, 11, 0, "L1", "", 10, ref dRel));
+            Assert.Equal(8, dRel);
+            Assert.False(oAudit.CheckQtyByBarCode("B1", 1, 11, "L1", 10, ref dRel));
+            Assert.Equal(8, dRel);
             // more than K3 holds (8) but less than WMS (10): K3's quantity; more than both: K3's quantity
             Assert.False(oView.CheckQtyByBarCode(100, "1204", "B1", ref lWh, ref lSP, 9, ref dRel));
             Assert.Equal(8, dRel);

@@ -73,12 +73,12 @@ namespace DAL
                     sRelQty = (double)MRelQtyK3;
                     return false;
                 }
-                if (sQty > MRelQtyWMS && sQty < MRelQtyK3)
+                if (sQty > MRelQtyWMS && sQty <= MRelQtyK3)
                 {
                     sRelQty = (double)MRelQtyWMS;
                     return false;
                 }
-                if (sQty < MRelQtyWMS && sQty > MRelQtyK3)
+                if (sQty <= MRelQtyWMS && sQty > MRelQtyK3)
                 {
                     sRelQty = (double)MRelQtyK3;
                     return false;
@@ -122,12 +122,12 @@ namespace DAL
                     sRelQty = (double)MRelQtyK3;
                     return false;
                 }
-                if (sQty > MRelQtyWMS && sQty < MRelQtyK3)
+                if (sQty > MRelQtyWMS && sQty <= MRelQtyK3)
                 {
                     sRelQty = (double)MRelQtyWMS;
                     return false;
                 }
-                if (sQty < MRelQtyWMS && sQty > MRelQtyK3)
+                if (sQty <= MRelQtyWMS && sQty > MRelQtyK3)
                 {
                     sRelQty = (double)MRelQtyK3;
                     return false;
@@ -447,7 +447,7 @@ namespace DAL
         {
             try
             {
-                DataSet OleDs = oCn.RunProcReturn("exec  h_p_KF_GetPonderationBillMain_Audit_TempList '" + SqlStr(sBillType) + "','" + sWhere + "'", "h_p_KF_GetPonderationBillMain_Audit_TempList", ref ClsPub.sExeReturnInfo);
+                DataSet OleDs = oCn.RunProcReturn("exec  h_p_KF_GetPonderationBillMain_Audit_TempList '" + SqlStr(sBillType) + "',@sWhere", "h_p_KF_GetPonderationBillMain_Audit_TempList", ref ClsPub.sExeReturnInfo, new { sWhere });
                 if (OleDs.Tables[0].Rows.Count == 0)
                 {
                     return null;
@@ -464,7 +464,7 @@ namespace DAL
         {
             try
             {
-                DataSet OleDs = oCn.RunProcReturn("exec  h_p_KF_GetPonderationBillMain_Audit_TempList_ChangeBox '" + SqlStr(sBillType) + "','" + sWhere + "'", "h_p_KF_GetPonderationBillMain_Audit_TempList_ChangeBox", ref ClsPub.sExeReturnInfo);
+                DataSet OleDs = oCn.RunProcReturn("exec  h_p_KF_GetPonderationBillMain_Audit_TempList_ChangeBox '" + SqlStr(sBillType) + "',@sWhere", "h_p_KF_GetPonderationBillMain_Audit_TempList_ChangeBox", ref ClsPub.sExeReturnInfo, new { sWhere });
                 if (OleDs.Tables[0].Rows.Count == 0)
                 {
                     return null;
@@ -481,7 +481,7 @@ namespace DAL
         {
             try
             {
-                DataSet OleDs = oCn.RunProcReturn(" exec h_p_KF_ICInventory_BarCodeMater_Main '" + sWhere + "'", "h_p_KF_ICInventory_BarCodeMater_Main", ref ClsPub.sExeReturnInfo);
+                DataSet OleDs = oCn.RunProcReturn(" exec h_p_KF_ICInventory_BarCodeMater_Main @sWhere", "h_p_KF_ICInventory_BarCodeMater_Main", ref ClsPub.sExeReturnInfo, new { sWhere });
                 if (OleDs.Tables[0].Rows.Count == 0)
                 {
                     return null;
@@ -498,7 +498,7 @@ namespace DAL
         {
             try
             {
-                DataSet OleDs = oCn.RunProcReturn(" exec h_p_KF_ICInventory_BarCodeMater_Sub '" + sWhere + "'", "h_p_KF_ICInventory_BarCodeMater_Sub", ref ClsPub.sExeReturnInfo);
+                DataSet OleDs = oCn.RunProcReturn(" exec h_p_KF_ICInventory_BarCodeMater_Sub @sWhere", "h_p_KF_ICInventory_BarCodeMater_Sub", ref ClsPub.sExeReturnInfo, new { sWhere });
                 if (OleDs.Tables[0].Rows.Count == 0)
                 {
                     return null;
@@ -515,7 +515,7 @@ namespace DAL
         {
             try
             {
-                DataSet OleDs = oCn.RunProcReturn(" exec h_p_KF_ICInventory_BarCodeSP_Sub '"+sWhere+"'", "h_p_KF_ICInventory_BarCodeSP_Sub", ref ClsPub.sExeReturnInfo);
+                DataSet OleDs = oCn.RunProcReturn(" exec h_p_KF_ICInventory_BarCodeSP_Sub @sWhere", "h_p_KF_ICInventory_BarCodeSP_Sub", ref ClsPub.sExeReturnInfo, new { sWhere });
                 if (OleDs.Tables[0].Rows.Count == 0)
                 {
                     return null;
@@ -532,7 +532,7 @@ namespace DAL
         {
             try
             {
-                DataSet OleDs = oCn.RunProcReturn(" exec h_p_KF_ICInventory_BarCodeSP_Main '" + sWhere + "'", "h_p_KF_ICInventory_BarCodeSP_Main", ref ClsPub.sExeReturnInfo);
+                DataSet OleDs = oCn.RunProcReturn(" exec h_p_KF_ICInventory_BarCodeSP_Main @sWhere", "h_p_KF_ICInventory_BarCodeSP_Main", ref ClsPub.sExeReturnInfo, new { sWhere });
                 if (OleDs.Tables[0].Rows.Count == 0)
                 {
                     return null;
@@ -585,7 +585,7 @@ namespace DAL
             try
             {
                 DataSet OleDs = oCns.RunProcReturn("exec h_p_Kf_ICInventory_FIFO_Tmp_Check "+InterID.ToString()+",'"+SqlStr(sBillType.ToString())+"'", "h_p_Kf_ICInventory_FIFO_Tmp_Check", ref ClsPub.sExeReturnInfo);
-                if (OleDs.Tables[0].Rows.Count == 0||OleDs==null)
+                if (OleDs == null || OleDs.Tables[0].Rows.Count == 0)
                 {
                     oCns.CnClose();
                     oCns.CnDispose();
@@ -607,6 +607,8 @@ namespace DAL
             catch (System.Exception ex)
             {
                 sReturn = ex.Message;
+                oCns.CnClose();
+                oCns.CnDispose();
                 throw ex;
             }
         }

@@ -27,12 +27,14 @@ namespace DAL
             {
                 objCn.BeginTran();
 
-                DataSet dSetTemp = objCn.RunProcReturn("exec h_p_WMS_ICStockBillAndWMS_Delete " + sHInterID.ToString() + ",'" + sHBillNo + "','" + sHBillType + "'", "h_p_WMS_ICStockBillAndWMS_Delete");
+                DataSet dSetTemp = objCn.RunProcReturn("exec h_p_WMS_ICStockBillAndWMS_Delete " + sHInterID.ToString() + ",@sHBillNo,@sHBillType", "h_p_WMS_ICStockBillAndWMS_Delete", new { sHBillNo, sHBillType });
 
                 if (dSetTemp == null || dSetTemp.Tables[0].Rows.Count == 0)
                 {
                     sErrMsg = "撤销单据失败，数据库连接失败！";
                     objCn.RollBack();
+                    objCn.CnClose();
+                    objCn.CnDispose();
                     return false;
                 }
 
@@ -40,12 +42,16 @@ namespace DAL
                 {
                     sErrMsg = ClsPub.isStrNull(dSetTemp.Tables[0].Rows[0]["HRemark"]);
                     objCn.Commit();
+                    objCn.CnClose();
+                    objCn.CnDispose();
                     return true;
                 }
                 else
                 {
                     sErrMsg = ClsPub.isStrNull(dSetTemp.Tables[0].Rows[0]["HRemark"]);
                     objCn.RollBack();
+                    objCn.CnClose();
+                    objCn.CnDispose();
                     return false;
                 }
             }
@@ -55,6 +61,8 @@ namespace DAL
 
                 objCn.RollBack();
 
+                objCn.CnClose();
+                objCn.CnDispose();
                 return false;
             }
         }
@@ -67,7 +75,7 @@ namespace DAL
             try
             {
                 SQLHelper.ClsCN objCn = new ClsCN();
-                DataSet dSetTemp = objCn.RunProcReturn("exec h_p_IF_IsBarCode '" + sBarCode + "'," + sQty.ToString(), "h_p_IF_IsBarCode", ref ClsPub.sExeReturnInfo);
+                DataSet dSetTemp = objCn.RunProcReturn("exec h_p_IF_IsBarCode @sBarCode," + sQty.ToString(), "h_p_IF_IsBarCode", ref ClsPub.sExeReturnInfo, new { sBarCode });
                 if (dSetTemp.Tables[0].Rows.Count == 0)
                 {
                     sQty = sQty;
@@ -105,7 +113,7 @@ namespace DAL
             try
             {
                 SQLHelper.ClsCN objCn = new ClsCN();
-                DataSet dSetTemp = objCn.RunProcReturn("exec h_p_WMS_CheckBarCodeInTemp " + HInterID.ToString() + ",'" + sBarCode + "','" + sBillType + "'", "h_p_WMS_CheckBarCodeInTemp", ref ClsPub.sExeReturnInfo);
+                DataSet dSetTemp = objCn.RunProcReturn("exec h_p_WMS_CheckBarCodeInTemp " + HInterID.ToString() + ",@sBarCode,@sBillType", "h_p_WMS_CheckBarCodeInTemp", ref ClsPub.sExeReturnInfo, new { sBarCode, sBillType });
                 if (dSetTemp.Tables[0].Rows.Count == 0)
                 {
                     objCn.CnClose();
@@ -127,7 +135,7 @@ namespace DAL
             try
             {
                 SQLHelper.ClsCN objCn = new ClsCN();
-                DataSet dSetTemp = objCn.RunProcReturn("exec h_p_WMS_CheckBarCodeInTemp2 " + HInterID.ToString() + ",'" + sBarCode + "','" + sBillType + "'," + HWhID.ToString() + "," + HSPID.ToString() + "," + HSCWHID.ToString() + "," + HSCSPID.ToString()+ "," + HRedBlueflag.ToString(), "h_p_WMS_CheckBarCodeInTemp2", ref ClsPub.sExeReturnInfo);
+                DataSet dSetTemp = objCn.RunProcReturn("exec h_p_WMS_CheckBarCodeInTemp2 " + HInterID.ToString() + ",@sBarCode,@sBillType," + HWhID.ToString() + "," + HSPID.ToString() + "," + HSCWHID.ToString() + "," + HSCSPID.ToString()+ "," + HRedBlueflag.ToString(), "h_p_WMS_CheckBarCodeInTemp2", ref ClsPub.sExeReturnInfo, new { sBarCode, sBillType });
                 if (dSetTemp.Tables[0].Rows.Count == 0)
                 {
                     objCn.CnClose();
@@ -149,7 +157,7 @@ namespace DAL
             try
             {
                 SQLHelper.ClsCN objCn = new ClsCN();
-                DataSet dSetTemp = objCn.RunProcReturn("Select * from KF_PonderationBillMain_Temp Where HInterID=" + HInterID.ToString() + " and HBarCode_Pack='" + sBarCode_Pack + "' and HBillType='" + sBillType + "'", "KF_PonderationBillMain_Temp", ref ClsPub.sExeReturnInfo);
+                DataSet dSetTemp = objCn.RunProcReturn("Select * from KF_PonderationBillMain_Temp Where HInterID=" + HInterID.ToString() + " and HBarCode_Pack=@sBarCode_Pack and HBillType=@sBillType", "KF_PonderationBillMain_Temp", ref ClsPub.sExeReturnInfo, new { sBarCode_Pack, sBillType });
                 if (dSetTemp.Tables[0].Rows.Count == 0)
                 {
                     objCn.CnClose();
@@ -177,7 +185,7 @@ namespace DAL
             try
             {
                 objCn.BeginTran();
-                objCn.RunProc("exec h_p_KF_PonderationBillMain_Temp_Add_Select " + oModel.HInterID.ToString() + ",'" + oModel.HBillNo + "','" + oModel.HBillType + "','" + oModel.HBarCode + "','" + oModel.HMaker + "'," + oModel.HSourceInterID.ToString() + "," + oModel.HSourceEntryID.ToString(), ref ClsPub.sExeReturnInfo);
+                objCn.RunProc("exec h_p_KF_PonderationBillMain_Temp_Add_Select " + oModel.HInterID.ToString() + ",@HBillNo,@HBillType,@HBarCode,@HMaker," + oModel.HSourceInterID.ToString() + "," + oModel.HSourceEntryID.ToString(), ref ClsPub.sExeReturnInfo, oModel);
 
                 objCn.Commit();
                 objCn.CnClose();
@@ -206,11 +214,11 @@ namespace DAL
                     " ,HAuxPropID,HBatchNo,HBarCode,HAddr,HMaker,HMakeDate " +
                     " ,HSourceInterID,HSourceEntryID,HSourceBillType,HSourceBillNo,HMTONo,HSTOCKORGID,HOWNERID " +
                     " ,HRelationInterID,HRelationEntryID,HRelationBillNo,HRedBlueFlag)  " +
-                    " Values(" + this.oModel.HInterID.ToString() + ",'" + this.oModel.HBillNo + "','" + this.oModel.HBillType + "'" + "," + this.oModel.HMaterID.ToString() + "," + this.oModel.HProcID.ToString() + "," + this.oModel.HWhID.ToString() + "," + this.oModel.HSCWHID.ToString() + "," + this.oModel.HStockPlaceID.ToString() + "," + this.oModel.HOutStockPlaceID.ToString() + "," + this.oModel.HGroupID.ToString() + "," + this.oModel.HQty.ToString() + "," + this.oModel.HQtyMust.ToString() + "," + this.oModel.HPieceQty.ToString()
-                    + "," + this.oModel.HAuxPropID.ToString() + ",'" + this.oModel.HBatchNo + "','" + this.oModel.HBarCode + "','" + this.oModel.HAddr + "','" + this.oModel.HMaker + "',getdate()"
-                    + "," + this.oModel.HSourceInterID.ToString() + "," + this.oModel.HSourceEntryID.ToString() + ",'" + this.oModel.HSourceBillType + "','" + this.oModel.HSourceBillNo + "','" + this.oModel.HMTONo + "'," + this.oModel.HSTOCKORGID.ToString() + "," + this.oModel.HOWNERID.ToString()
-                    + "," + this.oModel.HRelationInterID.ToString() + "," + this.oModel.HRelationEntryID.ToString() + ",'" + this.oModel.HRelationBillNo
-                    + "'," + Convert.ToString(this.oModel.HRedBlueFlag ? 1 : 0) + ")", ref ClsPub.sExeReturnInfo);
+                    " Values(" + this.oModel.HInterID.ToString() + ",@HBillNo,@HBillType" + "," + this.oModel.HMaterID.ToString() + "," + this.oModel.HProcID.ToString() + "," + this.oModel.HWhID.ToString() + "," + this.oModel.HSCWHID.ToString() + "," + this.oModel.HStockPlaceID.ToString() + "," + this.oModel.HOutStockPlaceID.ToString() + "," + this.oModel.HGroupID.ToString() + "," + this.oModel.HQty.ToString() + "," + this.oModel.HQtyMust.ToString() + "," + this.oModel.HPieceQty.ToString()
+                    + "," + this.oModel.HAuxPropID.ToString() + ",@HBatchNo,@HBarCode,@HAddr,@HMaker,getdate()"
+                    + "," + this.oModel.HSourceInterID.ToString() + "," + this.oModel.HSourceEntryID.ToString() + ",@HSourceBillType,@HSourceBillNo,@HMTONo," + this.oModel.HSTOCKORGID.ToString() + "," + this.oModel.HOWNERID.ToString()
+                    + "," + this.oModel.HRelationInterID.ToString() + "," + this.oModel.HRelationEntryID.ToString() + ",@HRelationBillNo"
+                    + "," + Convert.ToString(this.oModel.HRedBlueFlag ? 1 : 0) + ")", ref ClsPub.sExeReturnInfo, this.oModel);
 
                 objCn.Commit();
                 objCn.CnClose();
@@ -244,7 +252,7 @@ namespace DAL
                 objCn.BeginTran();
 
                 //判断条码是否系统级唯一条码
-                DataSet dSetTemp23 = objCn.RunProcReturn("select HBarCodeType,HSourceInterID,HSourceEntryID from Gy_BarCodeBill where HBarCode='" + this.oModel.HBarCode + "'", "Gy_BarCodeBill");
+                DataSet dSetTemp23 = objCn.RunProcReturn("select HBarCodeType,HSourceInterID,HSourceEntryID from Gy_BarCodeBill where HBarCode=@HBarCode", "Gy_BarCodeBill", this.oModel);
                 sErpClsID = ClsPub.isStrNull(dSetTemp23.Tables[0].Rows[0]["HBarCodeType"]);
                 HSourceInterID_Temp = ClsPub.isLong(dSetTemp23.Tables[0].Rows[0]["HSourceInterID"]);
                 HSourceEntryID_Temp = ClsPub.isLong(dSetTemp23.Tables[0].Rows[0]["HSourceEntryID"]);
@@ -257,12 +265,18 @@ namespace DAL
                             if ((HSourceInterID + HSourceEntryID != 0) && (HSourceInterID_Temp + HSourceEntryID_Temp) == 0)
                             {
                                 sReturn = "有源单单据，不允许扫描无源单条码！";
+                                objCn.RollBack();
+                                objCn.CnClose();
+                                objCn.CnDispose();
                                 return false;
                             }
 
                             if ((HSourceInterID + HSourceEntryID != 0) && HSourceInterID_Temp.ToString() != HSourceInterID.ToString())
                             {
                                 sReturn = "扫描条码源单，与所选源单不匹配！";
+                                objCn.RollBack();
+                                objCn.CnClose();
+                                objCn.CnDispose();
                                 return false;
                             }
                         }
@@ -270,7 +284,7 @@ namespace DAL
                 }
 
                 //判断此数据已扫数量 （源单追单）
-                dSetTemp = objCn.RunProcReturn("select sum(HQty) HQty from " + this.MvarItemKey + " where HInterID=" + this.oModel.HInterID.ToString() + " and HBillType='" + this.oModel.HBillType + "' and HSourceInterID=" + this.oModel.HSourceInterID.ToString() + " and HSourceEntryID=" + this.oModel.HSourceEntryID.ToString() + "   and HQty <> 0 ", "KF_PonderationBillMain_Temp");
+                dSetTemp = objCn.RunProcReturn("select sum(HQty) HQty from " + this.MvarItemKey + " where HInterID=" + this.oModel.HInterID.ToString() + " and HBillType=@HBillType and HSourceInterID=" + this.oModel.HSourceInterID.ToString() + " and HSourceEntryID=" + this.oModel.HSourceEntryID.ToString() + "   and HQty <> 0 ", "KF_PonderationBillMain_Temp", this.oModel);
 
                 //如果扫描前数据的数量不为0
                 if (this.oModel.HQtyMust != 0)
@@ -283,6 +297,9 @@ namespace DAL
                             if (this.oModel.HQty <= 0)
                             {
                                 sReturn = "扫描数量总和不能大于实际数量！";
+                                objCn.RollBack();
+                                objCn.CnClose();
+                                objCn.CnDispose();
                                 return false;
                             }
                         }
@@ -293,11 +310,17 @@ namespace DAL
                         if (HQtyTemp < 0)
                         {
                             sReturn = "输入的数量不能小于0！";
+                            objCn.RollBack();
+                            objCn.CnClose();
+                            objCn.CnDispose();
                             return false;
                         }
                         if (this.oModel.HQtyMust <= ClsPub.isDoule(dSetTemp.Tables[0].Rows[0]["HQty"]))
                         {
                             sReturn = "扫描数量总和不能大于实际数量！";
+                            objCn.RollBack();
+                            objCn.CnClose();
+                            objCn.CnDispose();
                             return false;
                         }
                         else if (sErpClsID == "唯一条码" && this.oModel.HQty < HQtyTemp)
@@ -318,6 +341,9 @@ namespace DAL
                         if (HQtyTemp < 0)
                         {
                             sReturn = "输入的数量不能小于0！";
+                            objCn.RollBack();
+                            objCn.CnClose();
+                            objCn.CnDispose();
                             return false;
                         }
                         if (sErpClsID == "唯一条码" && this.oModel.HQty < HQtyTemp)
@@ -335,16 +361,16 @@ namespace DAL
                     " ,HAuxPropID,HBatchNo,HBarCode,HAddr,HMaker,HMakeDate " +
                     " ,HSourceInterID,HSourceEntryID,HSourceBillType,HSourceBillNo,HMTONo,HSTOCKORGID,HOWNERID " +
                     " ,HRelationInterID,HRelationEntryID,HRelationBillNo,HRedBlueFlag)  " +
-                    " Values(" + this.oModel.HInterID.ToString() + ",'" + this.oModel.HBillNo + "','" + this.oModel.HBillType + "'" + "," + this.oModel.HMaterID.ToString() + "," + this.oModel.HProcID.ToString() + "," + this.oModel.HWhID.ToString() + "," + this.oModel.HSCWHID.ToString() + "," + this.oModel.HStockPlaceID.ToString() + "," + this.oModel.HOutStockPlaceID.ToString() + "," + this.oModel.HGroupID.ToString() + "," + this.oModel.HQty.ToString() + "," + this.oModel.HQtyMust.ToString() + "," + this.oModel.HPieceQty.ToString()
-                    + "," + this.oModel.HAuxPropID.ToString() + ",'" + this.oModel.HBatchNo + "','" + this.oModel.HBarCode + "','" + this.oModel.HAddr + "','" + this.oModel.HMaker + "',getdate()"
-                    + "," + this.oModel.HSourceInterID.ToString() + "," + this.oModel.HSourceEntryID.ToString() + ",'" + this.oModel.HSourceBillType + "','" + this.oModel.HSourceBillNo + "','" + this.oModel.HMTONo + "'," + this.oModel.HSTOCKORGID.ToString() + "," + this.oModel.HOWNERID.ToString()
-                    + "," + this.oModel.HRelationInterID.ToString() + "," + this.oModel.HRelationEntryID.ToString() + ",'" + this.oModel.HRelationBillNo
-                    + "'," + Convert.ToString(this.oModel.HRedBlueFlag ? 1 : 0) + ")",ref ClsPub.sExeReturnInfo);
+                    " Values(" + this.oModel.HInterID.ToString() + ",@HBillNo,@HBillType" + "," + this.oModel.HMaterID.ToString() + "," + this.oModel.HProcID.ToString() + "," + this.oModel.HWhID.ToString() + "," + this.oModel.HSCWHID.ToString() + "," + this.oModel.HStockPlaceID.ToString() + "," + this.oModel.HOutStockPlaceID.ToString() + "," + this.oModel.HGroupID.ToString() + "," + this.oModel.HQty.ToString() + "," + this.oModel.HQtyMust.ToString() + "," + this.oModel.HPieceQty.ToString()
+                    + "," + this.oModel.HAuxPropID.ToString() + ",@HBatchNo,@HBarCode,@HAddr,@HMaker,getdate()"
+                    + "," + this.oModel.HSourceInterID.ToString() + "," + this.oModel.HSourceEntryID.ToString() + ",@HSourceBillType,@HSourceBillNo,@HMTONo," + this.oModel.HSTOCKORGID.ToString() + "," + this.oModel.HOWNERID.ToString()
+                    + "," + this.oModel.HRelationInterID.ToString() + "," + this.oModel.HRelationEntryID.ToString() + ",@HRelationBillNo"
+                    + "," + Convert.ToString(this.oModel.HRedBlueFlag ? 1 : 0) + ")",ref ClsPub.sExeReturnInfo, this.oModel);
 
                 objCn.Commit();
                 objCn.CnClose();
                 objCn.CnDispose();
-                sReturn = "保存成功！";
+                sReturn = sErpClsID == "唯一条码" && this.oModel.HQty < HQtyTemp ? "数量不足，已获取实际数量！" : "保存成功！";
                 return true;
             }
             catch (Exception ex)
@@ -365,7 +391,7 @@ namespace DAL
             try
             {
                 objCn.BeginTran();
-                objCn.RunProc("exec h_p_KF_PonderationBillMain_Temp_Add_Sell " + oModel.HInterID.ToString() + ",'" + oModel.HBillNo + "','" + oModel.HBillType + "','" + oModel.HBarCode + "'," + oModel.HWhID.ToString() + "," + oModel.HStockPlaceID.ToString() + "," + oModel.HSCWHID.ToString() + "," + oModel.HOutStockPlaceID.ToString() + ",'" + oModel.HMaker  + "'," + Convert.ToString(this.oModel.HRedBlueFlag ? 1 : 0), ref ClsPub.sExeReturnInfo);
+                objCn.RunProc("exec h_p_KF_PonderationBillMain_Temp_Add_Sell " + oModel.HInterID.ToString() + ",@HBillNo,@HBillType,@HBarCode," + oModel.HWhID.ToString() + "," + oModel.HStockPlaceID.ToString() + "," + oModel.HSCWHID.ToString() + "," + oModel.HOutStockPlaceID.ToString() + ",@HMaker," + Convert.ToString(this.oModel.HRedBlueFlag ? 1 : 0), ref ClsPub.sExeReturnInfo, oModel);
 
                 objCn.Commit();
                 objCn.CnClose();
@@ -419,11 +445,11 @@ namespace DAL
                                     sReturn = "有源单单据，不允许扫描无源单条码！";
                                     return false;
                                 }
-                                if ((HSourceInterID_Temp + HSourceEntryID_Temp) != 0 && HSourceInterID.ToString()+HSourceEntryID.ToString() != HSourceInterID_Temp.ToString()+HSourceEntryID_Temp.ToString())
+                                if ((HSourceInterID_Temp + HSourceEntryID_Temp) != 0 && (HSourceInterID != HSourceInterID_Temp || HSourceEntryID != HSourceEntryID_Temp))
                                 {
                                     Start = false;
                                 }
-                                else if ((HSourceInterID_Temp + HSourceEntryID_Temp) != 0 && HSourceInterID.ToString() + HSourceEntryID.ToString() == HSourceInterID_Temp.ToString() + HSourceEntryID_Temp.ToString())
+                                else if ((HSourceInterID_Temp + HSourceEntryID_Temp) != 0 && HSourceInterID == HSourceInterID_Temp && HSourceEntryID == HSourceEntryID_Temp)
                                 {
                                     Start = true;
                                     break;
@@ -442,14 +468,14 @@ namespace DAL
                 }
 
                 //判断源单是否存在鞥要扫的数量
-                dSetTemp = objCn.RunProcReturn("select HQtyMust,HSourceInterID,HSourceEntryID,HSourceBillType,HSourceBillNo from " + this.MvarItemKey + " where HInterID=" + this.oModel.HInterID.ToString() + " and HBillType='" + this.oModel.HBillType + "' and HMaterID=" + this.oModel.HMaterID.ToString() + " and HAuxPropID=" + this.oModel.HAuxPropID.ToString() + " and HQty=0 ", "KF_PonderationBillMain_Temp");
+                dSetTemp = objCn.RunProcReturn("select HQtyMust,HSourceInterID,HSourceEntryID,HSourceBillType,HSourceBillNo from " + this.MvarItemKey + " where HInterID=" + this.oModel.HInterID.ToString() + " and HBillType=@HBillType and HMaterID=" + this.oModel.HMaterID.ToString() + " and HAuxPropID=" + this.oModel.HAuxPropID.ToString() + " and HQty=0 ", "KF_PonderationBillMain_Temp", this.oModel);
                 if (dSetTemp != null && dSetTemp.Tables[0].Rows.Count > 0)
                 {
                     //判断条码是否系统级唯一条码
-                    DataSet dSetTemp23 = objCn.RunProcReturn("select HBarCodeType from Gy_BarCodeBill where HBarCode='" + this.oModel.HBarCode + "'", "Gy_BarCodeBill");
+                    DataSet dSetTemp23 = objCn.RunProcReturn("select HBarCodeType from Gy_BarCodeBill where HBarCode=@HBarCode", "Gy_BarCodeBill", this.oModel);
                     if (ClsPub.isStrNull(dSetTemp23.Tables[0].Rows[0]["HBarCodeType"]) != "唯一条码")
                     {
-                        this.oModel.HQty = ClsPub.isLong(dSetTemp.Tables[0].Rows[0]["HQtyMust"]);
+                        this.oModel.HQty = ClsPub.isDoule(dSetTemp.Tables[0].Rows[0]["HQtyMust"]);
                     }
 
                     this.oModel.HQtyMust = 0;
@@ -470,11 +496,11 @@ namespace DAL
                     " ,HAuxPropID,HBatchNo,HBarCode,HAddr,HMaker,HMakeDate " +
                     " ,HSourceInterID,HSourceEntryID,HSourceBillType,HSourceBillNo" +
                     ",HRelationInterID,HRelationEntryID,HRelationBillNo,HRedBlueFlag)  " +
-                    " Values(" + this.oModel.HInterID.ToString() + ",'" + this.oModel.HBillNo + "','" + this.oModel.HBillType + "'" + "," + this.oModel.HMaterID.ToString() + "," + this.oModel.HProcID.ToString() + "," + this.oModel.HWhID.ToString() + "," + this.oModel.HSCWHID.ToString() + "," + this.oModel.HStockPlaceID.ToString() + "," + this.oModel.HOutStockPlaceID.ToString() + "," + this.oModel.HGroupID.ToString() + "," + this.oModel.HQty.ToString() + "," + this.oModel.HQtyMust.ToString() + "," + this.oModel.HPieceQty.ToString()
-                    + "," + this.oModel.HAuxPropID.ToString() + ",'" + this.oModel.HBatchNo + "','" + this.oModel.HBarCode + "','" + this.oModel.HAddr + "','" + this.oModel.HMaker + "',getdate()"
-                    + "," + this.oModel.HSourceInterID.ToString() + "," + this.oModel.HSourceEntryID.ToString() + ",'" + this.oModel.HSourceBillType + "','" + this.oModel.HSourceBillNo
-                    + "'," + this.oModel.HRelationInterID.ToString() + "," + this.oModel.HRelationEntryID.ToString() + ",'" + this.oModel.HRelationBillNo
-                    + "'," + Convert.ToString(this.oModel.HRedBlueFlag ? 1 : 0) + ")", ref ClsPub.sExeReturnInfo);
+                    " Values(" + this.oModel.HInterID.ToString() + ",@HBillNo,@HBillType" + "," + this.oModel.HMaterID.ToString() + "," + this.oModel.HProcID.ToString() + "," + this.oModel.HWhID.ToString() + "," + this.oModel.HSCWHID.ToString() + "," + this.oModel.HStockPlaceID.ToString() + "," + this.oModel.HOutStockPlaceID.ToString() + "," + this.oModel.HGroupID.ToString() + "," + this.oModel.HQty.ToString() + "," + this.oModel.HQtyMust.ToString() + "," + this.oModel.HPieceQty.ToString()
+                    + "," + this.oModel.HAuxPropID.ToString() + ",@HBatchNo,@HBarCode,@HAddr,@HMaker,getdate()"
+                    + "," + this.oModel.HSourceInterID.ToString() + "," + this.oModel.HSourceEntryID.ToString() + ",@HSourceBillType,@HSourceBillNo"
+                    + "," + this.oModel.HRelationInterID.ToString() + "," + this.oModel.HRelationEntryID.ToString() + ",@HRelationBillNo"
+                    + "," + Convert.ToString(this.oModel.HRedBlueFlag ? 1 : 0) + ")", ref ClsPub.sExeReturnInfo, this.oModel);
 
                 objCn.Commit();
                 objCn.CnClose();
@@ -512,7 +538,7 @@ namespace DAL
                 objCn.BeginTran();
 
                 //判断条码是否系统级唯一条码
-                dSetTemp23 = objCn.RunProcReturn("select HBarCodeType from Gy_BarCodeBill where HBarCode='" + this.oModel.HBarCode + "'", "Gy_BarCodeBill");
+                dSetTemp23 = objCn.RunProcReturn("select HBarCodeType from Gy_BarCodeBill where HBarCode=@HBarCode", "Gy_BarCodeBill", this.oModel);
                 sErpClsID = ClsPub.isStrNull(dSetTemp23.Tables[0].Rows[0]["HBarCodeType"]);
                 if (sErpClsID == "唯一条码")
                 {
@@ -536,11 +562,11 @@ namespace DAL
                                         sReturn = "有源单单据，不允许扫描无源单条码！";
                                         return false;
                                     }
-                                    if ((HSourceInterID_Temp + HSourceEntryID_Temp) != 0 && HSourceInterID.ToString()+HSourceEntryID.ToString() != HSourceInterID_Temp.ToString()+HSourceEntryID_Temp.ToString())
+                                    if ((HSourceInterID_Temp + HSourceEntryID_Temp) != 0 && (HSourceInterID != HSourceInterID_Temp || HSourceEntryID != HSourceEntryID_Temp))
                                     {
                                         Start = false;
                                     }
-                                    else if ((HSourceInterID_Temp + HSourceEntryID_Temp) != 0 && HSourceInterID.ToString() + HSourceEntryID.ToString() == HSourceInterID_Temp.ToString() + HSourceEntryID_Temp.ToString())
+                                    else if ((HSourceInterID_Temp + HSourceEntryID_Temp) != 0 && HSourceInterID == HSourceInterID_Temp && HSourceEntryID == HSourceEntryID_Temp)
                                     {
                                         Start = true;
                                         break;
@@ -559,7 +585,7 @@ namespace DAL
                     }
                 }
                 //判断源单是否存在鞥要扫的数量
-                dSetTemp = objCn.RunProcReturn("select HQtyMust,HSourceInterID,HSourceEntryID,HSourceBillType,HSourceBillNo from " + this.MvarItemKey + " where HInterID=" + this.oModel.HInterID.ToString() + " and HBillType='" + this.oModel.HBillType + "' and HMaterID=" + this.oModel.HMaterID.ToString() + " and HAuxPropID=" + this.oModel.HAuxPropID.ToString() + " and HQty=0 ", "KF_PonderationBillMain_Temp");
+                dSetTemp = objCn.RunProcReturn("select HQtyMust,HSourceInterID,HSourceEntryID,HSourceBillType,HSourceBillNo from " + this.MvarItemKey + " where HInterID=" + this.oModel.HInterID.ToString() + " and HBillType=@HBillType and HMaterID=" + this.oModel.HMaterID.ToString() + " and HAuxPropID=" + this.oModel.HAuxPropID.ToString() + " and HQty=0 ", "KF_PonderationBillMain_Temp", this.oModel);
                 if (dSetTemp != null && dSetTemp.Tables[0].Rows.Count > 0)
                 {
                     this.oModel.HQtyMust = 0;
@@ -572,7 +598,7 @@ namespace DAL
                     double HQtyMustTemp = ClsPub.isDoule(dSetTemp.Tables[0].Rows[0]["HQtyMust"]);
 
                     //判断此订单已扫数量
-                    dSetTemp2 = objCn.RunProcReturn("select sum(HQty) HQty from " + this.MvarItemKey + " where HInterID=" + this.oModel.HInterID.ToString() + " and HBillType='" + this.oModel.HBillType + "' and HSourceInterID=" + this.oModel.HSourceInterID.ToString() + " and HSourceEntryID=" + this.oModel.HSourceEntryID.ToString() + "   and HQty <> 0 ", "KF_PonderationBillMain_Temp");
+                    dSetTemp2 = objCn.RunProcReturn("select sum(HQty) HQty from " + this.MvarItemKey + " where HInterID=" + this.oModel.HInterID.ToString() + " and HBillType=@HBillType and HSourceInterID=" + this.oModel.HSourceInterID.ToString() + " and HSourceEntryID=" + this.oModel.HSourceEntryID.ToString() + "   and HQty <> 0 ", "KF_PonderationBillMain_Temp", this.oModel);
                     if (sQty == 0)
                     {
                         if (sErpClsID != "唯一条码")
@@ -581,6 +607,9 @@ namespace DAL
                             if (this.oModel.HQty <= 0)
                             {
                                 sReturn = "检查数量是否小于等于应收数量！";
+                                objCn.RollBack();
+                                objCn.CnClose();
+                                objCn.CnDispose();
                                 return false;
                             }
                         }
@@ -591,11 +620,17 @@ namespace DAL
                         if (HQtyTemp < 0)
                         {
                             sReturn = "输入的数量不能小于0！";
+                            objCn.RollBack();
+                            objCn.CnClose();
+                            objCn.CnDispose();
                             return false;
                         }
                         if (HQtyMustTemp <= ClsPub.isDoule(dSetTemp2.Tables[0].Rows[0]["HQty"]))
                         {
                             sReturn = "扫描数量总和不能大于实际数量！";
+                            objCn.RollBack();
+                            objCn.CnClose();
+                            objCn.CnDispose();
                             return false;
                         }
                         else if (sErpClsID == "唯一条码" && this.oModel.HQty < HQtyTemp)
@@ -623,6 +658,9 @@ namespace DAL
                         if (HQtyTemp < 0)
                         {
                             sReturn = "输入的数量不能小于0！";
+                            objCn.RollBack();
+                            objCn.CnClose();
+                            objCn.CnDispose();
                             return false;
                         }
                         if (sErpClsID == "唯一条码" && this.oModel.HQty < HQtyTemp)
@@ -639,16 +677,16 @@ namespace DAL
                     " ,HAuxPropID,HBatchNo,HBarCode,HAddr,HMaker,HMakeDate " +
                     " ,HSourceInterID,HSourceEntryID,HSourceBillType,HSourceBillNo,HMTONo,HSTOCKORGID,HOWNERID " +
                     " ,HRelationInterID,HRelationEntryID,HRelationBillNo,HRedBlueFlag)  " +
-                    " Values(" + this.oModel.HInterID.ToString() + ",'" + this.oModel.HBillNo + "','" + this.oModel.HBillType + "'" + "," + this.oModel.HMaterID.ToString() + "," + this.oModel.HProcID.ToString() + "," + this.oModel.HWhID.ToString() + "," + this.oModel.HSCWHID.ToString() + "," + this.oModel.HStockPlaceID.ToString() + "," + this.oModel.HOutStockPlaceID.ToString() + "," + this.oModel.HGroupID.ToString() + "," + this.oModel.HQty.ToString() + "," + this.oModel.HQtyMust.ToString() + "," + this.oModel.HPieceQty.ToString()
-                    + "," + this.oModel.HAuxPropID.ToString() + ",'" + this.oModel.HBatchNo + "','" + this.oModel.HBarCode + "','" + this.oModel.HAddr + "','" + this.oModel.HMaker + "',getdate()"
-                    + "," + this.oModel.HSourceInterID.ToString() + "," + this.oModel.HSourceEntryID.ToString() + ",'" + this.oModel.HSourceBillType + "','" + this.oModel.HSourceBillNo + "','" + this.oModel.HMTONo + "'," + this.oModel.HSTOCKORGID.ToString() + "," + this.oModel.HOWNERID.ToString()
-                    + "," + this.oModel.HRelationInterID.ToString() + "," + this.oModel.HRelationEntryID.ToString() + ",'" + this.oModel.HRelationBillNo
-                    + "'," + Convert.ToString(this.oModel.HRedBlueFlag ? 1 : 0) + ")", ref ClsPub.sExeReturnInfo);
+                    " Values(" + this.oModel.HInterID.ToString() + ",@HBillNo,@HBillType" + "," + this.oModel.HMaterID.ToString() + "," + this.oModel.HProcID.ToString() + "," + this.oModel.HWhID.ToString() + "," + this.oModel.HSCWHID.ToString() + "," + this.oModel.HStockPlaceID.ToString() + "," + this.oModel.HOutStockPlaceID.ToString() + "," + this.oModel.HGroupID.ToString() + "," + this.oModel.HQty.ToString() + "," + this.oModel.HQtyMust.ToString() + "," + this.oModel.HPieceQty.ToString()
+                    + "," + this.oModel.HAuxPropID.ToString() + ",@HBatchNo,@HBarCode,@HAddr,@HMaker,getdate()"
+                    + "," + this.oModel.HSourceInterID.ToString() + "," + this.oModel.HSourceEntryID.ToString() + ",@HSourceBillType,@HSourceBillNo,@HMTONo," + this.oModel.HSTOCKORGID.ToString() + "," + this.oModel.HOWNERID.ToString()
+                    + "," + this.oModel.HRelationInterID.ToString() + "," + this.oModel.HRelationEntryID.ToString() + ",@HRelationBillNo"
+                    + "," + Convert.ToString(this.oModel.HRedBlueFlag ? 1 : 0) + ")", ref ClsPub.sExeReturnInfo, this.oModel);
 
                 objCn.Commit();
                 objCn.CnClose();
                 objCn.CnDispose();
-                sReturn = "保存成功！";
+                sReturn = sErpClsID == "唯一条码" && this.oModel.HQty < HQtyTemp ? "数量不足，已获取实际数量！" : "保存成功！";
                 return true;
             }
             catch (Exception ex)
@@ -667,9 +705,9 @@ namespace DAL
                 DataSet dSetTemp = new DataSet();
                 objCn.BeginTran();
 
-                objCn.RunProc("exec h_p_WMS_ERPSourceBillToLocal '" + sSourceBillNo + "','" + sSourceBillType + "'");
-                dSetTemp = objCn.RunProcReturn("exec h_p_IF_SourceBill_Check_Add " + sNewInterID.ToString() + ",'" + sNewBillNo + "','" + sNewBillType + "','" + sSourceBillNo + "','" + sSourceBillType + "','" + sRedBlueflag + "'", "h_p_IF_SourceBill_Check_Add");
-                if (dSetTemp.Tables[0].Rows.Count == 0 || dSetTemp == null)
+                objCn.RunProc("exec h_p_WMS_ERPSourceBillToLocal @sSourceBillNo,@sSourceBillType", new { sSourceBillNo, sSourceBillType });
+                dSetTemp = objCn.RunProcReturn("exec h_p_IF_SourceBill_Check_Add " + sNewInterID.ToString() + ",@sNewBillNo,@sNewBillType,@sSourceBillNo,@sSourceBillType,@sRedBlueflag", "h_p_IF_SourceBill_Check_Add", new { sNewBillNo, sNewBillType, sSourceBillNo, sSourceBillType, sRedBlueflag });
+                if (dSetTemp == null || dSetTemp.Tables[0].Rows.Count == 0)
                 {
                     objCn.Commit();
                     objCn.CnClose();
@@ -723,9 +761,9 @@ namespace DAL
                 DataSet dSetTemp = new DataSet();
                 objCn.BeginTran();
 
-                objCn.RunProc("exec h_p_WMS_ERPSourceBillToLocal '" + sSourceBillNo + "','" + sSourceBillType + "'");
-                dSetTemp = objCn.RunProcReturn("exec h_p_WMS_PPBOMComplementQTY " + sNewInterID.ToString() + ",'" + sNewBillNo + "','" + sNewBillType + "','" + sSourceBillNo + "','" + sSourceBillType + "','" + sRedBlueflag + "','" + sMaker + "'," + sPPQty.ToString() + "," + sPlanMode.ToString(), "h_p_WMS_PPBOMComplementQTY");
-                if (dSetTemp.Tables[0].Rows.Count == 0 || dSetTemp == null)
+                objCn.RunProc("exec h_p_WMS_ERPSourceBillToLocal @sSourceBillNo,@sSourceBillType", new { sSourceBillNo, sSourceBillType });
+                dSetTemp = objCn.RunProcReturn("exec h_p_WMS_PPBOMComplementQTY " + sNewInterID.ToString() + ",@sNewBillNo,@sNewBillType,@sSourceBillNo,@sSourceBillType,@sRedBlueflag,@sMaker," + sPPQty.ToString() + "," + sPlanMode.ToString(), "h_p_WMS_PPBOMComplementQTY", new { sNewBillNo, sNewBillType, sSourceBillNo, sSourceBillType, sRedBlueflag, sMaker });
+                if (dSetTemp == null || dSetTemp.Tables[0].Rows.Count == 0)
                 {
                     objCn.Commit();
                     objCn.CnClose();
@@ -777,7 +815,7 @@ namespace DAL
             try
             {
                 objCn.BeginTran();
-                objCn.RunProc("exec h_p_KF_PonderationBillMain_Temp_Add_BatchNo " + HInterID.ToString() + ",'" + sBillType + "'," + HMaterID.ToString() + "," + HAuxPropID.ToString() + ",'" + HMTONo + "'," + HWhID.ToString() + "," + HSPID.ToString() + "," + HSCWhID.ToString() + "," + HSCSPID.ToString() + ",'" + HBatchNo + "'," + HSourceInterID.ToString() + "," + HSourceEntryID.ToString() + ",'" + sBarCode + "'," + sQty.ToString(), ref ClsPub.sExeReturnInfo);
+                objCn.RunProc("exec h_p_KF_PonderationBillMain_Temp_Add_BatchNo " + HInterID.ToString() + ",@sBillType," + HMaterID.ToString() + "," + HAuxPropID.ToString() + ",@HMTONo," + HWhID.ToString() + "," + HSPID.ToString() + "," + HSCWhID.ToString() + "," + HSCSPID.ToString() + ",@HBatchNo," + HSourceInterID.ToString() + "," + HSourceEntryID.ToString() + ",@sBarCode," + sQty.ToString(), ref ClsPub.sExeReturnInfo, new { sBillType, HMTONo, HBatchNo, sBarCode });
 
                 objCn.Commit();
                 objCn.CnClose();
@@ -799,7 +837,7 @@ namespace DAL
             try
             {
                 objCn.BeginTran();
-                objCn.RunProc("exec h_p_KF_PonderationBillMain_Temp_Clear_BatchNo " + HInterID.ToString() + ",'" + sBillType + "'," + HMaterID.ToString() + "," + HAuxPropID.ToString() + ",'" + HMTONo + "'," + HWhID.ToString() + "," + HSPID.ToString() + "," + HSCWhID.ToString() + "," + HSCSPID.ToString() + ",'" + HBatchNo + "'," + HSourceInterID.ToString() + "," + HSourceEntryID.ToString() + ",'" + sBarCode + "'," + sQty.ToString(), ref ClsPub.sExeReturnInfo);
+                objCn.RunProc("exec h_p_KF_PonderationBillMain_Temp_Clear_BatchNo " + HInterID.ToString() + ",@sBillType," + HMaterID.ToString() + "," + HAuxPropID.ToString() + ",@HMTONo," + HWhID.ToString() + "," + HSPID.ToString() + "," + HSCWhID.ToString() + "," + HSCSPID.ToString() + ",@HBatchNo," + HSourceInterID.ToString() + "," + HSourceEntryID.ToString() + ",@sBarCode," + sQty.ToString(), ref ClsPub.sExeReturnInfo, new { sBillType, HMTONo, HBatchNo, sBarCode });
 
                 objCn.Commit();
                 objCn.CnClose();
@@ -819,7 +857,7 @@ namespace DAL
         {
             try
             {
-                oCn.RunProc("Delete from " + this.MvarItemKey + " where HInterID=" + sHInterID.ToString() + " and HMaterID= " + sMaterID.ToString() + " and HAuxPropID= " + sHAuxPropID.ToString() + " and HMTONo='" + sHMTONo + "' and HBillType='" + sHBillType + "' and HSourceInterID=" + sSInterID.ToString() + " and HSourceEntryID=" + sSEntryID.ToString()+" and HQty<>0 ", ref ClsPub.sExeReturnInfo);
+                oCn.RunProc("Delete from " + this.MvarItemKey + " where HInterID=" + sHInterID.ToString() + " and HMaterID= " + sMaterID.ToString() + " and HAuxPropID= " + sHAuxPropID.ToString() + " and HMTONo=@sHMTONo and HBillType=@sHBillType and HSourceInterID=" + sSInterID.ToString() + " and HSourceEntryID=" + sSEntryID.ToString()+" and HQty<>0 ", ref ClsPub.sExeReturnInfo, new { sHMTONo, sHBillType });
                 return true;
             }
             catch (Exception err)
@@ -831,7 +869,7 @@ namespace DAL
         {
             try
             {
-                oCn.RunProc("Delete from " + this.MvarItemKey + " where HInterID=" + sHInterID.ToString() + " and HBillType='" + sHBillType + "' and HBarCode='" + sBarCode + "'", ref ClsPub.sExeReturnInfo);
+                oCn.RunProc("Delete from " + this.MvarItemKey + " where HInterID=" + sHInterID.ToString() + " and HBillType=@sHBillType and HBarCode=@sBarCode", ref ClsPub.sExeReturnInfo, new { sHBillType, sBarCode });
                 return true;
             }
             catch (Exception err)
@@ -843,7 +881,7 @@ namespace DAL
         {
             try
             {
-                oCn.RunProc("Delete from " + this.MvarItemKey + " where HInterID=" + sHInterID.ToString() + " and HBillType='" + sHBillType + "'", ref ClsPub.sExeReturnInfo);
+                oCn.RunProc("Delete from " + this.MvarItemKey + " where HInterID=" + sHInterID.ToString() + " and HBillType=@sHBillType", ref ClsPub.sExeReturnInfo, new { sHBillType });
                 return true;
             }
             catch (Exception err)
@@ -855,7 +893,7 @@ namespace DAL
         {
             try
             {
-                oCn.RunProc("Delete from " + this.MvarItemKey + " where HSourceInterID=" + sHInterID.ToString() + " and HSourceEntryID=" + sHEntryID.ToString() + " and HBillType='" + sHBillType + "'", ref ClsPub.sExeReturnInfo);
+                oCn.RunProc("Delete from " + this.MvarItemKey + " where HSourceInterID=" + sHInterID.ToString() + " and HSourceEntryID=" + sHEntryID.ToString() + " and HBillType=@sHBillType", ref ClsPub.sExeReturnInfo, new { sHBillType });
                 return true;
             }
             catch (Exception err)
@@ -873,7 +911,7 @@ namespace DAL
         {
             try
             {
-                oCn.RunProc("update Kf_ICInventory_FIFO_Tmp set HlineStatus =1 where HInterID=" + sHInterID.ToString() + " and HBillType='" + sHBillType + "'", ref ClsPub.sExeReturnInfo);
+                oCn.RunProc("update Kf_ICInventory_FIFO_Tmp set HlineStatus =1 where HInterID=" + sHInterID.ToString() + " and HBillType=@sHBillType", ref ClsPub.sExeReturnInfo, new { sHBillType });
                 return true;
             }
             catch (Exception err)
@@ -897,8 +935,8 @@ namespace DAL
         {
             try
             {
-                oCn.RunProc("Delete from " + this.MvarItemKey + " where HInterID=" + sHInterID.ToString() + " and HBillNo='" + HBillNo.ToString() + "'"
-                    + " and HBillType='" + HBillType + "'" + " and HBarCode='" + HBarCode + "'", ref ClsPub.sExeReturnInfo);
+                oCn.RunProc("Delete from " + this.MvarItemKey + " where HInterID=" + sHInterID.ToString() + " and HBillNo=@HBillNo"
+                    + " and HBillType=@HBillType" + " and HBarCode=@HBarCode", ref ClsPub.sExeReturnInfo, new { HBillNo, HBillType, HBarCode });
                 return true;
             }
             catch (Exception err)
@@ -942,11 +980,11 @@ namespace DAL
                                     sReturn = "有源单单据，不允许扫描无源单条码！";
                                     return false;
                                 }
-                                if ((HSourceInterID_Temp + HSourceEntryID_Temp) != 0 && HSourceInterID.ToString() + HSourceEntryID.ToString() != HSourceInterID_Temp.ToString() + HSourceEntryID_Temp.ToString())
+                                if ((HSourceInterID_Temp + HSourceEntryID_Temp) != 0 && (HSourceInterID != HSourceInterID_Temp || HSourceEntryID != HSourceEntryID_Temp))
                                 {
                                     Start = false;
                                 }
-                                else if ((HSourceInterID_Temp + HSourceEntryID_Temp) != 0 && HSourceInterID.ToString() + HSourceEntryID.ToString() == HSourceInterID_Temp.ToString() + HSourceEntryID_Temp.ToString())
+                                else if ((HSourceInterID_Temp + HSourceEntryID_Temp) != 0 && HSourceInterID == HSourceInterID_Temp && HSourceEntryID == HSourceEntryID_Temp)
                                 {
                                     Start = true;
                                     break;
@@ -964,10 +1002,10 @@ namespace DAL
                     }
                 }
 
-                dSetTemp = objCn.RunProcReturn("select  1  from Kf_ICInventory_FIFO_Tmp where  HBillType='" + this.oModel.HBillType + "'  and HMaterID=" + this.oModel.HMaterID.ToString() + " and HQty=0  and HWhID= " + this.oModel.HWhID.ToString() + " and HSPID= " + this.oModel.HStockPlaceID.ToString() + " and HBillNo= '" + this.oModel.HBillNo + "'", "Kf_ICInventory_FIFO_Tmp");
+                dSetTemp = objCn.RunProcReturn("select  1  from Kf_ICInventory_FIFO_Tmp where  HBillType=@HBillType  and HMaterID=" + this.oModel.HMaterID.ToString() + " and HQty=0  and HWhID= " + this.oModel.HWhID.ToString() + " and HSPID= " + this.oModel.HStockPlaceID.ToString() + " and HBillNo= @HBillNo", "Kf_ICInventory_FIFO_Tmp", this.oModel);
                 if (dSetTemp != null && dSetTemp.Tables[0].Rows.Count > 0)
                 {
-                    dSetTemp = objCn.RunProcReturn("select HSumQtyMust,HSourceInterID,HSourceEntryID,HSourceBillType,HSourceBillNo  from Kf_ICInventory_FIFO_Tmp where  HBillType='" + this.oModel.HBillType + "'  and HMaterID=" + this.oModel.HMaterID.ToString() + " and HQty=0  and HWhID= " + this.oModel.HWhID.ToString() + " and HSPID= " + this.oModel.HStockPlaceID.ToString() + " and HBillNo= '" + this.oModel.HBillNo + "'", "Kf_ICInventory_FIFO_Tmp");
+                    dSetTemp = objCn.RunProcReturn("select HSumQtyMust,HSourceInterID,HSourceEntryID,HSourceBillType,HSourceBillNo  from Kf_ICInventory_FIFO_Tmp where  HBillType=@HBillType  and HMaterID=" + this.oModel.HMaterID.ToString() + " and HQty=0  and HWhID= " + this.oModel.HWhID.ToString() + " and HSPID= " + this.oModel.HStockPlaceID.ToString() + " and HBillNo= @HBillNo", "Kf_ICInventory_FIFO_Tmp", this.oModel);
                     if (dSetTemp != null && dSetTemp.Tables[0].Rows.Count > 0)
                     {
                         if (sQty == "")
@@ -976,6 +1014,9 @@ namespace DAL
                             if (this.oModel.HQty < 0)
                             {
                                 sReturn = "检查数量是否小于等于实！";
+                                objCn.RollBack();
+                                objCn.CnClose();
+                                objCn.CnDispose();
                                 return false;
                             }
                         }
@@ -985,6 +1026,9 @@ namespace DAL
                             if (this.oModel.HQty < 0)
                             {
                                 sReturn = "输入的数量不能小于0！";
+                                objCn.RollBack();
+                                objCn.CnClose();
+                                objCn.CnDispose();
                                 return false;
                             }
                         }
@@ -1004,6 +1048,9 @@ namespace DAL
                 else
                 {
                     sReturn = "物料、批次、仓位没有对应上，重新扫描！";
+                    objCn.RollBack();
+                    objCn.CnClose();
+                    objCn.CnDispose();
                     return false;
                 }
 
@@ -1012,11 +1059,11 @@ namespace DAL
                     " ,HBatchNo,HBarCode,HAddr,HMaker,HMakeDate " +
                     " ,HSourceInterID,HSourceEntryID,HSourceBillType,HSourceBillNo " +
                     " ,HRelationInterID,HRelationEntryID,HRelationBillNo,HRedBlueFlag)  " +
-                    " Values(" + this.oModel.HInterID.ToString() + ",'" + this.oModel.HBillNo + "','" + this.oModel.HBillType + "'" + "," + this.oModel.HMaterID.ToString() + "," + this.oModel.HProcID.ToString() + "," + this.oModel.HWhID.ToString() + "," + this.oModel.HSCWHID.ToString() + "," + this.oModel.HStockPlaceID.ToString() + "," + this.oModel.HOutStockPlaceID.ToString() + "," + this.oModel.HGroupID.ToString() + "," + this.oModel.HQty.ToString() + "," + this.oModel.HQtyMust.ToString() + "," + this.oModel.HPieceQty.ToString()
-                    + ",'" + this.oModel.HBatchNo + "','" + this.oModel.HBarCode + "','" + this.oModel.HAddr + "','" + this.oModel.HMaker + "',getdate()"
-                    + "," + this.oModel.HSourceInterID.ToString() + "," + this.oModel.HSourceEntryID.ToString() + ",'" + this.oModel.HSourceBillType + "','" + this.oModel.HSourceBillNo
-                    + "'," + this.oModel.HRelationInterID.ToString() + "," + this.oModel.HRelationEntryID.ToString() + ",'" + this.oModel.HRelationBillNo
-                    + "'," + Convert.ToString(this.oModel.HRedBlueFlag ? 1 : 0) + ")", ref ClsPub.sExeReturnInfo);
+                    " Values(" + this.oModel.HInterID.ToString() + ",@HBillNo,@HBillType" + "," + this.oModel.HMaterID.ToString() + "," + this.oModel.HProcID.ToString() + "," + this.oModel.HWhID.ToString() + "," + this.oModel.HSCWHID.ToString() + "," + this.oModel.HStockPlaceID.ToString() + "," + this.oModel.HOutStockPlaceID.ToString() + "," + this.oModel.HGroupID.ToString() + "," + this.oModel.HQty.ToString() + "," + this.oModel.HQtyMust.ToString() + "," + this.oModel.HPieceQty.ToString()
+                    + ",@HBatchNo,@HBarCode,@HAddr,@HMaker,getdate()"
+                    + "," + this.oModel.HSourceInterID.ToString() + "," + this.oModel.HSourceEntryID.ToString() + ",@HSourceBillType,@HSourceBillNo"
+                    + "," + this.oModel.HRelationInterID.ToString() + "," + this.oModel.HRelationEntryID.ToString() + ",@HRelationBillNo"
+                    + "," + Convert.ToString(this.oModel.HRedBlueFlag ? 1 : 0) + ")", ref ClsPub.sExeReturnInfo, this.oModel);
 
                 objCn.Commit();
                 objCn.CnClose();
@@ -1041,7 +1088,7 @@ namespace DAL
                 objCn.BeginTran();
 
                 //判断源单是否存在此要扫的数量
-                dSetTemp = objCn.RunProcReturn("select HQtyMust,HSourceInterID,HSourceEntryID,HSourceBillType,HSourceBillNo  from " + this.MvarItemKey + " where HInterID=" + this.oModel.HInterID.ToString() + " and HBillType='" + this.oModel.HBillType + "'  and HMaterID=" + this.oModel.HMaterID.ToString() + " and HQty=0 ", "KF_PonderationBillMain_Temp");
+                dSetTemp = objCn.RunProcReturn("select HQtyMust,HSourceInterID,HSourceEntryID,HSourceBillType,HSourceBillNo  from " + this.MvarItemKey + " where HInterID=" + this.oModel.HInterID.ToString() + " and HBillType=@HBillType  and HMaterID=" + this.oModel.HMaterID.ToString() + " and HQty=0 ", "KF_PonderationBillMain_Temp", this.oModel);
                 if (dSetTemp != null && dSetTemp.Tables[0].Rows.Count > 0)
                 {
                     this.oModel.HQtyMust = 0;
@@ -1062,11 +1109,11 @@ namespace DAL
                     " ,HAuxPropID,HBatchNo,HBarCode,HAddr,HMaker,HMakeDate " +
                     " ,HSourceInterID,HSourceEntryID,HSourceBillType,HSourceBillNo " +
                     " ,HRelationInterID,HRelationEntryID,HRelationBillNo,HRedBlueFlag)  " +
-                    " Values(" + this.oModel.HInterID.ToString() + ",'" + this.oModel.HBillNo + "','" + this.oModel.HBillType + "'" + "," + this.oModel.HMaterID.ToString() + "," + this.oModel.HProcID.ToString() + "," + this.oModel.HWhID.ToString() + "," + this.oModel.HSCWHID.ToString() + "," + this.oModel.HStockPlaceID.ToString() + "," + this.oModel.HOutStockPlaceID.ToString() + "," + this.oModel.HGroupID.ToString() + "," + this.oModel.HQty.ToString() + "," + this.oModel.HQtyMust.ToString() + "," + this.oModel.HPieceQty.ToString()
-                    + "," + this.oModel.HAuxPropID.ToString() + ",'" + this.oModel.HBatchNo + "','" + this.oModel.HBarCode + "','" + this.oModel.HAddr + "','" + this.oModel.HMaker + "',getdate()"
-                    + "," + this.oModel.HSourceInterID.ToString() + "," + this.oModel.HSourceEntryID.ToString() + ",'" + this.oModel.HSourceBillType + "','" + this.oModel.HSourceBillNo
-                    + "'," + this.oModel.HRelationInterID.ToString() + "," + this.oModel.HRelationEntryID.ToString() + ",'" + this.oModel.HRelationBillNo
-                    + "'," + Convert.ToString(this.oModel.HRedBlueFlag ? 1 : 0) + ")", ref ClsPub.sExeReturnInfo);
+                    " Values(" + this.oModel.HInterID.ToString() + ",@HBillNo,@HBillType" + "," + this.oModel.HMaterID.ToString() + "," + this.oModel.HProcID.ToString() + "," + this.oModel.HWhID.ToString() + "," + this.oModel.HSCWHID.ToString() + "," + this.oModel.HStockPlaceID.ToString() + "," + this.oModel.HOutStockPlaceID.ToString() + "," + this.oModel.HGroupID.ToString() + "," + this.oModel.HQty.ToString() + "," + this.oModel.HQtyMust.ToString() + "," + this.oModel.HPieceQty.ToString()
+                    + "," + this.oModel.HAuxPropID.ToString() + ",@HBatchNo,@HBarCode,@HAddr,@HMaker,getdate()"
+                    + "," + this.oModel.HSourceInterID.ToString() + "," + this.oModel.HSourceEntryID.ToString() + ",@HSourceBillType,@HSourceBillNo"
+                    + "," + this.oModel.HRelationInterID.ToString() + "," + this.oModel.HRelationEntryID.ToString() + ",@HRelationBillNo"
+                    + "," + Convert.ToString(this.oModel.HRedBlueFlag ? 1 : 0) + ")", ref ClsPub.sExeReturnInfo, this.oModel);
 
                 objCn.Commit();
                 objCn.CnClose();
@@ -1092,7 +1139,7 @@ namespace DAL
                 objCn.BeginTran();
 
 
-                dSetTemp = objCn.RunProcReturn("select HQtyMust,HSourceInterID,HSourceEntryID,HSourceBillType,HSourceBillNo  from " + this.MvarItemKey + " where HInterID=" + this.oModel.HInterID.ToString() + " and HBillType='" + this.oModel.HBillType + "'  and HMaterID=" + this.oModel.HMaterID.ToString() + " and HQty=0 ", "KF_PonderationBillMain_Temp");
+                dSetTemp = objCn.RunProcReturn("select HQtyMust,HSourceInterID,HSourceEntryID,HSourceBillType,HSourceBillNo  from " + this.MvarItemKey + " where HInterID=" + this.oModel.HInterID.ToString() + " and HBillType=@HBillType  and HMaterID=" + this.oModel.HMaterID.ToString() + " and HQty=0 ", "KF_PonderationBillMain_Temp", this.oModel);
                 if (dSetTemp != null && dSetTemp.Tables[0].Rows.Count > 0)
                 {
                     this.oModel.HQtyMust = 0;
@@ -1103,7 +1150,7 @@ namespace DAL
                     this.oModel.HSourceBillType = ClsPub.isStrNull(dSetTemp.Tables[0].Rows[0]["HSourceBillType"]);
                     this.oModel.HSourceBillNo = ClsPub.isStrNull(dSetTemp.Tables[0].Rows[0]["HSourceBillNo"]);
 
-                    long HQtyMustTemp = ClsPub.isLong(dSetTemp.Tables[0].Rows[0]["HQtyMust"]);
+                    double HQtyMustTemp = ClsPub.isDoule(dSetTemp.Tables[0].Rows[0]["HQtyMust"]);
 
                     //判断此订单已扫数量
                     dSetTemp2 = objCn.RunProcReturn("select sum(HQty) HQty from " + this.MvarItemKey + " where  HSourceInterID=" + this.oModel.HSourceInterID.ToString() + " and HSourceEntryID=" + this.oModel.HSourceEntryID.ToString() + "   and HQty > 0 ", "KF_PonderationBillMain_Temp");
@@ -1113,6 +1160,9 @@ namespace DAL
                         if (this.oModel.HQty <= 0)
                         {
                             sReturn = "扫描数量总和不能大于实际数量！";
+                            objCn.RollBack();
+                            objCn.CnClose();
+                            objCn.CnDispose();
                             return false;
                         }
                     }
@@ -1122,11 +1172,17 @@ namespace DAL
                         if (this.oModel.HQty < 0)
                         {
                             sReturn = "输入的数量不能小于0！";
+                            objCn.RollBack();
+                            objCn.CnClose();
+                            objCn.CnDispose();
                             return false;
                         }
                         if (HQtyMustTemp <= ClsPub.isDoule(dSetTemp2.Tables[0].Rows[0]["HQty"]))
                         {
                             sReturn = "扫描数量总和不能大于实际数量！";
+                            objCn.RollBack();
+                            objCn.CnClose();
+                            objCn.CnDispose();
                             return false;
                         }
                     }
@@ -1141,11 +1197,11 @@ namespace DAL
                     " ,HBatchNo,HBarCode,HAddr,HMaker,HMakeDate " +
                     " ,HSourceInterID,HSourceEntryID,HSourceBillType,HSourceBillNo " +
                     " ,HRelationInterID,HRelationEntryID,HRelationBillNo,HRedBlueFlag)  " +
-                    " Values(" + this.oModel.HInterID.ToString() + ",'" + this.oModel.HBillNo + "','" + this.oModel.HBillType + "'" + "," + this.oModel.HMaterID.ToString() + "," + this.oModel.HProcID.ToString() + "," + this.oModel.HWhID.ToString() + "," + this.oModel.HSCWHID.ToString() + "," + this.oModel.HStockPlaceID.ToString() + "," + this.oModel.HOutStockPlaceID.ToString() + "," + this.oModel.HGroupID.ToString() + "," + this.oModel.HQty.ToString() + "," + this.oModel.HQtyMust.ToString() + "," + this.oModel.HPieceQty.ToString()
-                    + ",'" + this.oModel.HBatchNo + "','" + this.oModel.HBarCode + "','" + this.oModel.HAddr + "','" + this.oModel.HMaker + "',getdate()"
-                    + "," + this.oModel.HSourceInterID.ToString() + "," + this.oModel.HSourceEntryID.ToString() + ",'" + this.oModel.HSourceBillType + "','" + this.oModel.HSourceBillNo
-                    + "'," + this.oModel.HRelationInterID.ToString() + "," + this.oModel.HRelationEntryID.ToString() + ",'" + this.oModel.HRelationBillNo
-                    + "'," + Convert.ToString(this.oModel.HRedBlueFlag ? 1 : 0) + ")", ref ClsPub.sExeReturnInfo);
+                    " Values(" + this.oModel.HInterID.ToString() + ",@HBillNo,@HBillType" + "," + this.oModel.HMaterID.ToString() + "," + this.oModel.HProcID.ToString() + "," + this.oModel.HWhID.ToString() + "," + this.oModel.HSCWHID.ToString() + "," + this.oModel.HStockPlaceID.ToString() + "," + this.oModel.HOutStockPlaceID.ToString() + "," + this.oModel.HGroupID.ToString() + "," + this.oModel.HQty.ToString() + "," + this.oModel.HQtyMust.ToString() + "," + this.oModel.HPieceQty.ToString()
+                    + ",@HBatchNo,@HBarCode,@HAddr,@HMaker,getdate()"
+                    + "," + this.oModel.HSourceInterID.ToString() + "," + this.oModel.HSourceEntryID.ToString() + ",@HSourceBillType,@HSourceBillNo"
+                    + "," + this.oModel.HRelationInterID.ToString() + "," + this.oModel.HRelationEntryID.ToString() + ",@HRelationBillNo"
+                    + "," + Convert.ToString(this.oModel.HRedBlueFlag ? 1 : 0) + ")", ref ClsPub.sExeReturnInfo, this.oModel);
 
                 objCn.Commit();
                 objCn.CnClose();
@@ -1173,7 +1229,7 @@ namespace DAL
                 if (this.oModel.HBillType == "24")
                 {
                     //判断源单是否存在此要扫的数量
-                    dSetTemp = objCn.RunProcReturn("select HWHID,HSPID,HQty,HSumQtyMust,HSourceInterID,HSourceEntryID,HSourceBillType,HSourceBillNo  from Kf_ICInventory_FIFO_Tmp where HInterID=" + this.oModel.HInterID.ToString() + " and HBillType='" + this.oModel.HBillType + "'  and HBatchNo='" + this.oModel.HBatchNo + "' and HBarCode='" + this.oModel.HBarCode + "'", "Kf_ICInventory_FIFO_Tmp");
+                    dSetTemp = objCn.RunProcReturn("select HWHID,HSPID,HQty,HSumQtyMust,HSourceInterID,HSourceEntryID,HSourceBillType,HSourceBillNo  from Kf_ICInventory_FIFO_Tmp where HInterID=" + this.oModel.HInterID.ToString() + " and HBillType=@HBillType  and HBatchNo=@HBatchNo and HBarCode=@HBarCode", "Kf_ICInventory_FIFO_Tmp", this.oModel);
                     if (dSetTemp != null && dSetTemp.Tables[0].Rows.Count > 0)
                     {
                         double HQty_Temp = ClsPub.isDoule(dSetTemp.Tables[0].Rows[0]["HQty"]);
@@ -1204,7 +1260,7 @@ namespace DAL
                 else if (this.oModel.HBillType == "41")
                 {
                     //判断源单是否存在此要扫的数量
-                    dSetTemp = objCn.RunProcReturn("select HWHID,HSPID,HQty,HSumQtyMust,HSourceInterID,HSourceEntryID,HSourceBillType,HSourceBillNo  from Kf_ICInventory_FIFO_Tmp where HInterID=" + this.oModel.HInterID.ToString() + " and HBillType='" + this.oModel.HBillType + "'  and HBatchNo='" + this.oModel.HBatchNo + "' and HBarCode='" + this.oModel.HBarCode + "'", "Kf_ICInventory_FIFO_Tmp");
+                    dSetTemp = objCn.RunProcReturn("select HWHID,HSPID,HQty,HSumQtyMust,HSourceInterID,HSourceEntryID,HSourceBillType,HSourceBillNo  from Kf_ICInventory_FIFO_Tmp where HInterID=" + this.oModel.HInterID.ToString() + " and HBillType=@HBillType  and HBatchNo=@HBatchNo and HBarCode=@HBarCode", "Kf_ICInventory_FIFO_Tmp", this.oModel);
                     if (dSetTemp != null && dSetTemp.Tables[0].Rows.Count > 0)
                     {
                         double HQty_Temp = ClsPub.isDoule(dSetTemp.Tables[0].Rows[0]["HQty"]);
@@ -1238,11 +1294,11 @@ namespace DAL
                     " ,HBatchNo,HBarCode,HAddr,HMaker,HMakeDate " +
                     " ,HSourceInterID,HSourceEntryID,HSourceBillType,HSourceBillNo " +
                     " ,HRelationInterID,HRelationEntryID,HRelationBillNo,HRedBlueFlag)  " +
-                    " Values(" + this.oModel.HInterID.ToString() + ",'" + this.oModel.HBillNo + "','" + this.oModel.HBillType + "'" + "," + this.oModel.HMaterID.ToString() + "," + this.oModel.HProcID.ToString() + "," + this.oModel.HWhID.ToString() + "," + this.oModel.HSCWHID.ToString() + "," + this.oModel.HStockPlaceID.ToString() + "," + this.oModel.HOutStockPlaceID.ToString() + "," + this.oModel.HGroupID.ToString() + "," + this.oModel.HQty.ToString() + "," + this.oModel.HQtyMust.ToString() + "," + this.oModel.HPieceQty.ToString()
-                    + ",'" + this.oModel.HBatchNo + "','" + this.oModel.HBarCode + "','" + this.oModel.HAddr + "','" + this.oModel.HMaker + "',getdate()"
-                    + "," + this.oModel.HSourceInterID.ToString() + "," + this.oModel.HSourceEntryID.ToString() + ",'" + this.oModel.HSourceBillType + "','" + this.oModel.HSourceBillNo
-                    + "'," + this.oModel.HRelationInterID.ToString() + "," + this.oModel.HRelationEntryID.ToString() + ",'" + this.oModel.HRelationBillNo
-                    + "'," + Convert.ToString(this.oModel.HRedBlueFlag ? 1 : 0) + ")", ref ClsPub.sExeReturnInfo);
+                    " Values(" + this.oModel.HInterID.ToString() + ",@HBillNo,@HBillType" + "," + this.oModel.HMaterID.ToString() + "," + this.oModel.HProcID.ToString() + "," + this.oModel.HWhID.ToString() + "," + this.oModel.HSCWHID.ToString() + "," + this.oModel.HStockPlaceID.ToString() + "," + this.oModel.HOutStockPlaceID.ToString() + "," + this.oModel.HGroupID.ToString() + "," + this.oModel.HQty.ToString() + "," + this.oModel.HQtyMust.ToString() + "," + this.oModel.HPieceQty.ToString()
+                    + ",@HBatchNo,@HBarCode,@HAddr,@HMaker,getdate()"
+                    + "," + this.oModel.HSourceInterID.ToString() + "," + this.oModel.HSourceEntryID.ToString() + ",@HSourceBillType,@HSourceBillNo"
+                    + "," + this.oModel.HRelationInterID.ToString() + "," + this.oModel.HRelationEntryID.ToString() + ",@HRelationBillNo"
+                    + "," + Convert.ToString(this.oModel.HRedBlueFlag ? 1 : 0) + ")", ref ClsPub.sExeReturnInfo, this.oModel);
 
                 objCn.Commit();
                 objCn.CnClose();
@@ -1267,8 +1323,8 @@ namespace DAL
                 DataSet dSetTemp = new DataSet();
                 objCn.BeginTran();
 
-                dSetTemp = objCn.RunProcReturn("exec h_p_CLD_SourceBill_Check_Add " + sNewInterID.ToString() + ",'" + sNewBillNo + "','" + sNewBillType + "','" + sSourceBillNo + "','" + sSourceBillType + "','" + sRedBlueflag + "'", "h_p_K3_SourceBill_Check_Add");
-                if (dSetTemp.Tables[0].Rows.Count == 0 || dSetTemp == null)
+                dSetTemp = objCn.RunProcReturn("exec h_p_CLD_SourceBill_Check_Add " + sNewInterID.ToString() + ",@sNewBillNo,@sNewBillType,@sSourceBillNo,@sSourceBillType,@sRedBlueflag", "h_p_K3_SourceBill_Check_Add", new { sNewBillNo, sNewBillType, sSourceBillNo, sSourceBillType, sRedBlueflag });
+                if (dSetTemp == null || dSetTemp.Tables[0].Rows.Count == 0)
                 {
                     objCn.Commit();
                     objCn.CnClose();
@@ -1314,8 +1370,8 @@ namespace DAL
                 DataSet dSetTemp = new DataSet();
                 objCn.BeginTran();
 
-                dSetTemp = objCn.RunProcReturn("exec h_p_CLD_SourceBill_Check_Add_CG " + sNewInterID.ToString() + ",'" + sNewBillNo + "','" + sNewBillType + "','" + sSourceBillNo + "','" + sSourceBillType + "','" + sRedBlueflag + "'", "h_p_K3_SourceBill_Check_Add");
-                if (dSetTemp.Tables[0].Rows.Count == 0 || dSetTemp == null)
+                dSetTemp = objCn.RunProcReturn("exec h_p_CLD_SourceBill_Check_Add_CG " + sNewInterID.ToString() + ",@sNewBillNo,@sNewBillType,@sSourceBillNo,@sSourceBillType,@sRedBlueflag", "h_p_K3_SourceBill_Check_Add", new { sNewBillNo, sNewBillType, sSourceBillNo, sSourceBillType, sRedBlueflag });
+                if (dSetTemp == null || dSetTemp.Tables[0].Rows.Count == 0)
                 {
                     objCn.Commit();
                     objCn.CnClose();
@@ -1361,8 +1417,8 @@ namespace DAL
                 DataSet dSetTemp = new DataSet();
                 objCn.BeginTran();
 
-                dSetTemp = objCn.RunProcReturn("exec h_p_K3_SourceBill_Check_ChangeBox_Add " + sNewInterID.ToString() + ",'" + sNewBillNo + "','" + sNewBillType + "','" + sSourceBillNo + "','" + sSourceBillType + "','" + sRedBlueflag + "'," + sInterID.ToString() +",'"+ sBillNo + "','"+ sMaker + "'", "h_p_K3_SourceBill_Check_ChangeBox_Add");
-                if (dSetTemp.Tables[0].Rows.Count == 0 || dSetTemp == null)
+                dSetTemp = objCn.RunProcReturn("exec h_p_K3_SourceBill_Check_ChangeBox_Add " + sNewInterID.ToString() + ",@sNewBillNo,@sNewBillType,@sSourceBillNo,@sSourceBillType,@sRedBlueflag," + sInterID.ToString() +",@sBillNo,@sMaker", "h_p_K3_SourceBill_Check_ChangeBox_Add", new { sNewBillNo, sNewBillType, sSourceBillNo, sSourceBillType, sRedBlueflag, sBillNo, sMaker });
+                if (dSetTemp == null || dSetTemp.Tables[0].Rows.Count == 0)
                 {
                     objCn.Commit();
                     objCn.CnClose();
@@ -1408,8 +1464,8 @@ namespace DAL
                 DataSet dSetTemp = new DataSet();
                 objCn.BeginTran();
 
-                dSetTemp = objCn.RunProcReturn("exec h_p_K3_SourceBill_Check_FIFO_Add " + sNewInterID.ToString() + ",'" + sNewBillNo + "','" + sNewBillType + "','" + sSourceBillNo + "','" + sSourceBillType + "'," + sHWHID.ToString(), "h_p_K3_SourceBill_Check_FIFO_Add");
-                if (dSetTemp.Tables[0].Rows.Count == 0 || dSetTemp == null)
+                dSetTemp = objCn.RunProcReturn("exec h_p_K3_SourceBill_Check_FIFO_Add " + sNewInterID.ToString() + ",@sNewBillNo,@sNewBillType,@sSourceBillNo,@sSourceBillType," + sHWHID.ToString(), "h_p_K3_SourceBill_Check_FIFO_Add", new { sNewBillNo, sNewBillType, sSourceBillNo, sSourceBillType });
+                if (dSetTemp == null || dSetTemp.Tables[0].Rows.Count == 0)
                 {
                     objCn.Commit();
                     objCn.CnClose();
@@ -1455,8 +1511,8 @@ namespace DAL
                 DataSet dSetTemp = new DataSet();
                 objCn.BeginTran();
 
-                dSetTemp = objCn.RunProcReturn("exec h_p_CLD_SourceBill_Check_FIFO_Add '" + sNewBillNo + "','" + sNewBillType + "','" + sSourceBillNo + "','" + sSourceBillType + "'," + sHWHID.ToString(), "h_p_K3_SourceBill_Check_FIFO_Add");
-                if (dSetTemp.Tables[0].Rows.Count == 0 || dSetTemp == null)
+                dSetTemp = objCn.RunProcReturn("exec h_p_CLD_SourceBill_Check_FIFO_Add @sNewBillNo,@sNewBillType,@sSourceBillNo,@sSourceBillType," + sHWHID.ToString(), "h_p_K3_SourceBill_Check_FIFO_Add", new { sNewBillNo, sNewBillType, sSourceBillNo, sSourceBillType });
+                if (dSetTemp == null || dSetTemp.Tables[0].Rows.Count == 0)
                 {
                     objCn.Commit();
                     objCn.CnClose();
@@ -1520,11 +1576,11 @@ namespace DAL
                     " ,HBatchNo,HBarCode,HAddr,HMaker,HMakeDate " +
                     " ,HSourceInterID,HSourceEntryID,HSourceBillType,HSourceBillNo " +
                     " ,HRelationInterID,HRelationEntryID,HRelationBillNo,HRedBlueFlag)  " +
-                    " Values(" + this.oModel.HInterID.ToString() + ",'" + this.oModel.HBillNo + "','" + this.oModel.HBillType + "'" + "," + this.oModel.HMaterID.ToString() + "," + this.oModel.HProcID.ToString() + "," + this.oModel.HWhID.ToString() + "," + this.oModel.HSCWHID.ToString() + "," + this.oModel.HStockPlaceID.ToString() + "," + this.oModel.HOutStockPlaceID.ToString() + "," + this.oModel.HGroupID.ToString() + "," + this.oModel.HQty.ToString() + "," + this.oModel.HQtyMust.ToString() + "," + this.oModel.HPieceQty.ToString()
-                    + ",'" + this.oModel.HBatchNo + "','" + this.oModel.HBarCode + "','" + this.oModel.HAddr + "','" + this.oModel.HMaker + "',getdate()"
-                    + "," + this.oModel.HSourceInterID.ToString() + "," + this.oModel.HSourceEntryID.ToString() + ",'" + this.oModel.HSourceBillType + "','" + this.oModel.HSourceBillNo
-                    + "'," + this.oModel.HRelationInterID.ToString() + "," + this.oModel.HRelationEntryID.ToString() + ",'" + this.oModel.HRelationBillNo
-                    + "'," + Convert.ToString(this.oModel.HRedBlueFlag ? 1 : 0) + ")", ref ClsPub.sExeReturnInfo);
+                    " Values(" + this.oModel.HInterID.ToString() + ",@HBillNo,@HBillType" + "," + this.oModel.HMaterID.ToString() + "," + this.oModel.HProcID.ToString() + "," + this.oModel.HWhID.ToString() + "," + this.oModel.HSCWHID.ToString() + "," + this.oModel.HStockPlaceID.ToString() + "," + this.oModel.HOutStockPlaceID.ToString() + "," + this.oModel.HGroupID.ToString() + "," + this.oModel.HQty.ToString() + "," + this.oModel.HQtyMust.ToString() + "," + this.oModel.HPieceQty.ToString()
+                    + ",@HBatchNo,@HBarCode,@HAddr,@HMaker,getdate()"
+                    + "," + this.oModel.HSourceInterID.ToString() + "," + this.oModel.HSourceEntryID.ToString() + ",@HSourceBillType,@HSourceBillNo"
+                    + "," + this.oModel.HRelationInterID.ToString() + "," + this.oModel.HRelationEntryID.ToString() + ",@HRelationBillNo"
+                    + "," + Convert.ToString(this.oModel.HRedBlueFlag ? 1 : 0) + ")", ref ClsPub.sExeReturnInfo, this.oModel);
 
                 objCn.Commit();
                 objCn.CnClose();
@@ -1560,11 +1616,11 @@ namespace DAL
                     " ,HBatchNo,HBarCode,HAddr,HMaker,HMakeDate " +
                     " ,HSourceInterID,HSourceEntryID,HSourceBillType,HSourceBillNo " +
                     " ,HRelationInterID,HRelationEntryID,HRelationBillNo,HRedBlueFlag)  " +
-                    " Values(" + this.oModel.HInterID.ToString() + ",'" + this.oModel.HBillNo + "','" + this.oModel.HBillType + "'" + "," + this.oModel.HMaterID.ToString() + "," + this.oModel.HProcID.ToString() + "," + this.oModel.HWhID.ToString() + "," + this.oModel.HSCWHID.ToString() + "," + this.oModel.HStockPlaceID.ToString() + "," + this.oModel.HOutStockPlaceID.ToString() + "," + this.oModel.HGroupID.ToString() + "," + this.oModel.HQty.ToString() + "," + this.oModel.HQtyMust.ToString() + "," + this.oModel.HPieceQty.ToString()
-                    + ",'" + this.oModel.HBatchNo + "','" + this.oModel.HBarCode + "','" + this.oModel.HAddr + "','" + this.oModel.HMaker + "',getdate()"
-                    + "," + this.oModel.HSourceInterID.ToString() + "," + this.oModel.HSourceEntryID.ToString() + ",'" + this.oModel.HSourceBillType + "','" + this.oModel.HSourceBillNo
-                    + "'," + this.oModel.HRelationInterID.ToString() + "," + this.oModel.HRelationEntryID.ToString() + ",'" + this.oModel.HRelationBillNo
-                    + "'," + Convert.ToString(this.oModel.HRedBlueFlag ? 1 : 0) + ")", ref ClsPub.sExeReturnInfo);
+                    " Values(" + this.oModel.HInterID.ToString() + ",@HBillNo,@HBillType" + "," + this.oModel.HMaterID.ToString() + "," + this.oModel.HProcID.ToString() + "," + this.oModel.HWhID.ToString() + "," + this.oModel.HSCWHID.ToString() + "," + this.oModel.HStockPlaceID.ToString() + "," + this.oModel.HOutStockPlaceID.ToString() + "," + this.oModel.HGroupID.ToString() + "," + this.oModel.HQty.ToString() + "," + this.oModel.HQtyMust.ToString() + "," + this.oModel.HPieceQty.ToString()
+                    + ",@HBatchNo,@HBarCode,@HAddr,@HMaker,getdate()"
+                    + "," + this.oModel.HSourceInterID.ToString() + "," + this.oModel.HSourceEntryID.ToString() + ",@HSourceBillType,@HSourceBillNo"
+                    + "," + this.oModel.HRelationInterID.ToString() + "," + this.oModel.HRelationEntryID.ToString() + ",@HRelationBillNo"
+                    + "," + Convert.ToString(this.oModel.HRedBlueFlag ? 1 : 0) + ")", ref ClsPub.sExeReturnInfo, this.oModel);
 
                 objCn.Commit();
                 objCn.CnClose();
@@ -1586,7 +1642,7 @@ namespace DAL
             try
             {
                 objCn.BeginTran();
-                objCn.RunProc("exec h_p_Kf_CheckStock_Add " + HInterID.ToString() + ",'" + HBillNo + "','" + sBillType + "'," + HWHID.ToString() + "," + HSPID.ToString(), ref ClsPub.sExeReturnInfo);
+                objCn.RunProc("exec h_p_Kf_CheckStock_Add " + HInterID.ToString() + ",@HBillNo,@sBillType," + HWHID.ToString() + "," + HSPID.ToString(), ref ClsPub.sExeReturnInfo, new { HBillNo, sBillType });
 
                 objCn.Commit();
                 objCn.CnClose();
@@ -1608,7 +1664,7 @@ namespace DAL
             try
             {
                 objCn.BeginTran();
-                objCn.RunProc("exec h_p_KF_PonderationBillMain_Temp_Add_ChangGui " + HInterID.ToString() + ",'" + sBillType + "'," + HMaterID.ToString() + "," + sQty.ToString(), ref ClsPub.sExeReturnInfo);
+                objCn.RunProc("exec h_p_KF_PonderationBillMain_Temp_Add_ChangGui " + HInterID.ToString() + ",@sBillType," + HMaterID.ToString() + "," + sQty.ToString(), ref ClsPub.sExeReturnInfo, new { sBillType });
 
                 objCn.Commit();
                 objCn.CnClose();
@@ -1644,10 +1700,10 @@ namespace DAL
                     " ,HBarCode,HAddr,HMaker,HMakeDate " +
                     " ,HSourceInterID,HSourceEntryID,HSourceBillType,HSourceBillNo " +
                     " ,HRelationInterID,HRelationEntryID,HRelationBillNo)  " +
-                    " Values(" + this.oModel.HInterID.ToString() + ",'" + this.oModel.HBillNo + "','" + this.oModel.HBillType + "'" + "," + this.oModel.HMaterID.ToString() + "," + this.oModel.HProcID.ToString() + "," + this.oModel.HWhID.ToString() + "," + this.oModel.HSCWHID.ToString() + "," + this.oModel.HStockPlaceID.ToString() + "," + this.oModel.HOutStockPlaceID.ToString() + "," + this.oModel.HGroupID.ToString() + "," + this.oModel.HQty.ToString() + "," + this.oModel.HQtyMust.ToString() + "," + this.oModel.HPieceQty.ToString()
-                    + ",'" + this.oModel.HBarCode + "','" + this.oModel.HAddr + "','" + this.oModel.HMaker + "',getdate()"
-                    + "," + this.oModel.HSourceInterID.ToString() + "," + this.oModel.HSourceEntryID.ToString() + ",'" + this.oModel.HSourceBillType + "','" + this.oModel.HSourceBillNo
-                    + "'," + this.oModel.HRelationInterID.ToString() + "," + this.oModel.HRelationEntryID.ToString() + ",'" + this.oModel.HRelationBillNo + "')", ref ClsPub.sExeReturnInfo);
+                    " Values(" + this.oModel.HInterID.ToString() + ",@HBillNo,@HBillType" + "," + this.oModel.HMaterID.ToString() + "," + this.oModel.HProcID.ToString() + "," + this.oModel.HWhID.ToString() + "," + this.oModel.HSCWHID.ToString() + "," + this.oModel.HStockPlaceID.ToString() + "," + this.oModel.HOutStockPlaceID.ToString() + "," + this.oModel.HGroupID.ToString() + "," + this.oModel.HQty.ToString() + "," + this.oModel.HQtyMust.ToString() + "," + this.oModel.HPieceQty.ToString()
+                    + ",@HBarCode,@HAddr,@HMaker,getdate()"
+                    + "," + this.oModel.HSourceInterID.ToString() + "," + this.oModel.HSourceEntryID.ToString() + ",@HSourceBillType,@HSourceBillNo"
+                    + "," + this.oModel.HRelationInterID.ToString() + "," + this.oModel.HRelationEntryID.ToString() + ",@HRelationBillNo)", ref ClsPub.sExeReturnInfo, this.oModel);
 
                 objCn.Commit();
                 objCn.CnClose();
@@ -1673,7 +1729,7 @@ namespace DAL
             try
             {
                 objCn.BeginTran();
-                objCn.RunProc("exec h_p_KF_PonderationBillMain_Temp_Add " + oModel.HInterID.ToString() + "," + oModel.HWhID.ToString() + ",'" + oModel.HBillType + "','" + oModel.HBarCode + "'," + oModel.HSourceInterID.ToString() + "," + oModel.HSourceEntryID.ToString() + ",'" + oModel.HSourceBillType + "','" + oModel.HMaker + "'", ref ClsPub.sExeReturnInfo);
+                objCn.RunProc("exec h_p_KF_PonderationBillMain_Temp_Add " + oModel.HInterID.ToString() + "," + oModel.HWhID.ToString() + ",@HBillType,@HBarCode," + oModel.HSourceInterID.ToString() + "," + oModel.HSourceEntryID.ToString() + ",@HSourceBillType,@HMaker", ref ClsPub.sExeReturnInfo, oModel);
 
                 objCn.Commit();
                 objCn.CnClose();
@@ -1698,10 +1754,13 @@ namespace DAL
                 dSetTemp = objCn.RunProcReturn("select * from " + this.MvarItemKey + " where HInterID=" + this.oModel.HInterID.ToString() + " and HMaterID=" + this.oModel.HMaterID.ToString(), "KF_PonderationBillMain_Temp");
                 if (dSetTemp == null || dSetTemp.Tables[0].Rows.Count == 0)
                 {
+                    objCn.RollBack();
+                    objCn.CnClose();
+                    objCn.CnDispose();
                     return false;
                 }
 
-                this.oModel.HQtyMust = ClsPub.isLong(dSetTemp.Tables[0].Rows[0]["HQtyMust"]);
+                this.oModel.HQtyMust = ClsPub.isDoule(dSetTemp.Tables[0].Rows[0]["HQtyMust"]);
 
                 this.oModel.HSourceInterID = ClsPub.isLong(dSetTemp.Tables[0].Rows[0]["HSourceInterID"]);
                 this.oModel.HSourceEntryID = ClsPub.isLong(dSetTemp.Tables[0].Rows[0]["HSourceEntryID"]);
@@ -1714,10 +1773,10 @@ namespace DAL
                     " ,HBarCode,HAddr,HMaker,HMakeDate " +
                     " ,HSourceInterID,HSourceEntryID,HSourceBillType,HSourceBillNo " +
                     " ,HRelationInterID,HRelationEntryID,HRelationBillNo)  " +
-                    " Values(" + this.oModel.HInterID.ToString() + ",'" + this.oModel.HBillNo + "','" + this.oModel.HBillType + "'" + "," + this.oModel.HMaterID.ToString() + "," + this.oModel.HProcID.ToString() + "," + this.oModel.HWhID.ToString() + "," + this.oModel.HSCWHID.ToString() + "," + this.oModel.HStockPlaceID.ToString() + "," + this.oModel.HOutStockPlaceID.ToString() + "," + this.oModel.HGroupID.ToString() + "," + this.oModel.HQty.ToString() + "," + this.oModel.HQtyMust.ToString() + "," + this.oModel.HPieceQty.ToString()
-                    + ",'" + this.oModel.HBarCode + "','" + this.oModel.HAddr + "','" + this.oModel.HMaker + "',getdate()"
-                    + "," + this.oModel.HSourceInterID.ToString() + "," + this.oModel.HSourceEntryID.ToString() + ",'" + this.oModel.HSourceBillType + "','" + this.oModel.HSourceBillNo
-                    + "'," + this.oModel.HRelationInterID.ToString() + "," + this.oModel.HRelationEntryID.ToString() + ",'" + this.oModel.HRelationBillNo + "')", ref ClsPub.sExeReturnInfo);
+                    " Values(" + this.oModel.HInterID.ToString() + ",@HBillNo,@HBillType" + "," + this.oModel.HMaterID.ToString() + "," + this.oModel.HProcID.ToString() + "," + this.oModel.HWhID.ToString() + "," + this.oModel.HSCWHID.ToString() + "," + this.oModel.HStockPlaceID.ToString() + "," + this.oModel.HOutStockPlaceID.ToString() + "," + this.oModel.HGroupID.ToString() + "," + this.oModel.HQty.ToString() + "," + this.oModel.HQtyMust.ToString() + "," + this.oModel.HPieceQty.ToString()
+                    + ",@HBarCode,@HAddr,@HMaker,getdate()"
+                    + "," + this.oModel.HSourceInterID.ToString() + "," + this.oModel.HSourceEntryID.ToString() + ",@HSourceBillType,@HSourceBillNo"
+                    + "," + this.oModel.HRelationInterID.ToString() + "," + this.oModel.HRelationEntryID.ToString() + ",@HRelationBillNo)", ref ClsPub.sExeReturnInfo, this.oModel);
 
                 objCn.Commit();
                 objCn.CnClose();
@@ -1738,7 +1797,7 @@ namespace DAL
             try
             {
                 objCn.BeginTran();
-                objCn.RunProc("exec h_p_KF_PonderationBillMain_Temp_Add_Sell " + oModel.HInterID.ToString() + ",'" + oModel.HBillNo + "','" + oModel.HBillType + "','" + oModel.HBarCode + "'," + oModel.HWhID.ToString() + "," + oModel.HSCWHID.ToString() + ",'" + oModel.HMaker + "'", ref ClsPub.sExeReturnInfo);
+                objCn.RunProc("exec h_p_KF_PonderationBillMain_Temp_Add_Sell " + oModel.HInterID.ToString() + ",@HBillNo,@HBillType,@HBarCode," + oModel.HWhID.ToString() + "," + oModel.HSCWHID.ToString() + ",@HMaker", ref ClsPub.sExeReturnInfo, oModel);
 
                 objCn.Commit();
                 objCn.CnClose();
@@ -1763,10 +1822,13 @@ namespace DAL
                 dSetTemp = objCn.RunProcReturn("select * from " + this.MvarItemKey + " where HInterID=" + this.oModel.HInterID.ToString() + " and HMaterID=" + this.oModel.HMaterID.ToString() + " and HSourceInterID=" + this.oModel.HSourceInterID.ToString() + " and HSourceEntryID=" + this.oModel.HSourceEntryID.ToString(), "KF_PonderationBillMain_Temp");
                 if (dSetTemp == null || dSetTemp.Tables[0].Rows.Count == 0)
                 {
+                    objCn.RollBack();
+                    objCn.CnClose();
+                    objCn.CnDispose();
                     return false;
                 }
 
-                this.oModel.HQtyMust = ClsPub.isLong(dSetTemp.Tables[0].Rows[0]["HQtyMust"]);
+                this.oModel.HQtyMust = ClsPub.isDoule(dSetTemp.Tables[0].Rows[0]["HQtyMust"]);
 
                 this.oModel.HSourceInterID = ClsPub.isLong(dSetTemp.Tables[0].Rows[0]["HSourceInterID"]);
                 this.oModel.HSourceEntryID = ClsPub.isLong(dSetTemp.Tables[0].Rows[0]["HSourceEntryID"]);
@@ -1779,10 +1841,10 @@ namespace DAL
                     " ,HBarCode,HAddr,HMaker,HMakeDate " +
                     " ,HSourceInterID,HSourceEntryID,HSourceBillType,HSourceBillNo " +
                     " ,HRelationInterID,HRelationEntryID,HRelationBillNo)  " +
-                    " Values(" + this.oModel.HInterID.ToString() + ",'" + this.oModel.HBillNo + "','" + this.oModel.HBillType + "'" + "," + this.oModel.HMaterID.ToString() + "," + this.oModel.HProcID.ToString() + "," + this.oModel.HWhID.ToString() + "," + this.oModel.HSCWHID.ToString() + "," + this.oModel.HStockPlaceID.ToString() + "," + this.oModel.HOutStockPlaceID.ToString() + "," + this.oModel.HGroupID.ToString() + "," + this.oModel.HQty.ToString() + "," + this.oModel.HQtyMust.ToString() + "," + this.oModel.HPieceQty.ToString()
-                    + ",'" + this.oModel.HBarCode + "','" + this.oModel.HAddr + "','" + this.oModel.HMaker + "',getdate()"
-                    + "," + this.oModel.HSourceInterID.ToString() + "," + this.oModel.HSourceEntryID.ToString() + ",'" + this.oModel.HSourceBillType + "','" + this.oModel.HSourceBillNo
-                    + "'," + this.oModel.HRelationInterID.ToString() + "," + this.oModel.HRelationEntryID.ToString() + ",'" + this.oModel.HRelationBillNo + "')", ref ClsPub.sExeReturnInfo);
+                    " Values(" + this.oModel.HInterID.ToString() + ",@HBillNo,@HBillType" + "," + this.oModel.HMaterID.ToString() + "," + this.oModel.HProcID.ToString() + "," + this.oModel.HWhID.ToString() + "," + this.oModel.HSCWHID.ToString() + "," + this.oModel.HStockPlaceID.ToString() + "," + this.oModel.HOutStockPlaceID.ToString() + "," + this.oModel.HGroupID.ToString() + "," + this.oModel.HQty.ToString() + "," + this.oModel.HQtyMust.ToString() + "," + this.oModel.HPieceQty.ToString()
+                    + ",@HBarCode,@HAddr,@HMaker,getdate()"
+                    + "," + this.oModel.HSourceInterID.ToString() + "," + this.oModel.HSourceEntryID.ToString() + ",@HSourceBillType,@HSourceBillNo"
+                    + "," + this.oModel.HRelationInterID.ToString() + "," + this.oModel.HRelationEntryID.ToString() + ",@HRelationBillNo)", ref ClsPub.sExeReturnInfo, this.oModel);
 
                 objCn.Commit();
                 objCn.CnClose();
@@ -1803,7 +1865,7 @@ namespace DAL
             try
             {
                 objCn.BeginTran();
-                objCn.RunProc("exec h_p_KF_PonderationBillMain_Temp_Add_Select " + oModel.HInterID.ToString() + ",'" + oModel.HBillNo + "','" + oModel.HBillType + "','" + oModel.HBarCode + "','" + oModel.HMaker + "'," + oModel.HSourceInterID.ToString() + "," + oModel.HSourceEntryID.ToString(), ref ClsPub.sExeReturnInfo);
+                objCn.RunProc("exec h_p_KF_PonderationBillMain_Temp_Add_Select " + oModel.HInterID.ToString() + ",@HBillNo,@HBillType,@HBarCode,@HMaker," + oModel.HSourceInterID.ToString() + "," + oModel.HSourceEntryID.ToString(), ref ClsPub.sExeReturnInfo, oModel);
 
                 objCn.Commit();
                 objCn.CnClose();
@@ -1823,7 +1885,7 @@ namespace DAL
             try
             {
                 objCn.BeginTran();
-                objCn.RunProc("exec h_p_KF_PonderationBillMain_Temp_Add_Check " + oModel.HInterID.ToString() + ",'" + oModel.HBillNo + "','" + oModel.HBillType + "'," + oModel.HMaterID.ToString() + "," + oModel.HQty.ToString() + ",'" + oModel.HBarCode + "','" + oModel.HMaker + "'," + Convert.ToString(this.oModel.HRedBlueFlag ? 1 : 0), ref ClsPub.sExeReturnInfo);
+                objCn.RunProc("exec h_p_KF_PonderationBillMain_Temp_Add_Check " + oModel.HInterID.ToString() + ",@HBillNo,@HBillType," + oModel.HMaterID.ToString() + "," + oModel.HQty.ToString() + ",@HBarCode,@HMaker," + Convert.ToString(this.oModel.HRedBlueFlag ? 1 : 0), ref ClsPub.sExeReturnInfo, oModel);
 
                 objCn.Commit();
                 objCn.CnClose();
@@ -1845,7 +1907,7 @@ namespace DAL
             try
             {
                 objCn.BeginTran();
-                objCn.RunProc("exec h_p_KF_PonderationBillMain_Temp_Add_ChangGui " + HInterID.ToString() + ",'" + sBillType + "'," + HMaterID.ToString() + "," + sQty.ToString(), ref ClsPub.sExeReturnInfo);
+                objCn.RunProc("exec h_p_KF_PonderationBillMain_Temp_Add_ChangGui " + HInterID.ToString() + ",@sBillType," + HMaterID.ToString() + "," + sQty.ToString(), ref ClsPub.sExeReturnInfo, new { sBillType });
 
                 objCn.Commit();
                 objCn.CnClose();
@@ -1865,7 +1927,7 @@ namespace DAL
             try
             {
                 objCn.BeginTran();
-                objCn.RunProc("exec h_p_KF_PonderationBillMain_Temp_Add_BatchNo " + HInterID.ToString() + ",'" + sBillType + "'," + HMaterID.ToString() + "," + HAuxPropID.ToString() + "," + HWhID.ToString() + "," + HSPID.ToString() + "," + HSCWhID.ToString() + "," + HSCSPID.ToString() + ",'" + HBatchNo + "'," + HSourceInterID.ToString() + "," + HSourceEntryID.ToString() + ",'" + sBarCode + "'," + sQty.ToString(), ref ClsPub.sExeReturnInfo);
+                objCn.RunProc("exec h_p_KF_PonderationBillMain_Temp_Add_BatchNo " + HInterID.ToString() + ",@sBillType," + HMaterID.ToString() + "," + HAuxPropID.ToString() + "," + HWhID.ToString() + "," + HSPID.ToString() + "," + HSCWhID.ToString() + "," + HSCSPID.ToString() + ",@HBatchNo," + HSourceInterID.ToString() + "," + HSourceEntryID.ToString() + ",@sBarCode," + sQty.ToString(), ref ClsPub.sExeReturnInfo, new { sBillType, HBatchNo, sBarCode });
 
                 objCn.Commit();
                 objCn.CnClose();
@@ -1885,7 +1947,7 @@ namespace DAL
             try
             {
                 objCn.BeginTran();
-                objCn.RunProc("exec h_p_KF_PonderationBillMain_Temp_Clear_BatchNo " + HInterID.ToString() + ",'" + sBillType + "'," + HMaterID.ToString() + "," + HAuxPropID.ToString() + "," + HWhID.ToString() + "," + HSPID.ToString() + "," + HSCWhID.ToString() + "," + HSCSPID.ToString() + ",'" + HBatchNo + "'," + HSourceInterID.ToString() + "," + HSourceEntryID.ToString() + ",'" + sBarCode + "'," + sQty.ToString(), ref ClsPub.sExeReturnInfo);
+                objCn.RunProc("exec h_p_KF_PonderationBillMain_Temp_Clear_BatchNo " + HInterID.ToString() + ",@sBillType," + HMaterID.ToString() + "," + HAuxPropID.ToString() + "," + HWhID.ToString() + "," + HSPID.ToString() + "," + HSCWhID.ToString() + "," + HSCSPID.ToString() + ",@HBatchNo," + HSourceInterID.ToString() + "," + HSourceEntryID.ToString() + ",@sBarCode," + sQty.ToString(), ref ClsPub.sExeReturnInfo, new { sBillType, HBatchNo, sBarCode });
 
                 objCn.Commit();
                 objCn.CnClose();
@@ -1952,7 +2014,7 @@ namespace DAL
             try
             {
                 SQLHelper.ClsCN objCn = new ClsCN();
-                DataSet dSetTemp = objCn.RunProcReturn("Select * from KF_PonderationBillMain_Temp Where HInterID=" + HInterID.ToString() + " and HBarCode='" + sBarCode + "' and HBillType='" + sBillType + "'", "KF_PonderationBillMain_Temp", ref ClsPub.sExeReturnInfo);
+                DataSet dSetTemp = objCn.RunProcReturn("Select * from KF_PonderationBillMain_Temp Where HInterID=" + HInterID.ToString() + " and HBarCode=@sBarCode and HBillType=@sBillType", "KF_PonderationBillMain_Temp", ref ClsPub.sExeReturnInfo, new { sBarCode, sBillType });
                 if (dSetTemp.Tables[0].Rows.Count == 0)
                 {
                     objCn.CnClose();
@@ -1973,7 +2035,7 @@ namespace DAL
             try
             {
                 SQLHelper.ClsCN objCn = new ClsCN();
-                DataSet dSetTemp = objCn.RunProcReturn("Select * from Kf_ICStockBillSub_WMS Where HInterID=" + sHInterID.ToString() + " and HBillType='" + sHBillType + "'", "Kf_ICStockBillSub_WMS", ref ClsPub.sExeReturnInfo);
+                DataSet dSetTemp = objCn.RunProcReturn("Select * from Kf_ICStockBillSub_WMS Where HInterID=" + sHInterID.ToString() + " and HBillType=@sHBillType", "Kf_ICStockBillSub_WMS", ref ClsPub.sExeReturnInfo, new { sHBillType });
                 if (dSetTemp.Tables[0].Rows.Count == 0)
                 {
                     objCn.CnClose();
@@ -1993,7 +2055,7 @@ namespace DAL
         {
             try
             {
-                oCn.RunProc("Delete from Kf_ICStockBillSub_WMS where HInterID=" + sHInterID.ToString() + " and HBillType='" + sHBillType + "'", ref ClsPub.sExeReturnInfo);
+                oCn.RunProc("Delete from Kf_ICStockBillSub_WMS where HInterID=" + sHInterID.ToString() + " and HBillType=@sHBillType", ref ClsPub.sExeReturnInfo, new { sHBillType });
                 return true;
             }
             catch (Exception err)
@@ -2037,7 +2099,7 @@ namespace DAL
         {
             try
             {
-                oCn.RunProc("UpDate KF_PonderationBillMain_Temp set HRelationInterID=1 Where HInterID=" + sHInterID.ToString() + " and HBillType='" + sHBillType + "'", ref ClsPub.sExeReturnInfo);
+                oCn.RunProc("UpDate KF_PonderationBillMain_Temp set HRelationInterID=1 Where HInterID=" + sHInterID.ToString() + " and HBillType=@sHBillType", ref ClsPub.sExeReturnInfo, new { sHBillType });
                 return true;
             }
             catch (Exception err)

@@ -2,6 +2,7 @@ using System;
 using System.Configuration;
 using System.Data;
 using System.Data.Common;
+using System.Reflection;
 
 namespace Pub_Class
 {
@@ -59,13 +60,47 @@ namespace Pub_Class
             return oConnection;
         }
 
-        private DbCommand CreateCommand(string sSQL)
+        private DbCommand CreateCommand(string sSQL, object oParams)
         {
             DbCommand oCommand = GetConnection().CreateCommand();
             oCommand.CommandText = sSQL;
             oCommand.CommandTimeout = 0;
             oCommand.Transaction = oTransaction;
+            AddParameters(oCommand, oParams);
             return oCommand;
+        }
+
+        //参数：oParams的公共字段、属性按名称绑定为语句中的@名称（null按空串）
+        private static void AddParameters(DbCommand oCommand, object oParams)
+        {
+            if (oParams == null)
+            {
+                return;
+            }
+            foreach (MemberInfo oMember in oParams.GetType().GetMembers(BindingFlags.Public | BindingFlags.Instance))
+            {
+                if (oCommand.CommandText.IndexOf("@" + oMember.Name, StringComparison.OrdinalIgnoreCase) < 0)
+                {
+                    continue;
+                }
+                object oValue;
+                if (oMember is FieldInfo)
+                {
+                    oValue = ((FieldInfo)oMember).GetValue(oParams);
+                }
+                else if (oMember is PropertyInfo)
+                {
+                    oValue = ((PropertyInfo)oMember).GetValue(oParams, null);
+                }
+                else
+                {
+                    continue;
+                }
+                DbParameter oParameter = oCommand.CreateParameter();
+                oParameter.ParameterName = "@" + oMember.Name;
+                oParameter.Value = oValue ?? "";
+                oCommand.Parameters.Add(oParameter);
+            }
         }
 
         public void BeginTran()
@@ -116,22 +151,22 @@ namespace Pub_Class
         #region 执行语句
 
         /// <summary>
-        /// 执行语句，出错时抛出异常（调用者回滚）
+        /// 执行语句，出错时抛出异常（调用者回滚）；语句中的@名称取自oParams
         /// </summary>
-        public bool RunProc(string sSQL)
+        public bool RunProc(string sSQL, object oParams = null)
         {
-            using (DbCommand oCommand = CreateCommand(sSQL))
+            using (DbCommand oCommand = CreateCommand(sSQL, oParams))
             {
                 oCommand.ExecuteNonQuery();
             }
             return true;
         }
 
-        public bool RunProc(string sSQL, ref string sReturn)
+        public bool RunProc(string sSQL, ref string sReturn, object oParams = null)
         {
             try
             {
-                return RunProc(sSQL);
+                return RunProc(sSQL, oParams);
             }
             catch (Exception e)
             {
@@ -143,9 +178,9 @@ namespace Pub_Class
         /// <summary>
         /// 返回数据集（每个结果集一张表），出错时抛出异常
         /// </summary>
-        public DataSet RunProcReturn(string sSQL, string sTableName)
+        public DataSet RunProcReturn(string sSQL, string sTableName, object oParams = null)
         {
-            using (DbCommand oCommand = CreateCommand(sSQL))
+            using (DbCommand oCommand = CreateCommand(sSQL, oParams))
             using (DbDataAdapter oAdapter = oFactory.CreateDataAdapter())
             {
                 DataSet ds = new DataSet();
@@ -158,11 +193,11 @@ namespace Pub_Class
         /// <summary>
         /// 返回数据集，出错时错误信息写入sReturn并返回null
         /// </summary>
-        public DataSet RunProcReturn(string sSQL, string sTableName, ref string sReturn)
+        public DataSet RunProcReturn(string sSQL, string sTableName, ref string sReturn, object oParams = null)
         {
             try
             {
-                return RunProcReturn(sSQL, sTableName);
+                return RunProcReturn(sSQL, sTableName, oParams);
             }
             catch (Exception e)
             {

@@ -187,12 +187,12 @@ namespace DAL
                     sRelQty = HICInventory;
                     return false;
                 }
-                else if (sQty > Hstock && sQty < HICInventory)
+                else if (sQty > Hstock && sQty <= HICInventory)
                 {
                     sRelQty = Hstock;
                     return false;
                 }
-                else if (sQty < Hstock && sQty > HICInventory)
+                else if (sQty <= Hstock && sQty > HICInventory)
                 {
                     sRelQty = HICInventory;
                     return false;
@@ -281,12 +281,12 @@ namespace DAL
                     sRelQty = HQty2;
                     return false;
                 }
-                else if (sQty > HQty && sQty < HQty2)
+                else if (sQty > HQty && sQty <= HQty2)
                 {
                     sRelQty = HQty;
                     return false;
                 }
-                else if (sQty < HQty && sQty > HQty2)
+                else if (sQty <= HQty && sQty > HQty2)
                 {
                     sRelQty = HQty2;
                     return false;
@@ -632,8 +632,8 @@ namespace DAL
             //不能用notin 当条码很多的时候会导致RunTimeOut
             try
             {
-                string sSql = "exec  h_p_KF_GetPonderationBillMain_TempList '" + SafeSql(sBillType) + "','" + sWhere + "'";
-                DataSet Ds = oCn.RunProcReturn(sSql, "h_p_KF_GetPonderationBillMain_TempList", ref ClsPub.sExeReturnInfo);
+                string sSql = "exec  h_p_KF_GetPonderationBillMain_TempList '" + SafeSql(sBillType) + "',@sWhere";
+                DataSet Ds = oCn.RunProcReturn(sSql, "h_p_KF_GetPonderationBillMain_TempList", ref ClsPub.sExeReturnInfo, new { sWhere });
 
                 if (Ds.Tables[0].Rows.Count == 0)
                 {
@@ -652,8 +652,8 @@ namespace DAL
             //不能用notin 当条码很多的时候会导致RunTimeOut
             try
             {
-                string sSql = "exec  h_p_KF_GetPonderationBillMain_TempList_ChangeBox '" + SafeSql(sBillType) + "','" + sWhere + "'";
-                DataSet Ds = oCn.RunProcReturn(sSql, "h_p_KF_GetPonderationBillMain_TempList_ChangeBox", ref ClsPub.sExeReturnInfo);
+                string sSql = "exec  h_p_KF_GetPonderationBillMain_TempList_ChangeBox '" + SafeSql(sBillType) + "',@sWhere";
+                DataSet Ds = oCn.RunProcReturn(sSql, "h_p_KF_GetPonderationBillMain_TempList_ChangeBox", ref ClsPub.sExeReturnInfo, new { sWhere });
 
                 if (Ds.Tables[0].Rows.Count == 0)
                 {
@@ -671,9 +671,9 @@ namespace DAL
         {
             try
             {
-                string sSql = " exec h_p_KF_ICInventory_BarCodeMater_Main '" + sWhere + "'";
+                string sSql = " exec h_p_KF_ICInventory_BarCodeMater_Main @sWhere";
 
-                DataSet Ds = oCn.RunProcReturn(sSql, "h_p_KF_ICInventory_BarCodeMater_Main", ref ClsPub.sExeReturnInfo);
+                DataSet Ds = oCn.RunProcReturn(sSql, "h_p_KF_ICInventory_BarCodeMater_Main", ref ClsPub.sExeReturnInfo, new { sWhere });
                 if (Ds.Tables[0].Rows.Count == 0)
                 {
                     return null;
@@ -690,9 +690,9 @@ namespace DAL
         {
             try
             {
-                string sSql = " exec h_p_KF_ICInventory_BarCodeMater_Sub '" + sWhere + "'";
+                string sSql = " exec h_p_KF_ICInventory_BarCodeMater_Sub @sWhere";
 
-                DataSet Ds = oCn.RunProcReturn(sSql, "h_p_KF_ICInventory_BarCodeMater_Sub", ref ClsPub.sExeReturnInfo);
+                DataSet Ds = oCn.RunProcReturn(sSql, "h_p_KF_ICInventory_BarCodeMater_Sub", ref ClsPub.sExeReturnInfo, new { sWhere });
                 if (Ds.Tables[0].Rows.Count == 0)
                 {
                     return null;
@@ -710,9 +710,9 @@ namespace DAL
         {
             try
             {
-                string sSql = " exec h_p_KF_ICInventory_BarCodeSP_Sub '" + sWhere + "'";
+                string sSql = " exec h_p_KF_ICInventory_BarCodeSP_Sub @sWhere";
 
-                DataSet Ds = oCn.RunProcReturn(sSql, "h_p_KF_ICInventory_BarCodeSP_Sub", ref ClsPub.sExeReturnInfo);
+                DataSet Ds = oCn.RunProcReturn(sSql, "h_p_KF_ICInventory_BarCodeSP_Sub", ref ClsPub.sExeReturnInfo, new { sWhere });
                 if (Ds.Tables[0].Rows.Count == 0)
                 {
                     return null;
@@ -729,9 +729,9 @@ namespace DAL
         {
             try
             {
-                string sSql = " exec h_p_KF_ICInventory_BarCodeSP_Main '" + sWhere + "'";
+                string sSql = " exec h_p_KF_ICInventory_BarCodeSP_Main @sWhere";
 
-                DataSet Ds = oCn.RunProcReturn(sSql, "h_p_KF_ICInventory_BarCodeSP_Main", ref ClsPub.sExeReturnInfo);
+                DataSet Ds = oCn.RunProcReturn(sSql, "h_p_KF_ICInventory_BarCodeSP_Main", ref ClsPub.sExeReturnInfo, new { sWhere });
                 if (Ds.Tables[0].Rows.Count == 0)
                 {
                     return null;
@@ -792,9 +792,9 @@ namespace DAL
 
             try
             {
-                string sSql = "exec h_p_Kf_ICInventory_FIFO_Tmp_Check " + InterID+","+sBillType.ToString();
+                string sSql = "exec h_p_Kf_ICInventory_FIFO_Tmp_Check " + InterID+",@sBillType";
 
-                DataSet Ds = oCn.RunProcReturn(sSql, "h_p_Kf_ICInventory_FIFO_Tmp_Check", ref ClsPub.sExeReturnInfo);
+                DataSet Ds = oCn.RunProcReturn(sSql, "h_p_Kf_ICInventory_FIFO_Tmp_Check", ref ClsPub.sExeReturnInfo, new { sBillType });
                 if (Ds == null || Ds.Tables[0].Rows.Count == 0)
                 {
                     oCn.CnClose();
@@ -821,6 +821,8 @@ namespace DAL
             catch (System.Exception E)
             {
                 sReturn = E.Message;
+                oCn.CnClose();
+                oCn.CnDispose();
                 throw E;
             }
         }
