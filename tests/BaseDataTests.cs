@@ -18,9 +18,9 @@ namespace Tests
             return Convert.ToInt32(TestDb.Scalar(sSQL));
         }
 
-        static void GrantEditRight()
+        static void GrantDeleteRight()
         {
-            TestDb.Exec("insert into Xt_UserRight (HUserName, HRightName) values ('tester', 'Gy_BarCodeBillList_Edit')");
+            TestDb.Exec("insert into Xt_UserRight (HUserName, HRightName) values ('tester', 'Gy_BarCodeBillList_Delete')");
         }
 
         [Fact]
@@ -38,6 +38,8 @@ namespace Tests
             Assert.Equal("来料检验方案", oQC.omodel.HName);
             Assert.True(oQC.GetInfoByID(7));
             Assert.Equal("QC001", oQC.omodel.HBillNo);
+            System.Data.DataTable oDown = TestDb.Query(oQC.SQLNameForDown + oQC.SQLWhereForDown + oQC.SQLOrderForDown);
+            Assert.Equal("7 QC001 来料检验方案", string.Join(" ", oDown.Rows[0].ItemArray));
 
             ClsIF_ORGANIZATIONS_View oOrg = new ClsIF_ORGANIZATIONS_View();
             Assert.True(oOrg.GetInfoByNumber("200"));
@@ -107,7 +109,7 @@ namespace Tests
         public void Job6_BarCodeUpkeepStopsRestartsAndDeletes()
         {
             TestDb.Fresh();
-            GrantEditRight();
+            GrantDeleteRight();
             AddBarCode(1, "BC1", "N1");
             AddBarCode(2, "BC2", "N2");
             AddBarCode(3, "BC3", "N3");
@@ -174,13 +176,13 @@ namespace Tests
         }
 
         [Fact]
-        public void DeleteIsRefusedWithoutTheEditRight()
+        public void DeleteIsRefusedWithoutTheDeleteRight()
         {
             TestDb.Fresh();
             AddBarCode(1, "BC1", "N1");
-            // the code checks Gy_BarCodeBillList_Edit for the user it is given: the delete right or another user's edit right don't count
-            TestDb.Exec("insert into Xt_UserRight (HUserName, HRightName) values ('tester', 'Gy_BarCodeBillList_Delete')");
-            TestDb.Exec("insert into Xt_UserRight (HUserName, HRightName) values ('other', 'Gy_BarCodeBillList_Edit')");
+            // the code checks Gy_BarCodeBillList_Delete for the user it is given: the edit right or another user's delete right don't count
+            TestDb.Exec("insert into Xt_UserRight (HUserName, HRightName) values ('tester', 'Gy_BarCodeBillList_Edit')");
+            TestDb.Exec("insert into Xt_UserRight (HUserName, HRightName) values ('other', 'Gy_BarCodeBillList_Delete')");
             ClsGy_BarCodeBill_Ctl oCtl = new ClsGy_BarCodeBill_Ctl();
             string sReturn = "";
 
@@ -196,7 +198,7 @@ namespace Tests
         public void DeleteIsRefusedForABarcodeABillUsedOrMissing()
         {
             TestDb.Fresh();
-            GrantEditRight();
+            GrantDeleteRight();
             AddBarCode(1, "BC1", "N1");
             AddBarCode(2, "BC2", "N2");
             AddBarCode(12, "BC12", "N12");

@@ -89,6 +89,13 @@ namespace Tests
             Assert.Equal("对应的流转卡工序不存在！", sReturn);
             Assert.Equal(1L, TestDb.Scalar("select HBillStatus from Sc_MaterToSourceBillMain where HInterID=2"));
 
+            // 审核、反审核的是所给的单据，不是此对象显示过的单据
+            AddFeedingBill(3, 1);
+            Assert.True(oBill2.CheckBill(3, ref sReturn), sReturn);
+            Assert.Equal(7.5, CardRelationQty(1));
+            Assert.True(oBill2.AbandonCheck(3, ref sReturn), sReturn);
+            Assert.Equal(0, CardRelationQty(1));
+
             // 删除：已审核的单据被删除控制拒绝，数据仍在
             Assert.False(new ClsSc_MESMaterToSourceBill().DeleteBill(1, ref sReturn));
             Assert.Equal("单据已审核，不能删除！", sReturn);
@@ -191,6 +198,7 @@ namespace Tests
             oBill.omodel.HSourceBillNo = "MO001";
             oBill.omodel.HSourceBillType = "85";
             oBill.omodel.HSourceInterID = 500;
+            oBill.omodel.HSplitNO = "S1";
             Assert.True(oBill.AddBill(ref sReturn), sReturn);
             Assert.Equal(1, oBill.omodel.HInterID);
 
@@ -211,6 +219,7 @@ namespace Tests
             Assert.Equal(0, oAgain.omodel.HBadReasonID);
             Assert.Equal(7, oAgain.omodel.HWasterReasonID);
             Assert.Equal("RK001", oAgain.omodel.HRelationBillNo);
+            Assert.Equal("S1", oAgain.omodel.HSplitNO);
         }
 
         #endregion

@@ -78,6 +78,17 @@ namespace Tests
             Assert.Equal("POORD004", oBill.oBillSelectColl.Single().BillNo);
             Assert.Equal(4L, oBill.oBillSelectColl.Single().BillMainID);
 
+            // Cancel after a choice: the earlier choice is not given again.
+            TestDb.OnDialog<frmHlpBillList>(f => f.CancelButton.PerformClick());
+            Assert.False(oBill.Refresh(" where 1=1 "));
+            Assert.Empty(oBill.oBillSelectColl);
+
+            // A view without the line columns: the picked row can't be read, so nothing is chosen.
+            Cls_S_Xt_BaseBill oNoLines = new Cls_S_Xt_BaseBill();
+            oNoLines.ViewName = "h_v_IF_Supplier";
+            TestDb.OnDialog<frmHlpBillList>(f => Pick(f, 0));
+            Assert.False(oNoLines.Refresh(" where 1=1 "));
+
             // Cancel: nothing chosen.
             Cls_S_Cg_POOrderBill oCancelled = new Cls_S_Cg_POOrderBill();
             TestDb.OnDialog<frmHlpBillList>(f => { f.grdMain.Rows[0].Selected = true; f.CancelButton.PerformClick(); });

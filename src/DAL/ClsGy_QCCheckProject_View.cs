@@ -20,8 +20,8 @@ namespace DAL
             MvarReportTitle = "检验方案";
             MvarItemKey = "Gy_QCCheckProjectMain";
             SQLName = "Select HinterID HItemID,HBillNo 检验方案代码,HName 方案名称 from Gy_QCCheckProjectMain     Order by HinterID ";
-            SQLNameForDown = " Select top 30 HItemID,HNumber 部门代码,HName 部门 from Gy_QCCheckProjectMain ";
-            SQLOrderForDown = "  Order by HNumber ";
+            SQLNameForDown = " Select top 30 HInterID HItemID,HBillNo 检验方案代码,HName 方案名称 from Gy_QCCheckProjectMain ";
+            SQLOrderForDown = "  Order by HBillNo ";
             SQLWhereForDown = "  where HStopflag=0  ";
         }
 

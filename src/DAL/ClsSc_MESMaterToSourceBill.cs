@@ -173,7 +173,7 @@ namespace DAL
                 oCn.RunProc(" Update " + MvarItemKey + " set HBillStatus='2', HChecker='" + (strChecker ?? "").Replace("'", "''") + "',HCheckDate='" + (sDate ?? "").Replace("'", "''") + "' Where HInterID=" + lngBillKey.ToString());
 
                 DataSet ODataSet;
-                ODataSet = ((ClsSqlHelper)oCn).RunProcReturn("exec h_p_Sc_MaterToSourceBill_AddRelation @HInterId=" + omodel.HInterID.ToString(), "h_p_Sc_MaterToSourceBill_AddRelation");
+                ODataSet = ((ClsSqlHelper)oCn).RunProcReturn("exec h_p_Sc_MaterToSourceBill_AddRelation @HInterId=" + lngBillKey.ToString(), "h_p_Sc_MaterToSourceBill_AddRelation");
                 if (ODataSet == null || ODataSet.Tables[0].Rows.Count <= 0)
                 {
                     sReturn = "无验证数据！";
@@ -193,6 +193,7 @@ namespace DAL
             catch (Exception E)
             {
                 sReturn = E.Message;
+                oCn.RollBack();
                 throw E;
             }
         }
@@ -208,7 +209,7 @@ namespace DAL
                 oCn.RunProc(" Update " + MvarItemKey + " set HBillStatus='1', HChecker='',HCheckDate=null Where HInterID=" + lngBillKey.ToString());
                 DataSet ODataSet;
 
-                ODataSet = ((ClsSqlHelper)oCn).RunProcReturn("exec h_p_Sc_MaterToSourceBill_DelRelation @HInterId=" + omodel.HInterID.ToString(), "h_p_Sc_MaterToSourceBill_DelRelation");
+                ODataSet = ((ClsSqlHelper)oCn).RunProcReturn("exec h_p_Sc_MaterToSourceBill_DelRelation @HInterId=" + lngBillKey.ToString(), "h_p_Sc_MaterToSourceBill_DelRelation");
                 if (ODataSet == null || ODataSet.Tables[0].Rows.Count <= 0)
                 {
                     sReturn = "无验证数据！";
@@ -228,6 +229,7 @@ namespace DAL
             catch (Exception E)
             {
                 sReturn = E.Message;              
+                oCn.RollBack();
                 throw E;
             }
         }

@@ -73,7 +73,7 @@ namespace DAL
 
                 oCn.RunProc("Insert Into Sc_PlanPriceBillMain " +
                     "   (HBillType,HInterID,HBillNo,HDate,HPicNo,HYear,HPeriod,HMaker,HMakeDate,HRemark,HProductID,HMaterID,HMaterID_PO,HQty_M,HQty_J,HPicNo_PO,HPrice_PO,HGongyi,HPrice,HLvyz,HXinyz,HZhus,HChongc,HJijg,HLag,HYangh,HPenq,HPens,HQit,HUser) " +
-                    "  values('" + BillType + "'," + omodel.HInterID + ",'" + SqlText(omodel.HBillNo) + "','" + omodel.HDate.ToShortDateString() + "','" + SqlText(omodel.HPicNo) + "'," + omodel.HYear + "," + omodel.HPeriod + ",'" + Pub_Class.ClsPub.CurUserName.ToString() + "',getdate(),'" + SqlText(omodel.HRemark) + "'," + omodel.HProductID + "," + omodel.HMaterID +
+                    "  values('" + BillType + "'," + omodel.HInterID + ",'" + SqlText(omodel.HBillNo) + "','" + omodel.HDate.ToShortDateString() + "','" + SqlText(omodel.HPicNo) + "'," + omodel.HYear + "," + omodel.HPeriod + ",'" + SqlText(Pub_Class.ClsPub.CurUserName) + "',getdate(),'" + SqlText(omodel.HRemark) + "'," + omodel.HProductID + "," + omodel.HMaterID +
                     "," + omodel.HMaterID_PO + "," + omodel.HQty_M + "," + omodel.HQty_J + ",'" + SqlText(omodel.HPicNo_PO) + "'," + omodel.HPrice_PO + ",'" + SqlText(omodel.HGongyi) + "'," + omodel.HPrice + "," + omodel.HLvyz + "," + omodel.HXinyz + "," + omodel.HZhus + "," + omodel.HChongc + "," + omodel.HJijg + ",'" + omodel.HLag + "'," + omodel.HYangh + "," + omodel.HPenq + "," + omodel.HPens +
                     "," + omodel.HQit + ",'" + SqlText(omodel.HUser) + "') ");
 

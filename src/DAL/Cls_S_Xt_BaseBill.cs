@@ -57,6 +57,7 @@ namespace DAL
             string sw = sWhere + sCondtion + sOrderSql;
             try
             {
+                if (oFrm != null) oFrm.Dispose(); //上次的帮助窗口
                 oFrm = new frmHlpBillList();
                 oFrm.sPrimaryCol = sKeyCol;
                 oFrm.Text = this.mvarReportTitle;
@@ -64,9 +65,9 @@ namespace DAL
                 oFrm.tSQL = sw;
                 oFrm.ViewName = ViewName;
                 oFrm.ShowDialog();
+                oBillSelectColl.Clear();
                 if (oFrm.OKTag == Pub_Class.ClsPub.Enum_OKTag.OK)
                 {
-                    oBillSelectColl.Clear();
                     mhmainidCol = oFrm.Fun_GetCol("hmainid");
                     mhsubidCol = oFrm.Fun_GetCol("hsubid");
                     mbillnoCol = oFrm.Fun_GetCol("单据号");
@@ -96,7 +97,7 @@ namespace DAL
                 System.Diagnostics.Debug.Print(err.Message);
             }
 
-            return true;
+            return false;
         }
 
 
@@ -109,6 +110,7 @@ namespace DAL
             string sw = sWhere + sCondtion2 + sOrderSql2;
             try
             {
+                if (oFrm != null) oFrm.Dispose(); //上次的帮助窗口
                 oFrm = new frmHlpBillList();
                 oFrm.sPrimaryCol = sKeyCol2;
                 oFrm.Text = this.mvarReportTitle2;
@@ -116,9 +118,9 @@ namespace DAL
                 oFrm.tSQL = sw;
                 oFrm.ViewName = ViewName2;
                 oFrm.ShowDialog();
+                oBillSelectColl.Clear();
                 if (oFrm.OKTag == Pub_Class.ClsPub.Enum_OKTag.OK)
                 {
-                    oBillSelectColl.Clear();
                     mhmainidCol = oFrm.Fun_GetCol("hmainid");
                     mhsubidCol = oFrm.Fun_GetCol("hsubid");
                     mbillnoCol = oFrm.Fun_GetCol("单据号");
@@ -148,7 +150,7 @@ namespace DAL
                 System.Diagnostics.Debug.Print(err.Message);
             }
 
-            return true;
+            return false;
         }
 
         public virtual bool Refresh_A3(string sWhere)
@@ -160,6 +162,7 @@ namespace DAL
             string sw = sWhere + sCondtion2 + sOrderSql2;
             try
             {
+                if (oFrm != null) oFrm.Dispose(); //上次的帮助窗口
                 oFrm = new frmHlpBillList();
                 oFrm.sPrimaryCol = sKeyCol2;
                 oFrm.Text = this.mvarReportTitle2;
@@ -167,9 +170,9 @@ namespace DAL
                 oFrm.tSQL = sw;
                 oFrm.ViewName = ViewName2;
                 oFrm.ShowDialog();
+                oBillSelectColl2.Clear();
                 if (oFrm.OKTag == Pub_Class.ClsPub.Enum_OKTag.OK)
                 {
-                    oBillSelectColl2.Clear();
                     mhmainidCol = oFrm.Fun_GetCol("hmainid");
                     mhsubidCol = oFrm.Fun_GetCol("hsubid");
                     mbillnoCol = oFrm.Fun_GetCol("单据号");
@@ -199,7 +202,7 @@ namespace DAL
                 System.Diagnostics.Debug.Print(err.Message);
             }
 
-            return true;
+            return false;
         }
 
         public DataSet DisSourceBillList(string sWhere)
@@ -241,6 +244,7 @@ namespace DAL
             string sw = sWhere + sCondtion + sOrderSql;
             try
             {
+                if (oFrm != null) oFrm.Dispose(); //上次的帮助窗口
                 oFrm = new frmHlpBillList();
                 oFrm.sPrimaryCol = sKeyCol;
                 oFrm.Text = this.mvarReportTitle;
@@ -276,7 +280,7 @@ namespace DAL
                 System.Diagnostics.Debug.Print(err.Message);
             }
 
-            return true;
+            return false;
         }
 
         public virtual bool RefreshBySourceBillNo(string sWhere)
@@ -316,7 +320,7 @@ namespace DAL
                 System.Diagnostics.Debug.Print(err.Message);
             }
 
-            return true;
+            return false;
         }
     }
 }

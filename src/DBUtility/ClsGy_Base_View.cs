@@ -50,11 +50,10 @@ namespace DBUtility
             oFrm.grdMain.MultiSelect = false;
             oFrm.grdMain.DataSource = ds.Tables[0];
             oFrm.ShowDialog();
-            if (oFrm.OKTag != Pub_Class.ClsPub.Enum_OKTag.OK || oFrm.grdMain.SelectedRows.Count == 0)
-            {
-                return false;
-            }
-            return GetInfoByID(Pub_Class.ClsPub.isLong(oFrm.grdMain.SelectedRows[0].Cells[oFrm.Fun_GetCol("HItemID")].Value));
+            bool bChosen = oFrm.OKTag == Pub_Class.ClsPub.Enum_OKTag.OK && oFrm.grdMain.SelectedRows.Count > 0;
+            long lItemID = bChosen ? Pub_Class.ClsPub.isLong(oFrm.grdMain.SelectedRows[0].Cells[oFrm.Fun_GetCol("HItemID")].Value) : 0;
+            oFrm.Dispose();
+            return bChosen && GetInfoByID(lItemID);
         }
     }
 }

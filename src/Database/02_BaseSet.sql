@@ -1,12 +1,10 @@
 -- 基础设置：检验方案、组织、导入字段对照、系统功能表、辅助属性接口、条码档案视图与条码维护过程
 
--- 检验方案（下拉列表按HItemID/HNumber/HStopflag取数，HItemID、HNumber即内码、单号）
+-- 检验方案（下拉列表只列未停用的）
 create table Gy_QCCheckProjectMain (
     HInterID bigint not null primary key,
     HBillNo varchar(50) not null,
     HName nvarchar(100) default '',
-    HItemID as (HInterID),
-    HNumber as (HBillNo),
     HStopflag bit default 0
 )
 GO

@@ -82,7 +82,7 @@ public class ClsGy_DataInTmp_DuSubsidyItem
         }
         catch (Exception ex)
         {
-            return b;
+            throw ex;
         }
     }
 
@@ -101,7 +101,7 @@ public class ClsGy_DataInTmp_DuSubsidyItem
         }
         catch (Exception ex)
         {
-            return false;
+            throw ex;
         }
     }
     
@@ -124,7 +124,7 @@ public class ClsGy_DataInTmp_DuSubsidyItem
         }
         catch (Exception ex)
         {
-            return false;
+            throw ex;
         }
     }
 

@@ -325,7 +325,7 @@ namespace DAL
         public bool DeleteBill(long sHItemID, string sHBarCode, string CurUserName, ref string sReturn)
         {
 
-            if (!ClsPub.Security_Log(ModRightNameEdit, 1, false, CurUserName))
+            if (!ClsPub.Security_Log(ModRightNameDelete, 1, false, CurUserName))
             {
                 sReturn = "您没有删除权限！";
                 return true;
@@ -374,7 +374,7 @@ namespace DAL
         public bool MulDeleteBill(string sHItemID, string sHBarCode, string CurUserName, ref string sReturn)
         {
 
-            if (!ClsPub.Security_Log(ModRightNameEdit, 1, false, CurUserName))
+            if (!ClsPub.Security_Log(ModRightNameDelete, 1, false, CurUserName))
             {
                 sReturn = "您没有删除权限！";
                 return true;

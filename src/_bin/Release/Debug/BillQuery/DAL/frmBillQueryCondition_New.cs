@@ -210,6 +210,7 @@ namespace DAL
                             grdCondition.Rows[sRow].Cells[ValueFieldIndex].Value = ObjFrmDate.MC1.SelectionStart.ToShortDateString();
                             grdCondition.Rows[sRow].Cells[ValueFieldIndex].Value = ObjFrmDate.MC1.SelectionEnd.ToShortDateString();
                         }
+                        ObjFrmDate.Dispose();
 
                         break;
 

@@ -149,6 +149,7 @@ namespace DAL
                 omodel.HSourceEntryID = ClsPub.isLong(ODS.Tables[0].Rows[0]["HSourceEntryID"]);
                 omodel.HSourceBillNo = ClsPub.isStrNull(ODS.Tables[0].Rows[0]["HSourceBillNo"]);
                 omodel.HSourceBillType = ClsPub.isStrNull(ODS.Tables[0].Rows[0]["HSourceBillType"]);
+                omodel.HSplitNO = ClsPub.isStrNull(ODS.Tables[0].Rows[0]["HSplitNO"]);
                 omodel.HRelationInterID = ClsPub.isLong(ODS.Tables[0].Rows[0]["HRelationInterID"]);
                 omodel.HRelationEntryID = ClsPub.isLong(ODS.Tables[0].Rows[0]["HRelationEntryID"]);
                 omodel.HRelationBillNo = ClsPub.isStrNull(ODS.Tables[0].Rows[0]["HRelationBillNo"]);
