@@ -50,7 +50,6 @@ namespace DAL
 
         public virtual bool Refresh(string sWhere)
         {
-            SQLHelper.ClsCN MyCn = new SQLHelper.ClsCN();
             int mhmainidCol;
             int mhsubidCol;
             int mbillnoCol;
@@ -93,7 +92,6 @@ namespace DAL
             }
             catch (Exception err)
             {
-                string tdd = err.Message;
                 System.Diagnostics.Debug.Print(err.Message);
             }
 
@@ -103,7 +101,6 @@ namespace DAL
 
         public virtual bool Refresh2(string sWhere)
         {
-            SQLHelper.ClsCN MyCn = new SQLHelper.ClsCN();
             int mhmainidCol;
             int mhsubidCol;
             int mbillnoCol;
@@ -146,7 +143,6 @@ namespace DAL
             }
             catch (Exception err)
             {
-                string tdd = err.Message;
                 System.Diagnostics.Debug.Print(err.Message);
             }
 
@@ -155,7 +151,6 @@ namespace DAL
 
         public virtual bool Refresh_A3(string sWhere)
         {
-            SQLHelper.ClsCN MyCn = new SQLHelper.ClsCN();
             int mhmainidCol;
             int mhsubidCol;
             int mbillnoCol;
@@ -198,7 +193,6 @@ namespace DAL
             }
             catch (Exception err)
             {
-                string tdd = err.Message;
                 System.Diagnostics.Debug.Print(err.Message);
             }
 
@@ -239,7 +233,6 @@ namespace DAL
 
         public virtual bool Refresh3(string sWhere)
         {
-            SQLHelper.ClsCN MyCn = new SQLHelper.ClsCN();
             int mMaterIDCol;
             string sw = sWhere + sCondtion + sOrderSql;
             try
@@ -276,7 +269,6 @@ namespace DAL
             }
             catch (Exception err)
             {
-                string tdd = err.Message;
                 System.Diagnostics.Debug.Print(err.Message);
             }
 
@@ -290,7 +282,7 @@ namespace DAL
             sql = " select hmainid,hsubid,单据号 from " + ViewName + sWhere + sOrderSql;
             try
             {
-                DataSet oDs = ((Pub_Class.ClsSqlHelper)MyCn).RunProcReturn(sql, this.ViewName, ref Pub_Class.ClsPub.sExeReturnInfo);
+                DataSet oDs = MyCn.RunProcReturn(sql, this.ViewName, ref Pub_Class.ClsPub.sExeReturnInfo);
 
                 if (oDs == null || oDs.Tables[0].Rows.Count == 0)
                     return false;
@@ -316,7 +308,6 @@ namespace DAL
             }
             catch (Exception err)
             {
-                string tdd = err.Message;
                 System.Diagnostics.Debug.Print(err.Message);
             }
 
