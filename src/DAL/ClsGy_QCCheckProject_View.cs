@@ -42,7 +42,7 @@ namespace DAL
             try
             {
                 DataSet DS;
-                DS = ((ClsSqlHelper)oCn).RunProcReturn("Select * from " + MvarItemKey + " Where HinterID='" + sItemID.ToString() + "'", MvarItemKey, ref ClsPub.sExeReturnInfo);
+                DS = oCn.RunProcReturn("Select * from " + MvarItemKey + " Where HinterID='" + sItemID.ToString() + "'", MvarItemKey, ref ClsPub.sExeReturnInfo);
                 if (DS.Tables[0].Rows.Count == 0)
                 {
                     return false;
@@ -61,7 +61,7 @@ namespace DAL
             {
                 DataSet DS;
 
-                DS = ((ClsSqlHelper)oCn).RunProcReturn("Select * from " + MvarItemKey + " Where HBillNo='" + (sNumber ?? "").Replace("'", "''") + "'", MvarItemKey, ref ClsPub.sExeReturnInfo);
+                DS = oCn.RunProcReturn("Select * from " + MvarItemKey + " Where HBillNo='" + (sNumber ?? "").Replace("'", "''") + "'", MvarItemKey, ref ClsPub.sExeReturnInfo);
                 if (DS.Tables[0].Rows.Count == 0)
                 {
                     return false;

@@ -42,7 +42,7 @@ namespace DAL
             try
             {
                 DataSet DS;
-                DS = ((ClsSqlHelper)oCn).RunProcReturn("Select * from " + MvarItemKey + " Where HItemID='" + sItemID.ToString() + "'", MvarItemKey, ref ClsPub.sExeReturnInfo);
+                DS = oCn.RunProcReturn("Select * from " + MvarItemKey + " Where HItemID='" + sItemID.ToString() + "'", MvarItemKey, ref ClsPub.sExeReturnInfo);
                 if (DS.Tables[0].Rows.Count == 0)
                 {
                     return false;
@@ -60,7 +60,7 @@ namespace DAL
             try
             {
                 DataSet DS;
-                DS = ((ClsSqlHelper)oCn).RunProcReturn("Select * from " + MvarItemKey + " Where HNumber='" + (sNumber ?? "").Replace("'", "''") + "'", MvarItemKey, ref ClsPub.sExeReturnInfo);
+                DS = oCn.RunProcReturn("Select * from " + MvarItemKey + " Where HNumber='" + (sNumber ?? "").Replace("'", "''") + "'", MvarItemKey, ref ClsPub.sExeReturnInfo);
                 if (DS.Tables[0].Rows.Count == 0)
                 {
                     return false;

@@ -19,7 +19,7 @@ namespace DAL
             MvarItemKeySub2 = "";
             MvarItemKeySub3 = "";
             MvarItemKeySub4 = "";
-            MvarItemKey = "Sc_MaterToSourceBillMain"; ;
+            MvarItemKey = "Sc_MaterToSourceBillMain";
             MvarReportTitle = "上料防错单";
             BillType = "3786";
             HBillSubType = "3786";
@@ -132,7 +132,7 @@ namespace DAL
                 oCn.BeginTran();
                 //单据删除验证
                 DataSet ODataSet;
-                ODataSet = ((ClsSqlHelper)oCn).RunProcReturn("exec h_p_Sc_MaterToSourceBill_DelCtrl @HInterId=" + lngBillKey.ToString(), "h_p_Sc_MaterToSourceBill_DelCtrl");
+                ODataSet = oCn.RunProcReturn("exec h_p_Sc_MaterToSourceBill_DelCtrl @HInterId=" + lngBillKey.ToString(), "h_p_Sc_MaterToSourceBill_DelCtrl");
                 if (ODataSet == null || ODataSet.Tables[0].Rows.Count <= 0)
                 {
                     sReturn = "无验证数据！";
@@ -173,7 +173,7 @@ namespace DAL
                 oCn.RunProc(" Update " + MvarItemKey + " set HBillStatus='2', HChecker='" + (strChecker ?? "").Replace("'", "''") + "',HCheckDate='" + (sDate ?? "").Replace("'", "''") + "' Where HInterID=" + lngBillKey.ToString());
 
                 DataSet ODataSet;
-                ODataSet = ((ClsSqlHelper)oCn).RunProcReturn("exec h_p_Sc_MaterToSourceBill_AddRelation @HInterId=" + lngBillKey.ToString(), "h_p_Sc_MaterToSourceBill_AddRelation");
+                ODataSet = oCn.RunProcReturn("exec h_p_Sc_MaterToSourceBill_AddRelation @HInterId=" + lngBillKey.ToString(), "h_p_Sc_MaterToSourceBill_AddRelation");
                 if (ODataSet == null || ODataSet.Tables[0].Rows.Count <= 0)
                 {
                     sReturn = "无验证数据！";
@@ -209,7 +209,7 @@ namespace DAL
                 oCn.RunProc(" Update " + MvarItemKey + " set HBillStatus='1', HChecker='',HCheckDate=null Where HInterID=" + lngBillKey.ToString());
                 DataSet ODataSet;
 
-                ODataSet = ((ClsSqlHelper)oCn).RunProcReturn("exec h_p_Sc_MaterToSourceBill_DelRelation @HInterId=" + lngBillKey.ToString(), "h_p_Sc_MaterToSourceBill_DelRelation");
+                ODataSet = oCn.RunProcReturn("exec h_p_Sc_MaterToSourceBill_DelRelation @HInterId=" + lngBillKey.ToString(), "h_p_Sc_MaterToSourceBill_DelRelation");
                 if (ODataSet == null || ODataSet.Tables[0].Rows.Count <= 0)
                 {
                     sReturn = "无验证数据！";

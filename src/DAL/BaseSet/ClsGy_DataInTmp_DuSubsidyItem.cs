@@ -67,18 +67,17 @@ public class ClsGy_DataInTmp_DuSubsidyItem
     public string GetInfoByName(string sName, int sColName)
     {
         DataSet ds = new DataSet();
-        string b = "";
+        string sFieldName = "";
         try
         {
-            var _with2 = (ClsSqlHelper)oCN;
-            ds = _with2.RunProcReturn("Select * from h_v_Gy_DataInTmp_DuSubsidyItem Where HName='" + sName.Replace("'", "''") + "' and HColName='" + sColName.ToString() + "'", "h_v_Gy_DataInTmp_DuSubsidyItem");
+            ds = oCN.RunProcReturn("Select * from h_v_Gy_DataInTmp_DuSubsidyItem Where HName='" + sName.Replace("'", "''") + "' and HColName='" + sColName.ToString() + "'", "h_v_Gy_DataInTmp_DuSubsidyItem");
             if (ds.Tables[0].Rows.Count == 0)
             {
-                 return b;
+                 return sFieldName;
             }
 
-            b = ClsPub.isStrNull(ds.Tables[0].Rows[0]["HFieldName"]);
-            return b;
+            sFieldName = ClsPub.isStrNull(ds.Tables[0].Rows[0]["HFieldName"]);
+            return sFieldName;
         }
         catch (Exception ex)
         {
@@ -90,9 +89,8 @@ public class ClsGy_DataInTmp_DuSubsidyItem
     {
         try
         {
-            var _with3 = (ClsSqlHelper)oCN;
-            string sprocName = (_with3.RunProcReturn("Select id from Xt_Xtgnb Where sjgnbm='" + sItemID + "'", "Xt_Xtgnb")).Tables[0].Rows.Count == 0 ? "False" : "True";
-            if (sprocName == "False")
+            string sFound = oCN.RunProcReturn("Select id from Xt_Xtgnb Where sjgnbm='" + sItemID + "'", "Xt_Xtgnb").Tables[0].Rows.Count == 0 ? "False" : "True";
+            if (sFound == "False")
             {
                  return false;
             }
@@ -113,9 +111,8 @@ public class ClsGy_DataInTmp_DuSubsidyItem
     {
         try
         {
-            var _with4 = (ClsSqlHelper)oCN;
-            string sprocName = (_with4.RunProcReturn("Select id from Xt_Xtgnb Where id<>'" + sItemID + "' and gnbm='" + (sNumber ?? "").Replace("'", "''") + "'", "Xt_Xtgnb")).Tables[0].Rows.Count == 0 ? "False" : "True";
-            if (sprocName == "False")
+            string sFound = oCN.RunProcReturn("Select id from Xt_Xtgnb Where id<>'" + sItemID + "' and gnbm='" + (sNumber ?? "").Replace("'", "''") + "'", "Xt_Xtgnb").Tables[0].Rows.Count == 0 ? "False" : "True";
+            if (sFound == "False")
             {
                  return false;
             }
@@ -128,17 +125,16 @@ public class ClsGy_DataInTmp_DuSubsidyItem
         }
     }
 
-    public bool DeleteByID(long sItemID, ref string s)
+    public bool DeleteByID(long sItemID, ref string sReturn)
     {
         try
         {
-            var _with5 = (ClsSqlHelper)oCN;
-            _with5.RunProc("Delete from Xt_Xtgnb where id='" + sItemID + "'");
+            oCN.RunProc("Delete from Xt_Xtgnb where id='" + sItemID + "'");
             return true;
         }
         catch (Exception ex)
         {
-            s = ex.Message;
+            sReturn = ex.Message;
             return false;
         }
     }
