@@ -36,12 +36,11 @@ namespace DAL
                 DataSet OleDsOne = oCn.RunProcReturn("exec h_p_Kf_CheckBarCodeQty " + InterID + ",'" + SqlStr(sBillType) + "','" + SqlStr(sBatchNo) + "','"+SqlStr(sBarCode)+"',"+sRelQty, "h_p_Kf_CheckBarCodeQty", ref ClsPub.sExeReturnInfo);
                 if (OleDsOne.Tables[0].Rows.Count == 0)
                 {
-                    sRelQty = sRelQty;
                     return true;
                 }
                 double MRelQty = 0;
                 MRelQty = ClsPub.isDoule(OleDsOne.Tables[0].Rows[0]["HQtyMust"]);
-                sRelQty = (double)MRelQty;
+                sRelQty = MRelQty;
                 return false;
             }
             catch (Exception e)
@@ -70,20 +69,20 @@ namespace DAL
 
                 if (sQty > MRelQtyWMS && sQty > MRelQtyK3)
                 {
-                    sRelQty = (double)MRelQtyK3;
+                    sRelQty = MRelQtyK3;
                     return false;
                 }
                 if (sQty > MRelQtyWMS && sQty <= MRelQtyK3)
                 {
-                    sRelQty = (double)MRelQtyWMS;
+                    sRelQty = MRelQtyWMS;
                     return false;
                 }
                 if (sQty <= MRelQtyWMS && sQty > MRelQtyK3)
                 {
-                    sRelQty = (double)MRelQtyK3;
+                    sRelQty = MRelQtyK3;
                     return false;
                 }
-                sRelQty = (double)sQty;
+                sRelQty = sQty;
                 return true;
             }
             catch (Exception e)
@@ -119,20 +118,20 @@ namespace DAL
                 MRelQtyK3 = ClsPub.isDoule(OleDsK3.Tables[0].Rows[0]["HKFQty"]);
                 if (sQty > MRelQtyWMS && sQty > MRelQtyK3)
                 {
-                    sRelQty = (double)MRelQtyK3;
+                    sRelQty = MRelQtyK3;
                     return false;
                 }
                 if (sQty > MRelQtyWMS && sQty <= MRelQtyK3)
                 {
-                    sRelQty = (double)MRelQtyWMS;
+                    sRelQty = MRelQtyWMS;
                     return false;
                 }
                 if (sQty <= MRelQtyWMS && sQty > MRelQtyK3)
                 {
-                    sRelQty = (double)MRelQtyK3;
+                    sRelQty = MRelQtyK3;
                     return false;
                 }
-                sRelQty = (double)sQty;
+                sRelQty = sQty;
                 return true;
             }
             catch (Exception e)

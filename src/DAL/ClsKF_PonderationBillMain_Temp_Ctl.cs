@@ -78,7 +78,6 @@ namespace DAL
                 DataSet dSetTemp = objCn.RunProcReturn("exec h_p_IF_IsBarCode @sBarCode," + sQty.ToString(), "h_p_IF_IsBarCode", ref ClsPub.sExeReturnInfo, new { sBarCode });
                 if (dSetTemp.Tables[0].Rows.Count == 0)
                 {
-                    sQty = sQty;
                     objCn.CnClose();
                     objCn.CnDispose();
                     sReturn = "正常！";

@@ -238,7 +238,6 @@ namespace DAL
                 DataSet Ds = oCn.RunProcReturn(sSql, "h_p_Kf_CheckBarCodeQty", ref ClsPub.sExeReturnInfo);
                 if (Ds.Tables[0].Rows.Count == 0)
                 {
-                    sRelQty = sRelQty;
                     return true;
                 }
                 double HQty = 0;
