@@ -65,15 +65,15 @@ namespace DAL
             int iLen = lNCode.Length;
             for (long i = lastNum; i < n; i++)
             {
-                char[] allCode = allCode = new char[] { '0', '0', '0', '0' };  //无Code时获取默认流水号
-                long index4 = i;
+                char[] allCode = new char[] { '0', '0', '0', '0' };  //无Code时获取默认流水号
+                long restNum = i;
                 for (int index = allCode.Length - 1; index >= 0; index--)
                 {
-                    long curCodeNum = index4 % iLen;
+                    long curCodeNum = restNum % iLen;
                     allCode[index] = lNCode[curCodeNum];
-                    index4 = (int)(index4 / iLen);
+                    restNum = (int)(restNum / iLen);
 
-                    if (index4 == 0)  //补充位数
+                    if (restNum == 0)  //补充位数
                     {
                         break;
                     }
@@ -92,14 +92,14 @@ namespace DAL
             for (long i = lastNum; i < n; i++)
             {
                 char[] allCode = GetNewCodeArray(codeLength);  //无Code时获取默认流水号
-                long index4 = i;
+                long restNum = i;
                 for (int index = allCode.Length - 1; index >= 0; index--)
                 {
-                    long curCodeNum = index4 % iLen;
+                    long curCodeNum = restNum % iLen;
                     allCode[index] = lNCode[curCodeNum];
-                    index4 = (int)(index4 / iLen);
+                    restNum = (int)(restNum / iLen);
 
-                    if (index4 == 0)  //补充位数
+                    if (restNum == 0)  //补充位数
                     {
                         break;
                     }
@@ -315,7 +315,7 @@ namespace DAL
 
                 if (ClsPub.isLong(ods.Tables[0].Rows[0]["HBack"]) != 0)
                 {
-                    sReturn = ClsPub.isStrNull(ods.Tables[0].Rows[0]["HBackRemark"]).ToString();
+                    sReturn = ClsPub.isStrNull(ods.Tables[0].Rows[0]["HBackRemark"]);
                     return false;
                 }
             }
