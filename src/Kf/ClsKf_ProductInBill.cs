@@ -334,7 +334,7 @@ namespace DAL
                 //向单据头表插入记录
                 string sql1 = "Insert Into Kf_ICStockBillMain   (HBillType,HBillSubType,HInterID,HBillNo,HDate,HMainSourceBillType,HYear,HPeriod," +
                     "HRemark,HMaker,HMakeDate,HSupID,HWHID,HSCWHID,HEmpID,HManagerID,HSecManagerID,HKeeperID,HDeptID,HExplanation,HInnerBillNo,HRedBlueFlag) " +
-                    " values('1202','1202'," +
+                    " values('" + this.BillType + "','" + HBillSubType + "'," +
                           omodel.HInterID.ToString() + ",'" + SqlText(omodel.HBillNo) + "',convert(varchar(10),getdate(),120),'" + SqlText(omodel.HMainSourceBillType) + "', " +
                           omodel.HYear.ToString() + "," + omodel.HPeriod.ToString() + ",'" + SqlText(omodel.HRemark) + "','" + SqlText(omodel.HMaker) + "'," +
                           "convert(varchar(10),getdate(),120), " + omodel.HSupID.ToString() + "," + omodel.HWHID.ToString() + "," +
