@@ -5,7 +5,7 @@ using Xunit;
 
 namespace Tests
 {
-    // Jobs 4 to 7: base-data lookups, barcode archive lookup and upkeep, import field mapping and function table.
+    // Base-data lookups, barcode archive lookup and upkeep, import field mapping and function table.
     public class BaseDataTests
     {
         static void AddBarCode(long lID, string sBarCode, string sNumber)
@@ -24,7 +24,7 @@ namespace Tests
         }
 
         [Fact]
-        public void Job4_BaseLookupsFillTheirModels()
+        public void BaseLookupsFillTheirModels()
         {
             TestDb.Fresh();
             TestDb.Exec("insert into Gy_QCCheckProjectMain (HInterID, HBillNo, HName) values (7, 'QC001', '来料检验方案')");
@@ -63,7 +63,7 @@ namespace Tests
         }
 
         [Fact]
-        public void Job5_BarCodeLookupsReadTheArchiveAndItsViews()
+        public void BarCodeLookupsReadTheArchiveAndItsViews()
         {
             TestDb.Fresh();
             TestDb.Exec("insert into K3_Material (HItemID, HNumber, HName, HModel, HUnitID) values (5, 'M01', '螺栓', 'M8*20', 2)");
@@ -106,7 +106,7 @@ namespace Tests
         }
 
         [Fact]
-        public void Job6_BarCodeUpkeepStopsRestartsAndDeletes()
+        public void BarCodeUpkeepStopsRestartsAndDeletes()
         {
             TestDb.Fresh();
             GrantDeleteRight();
@@ -133,7 +133,7 @@ namespace Tests
         }
 
         [Fact]
-        public void Job7_FieldMappingAndFunctionTable()
+        public void FieldMappingAndFunctionTable()
         {
             TestDb.Fresh();
             TestDb.Exec("insert into Gy_DataInTmp_DuSubsidyItem (HName, HColName, HFieldName) values ('物料', 1, 'HNumber')");

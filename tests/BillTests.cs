@@ -7,10 +7,10 @@ using Xunit;
 
 namespace Tests
 {
-    // Jobs 8-12: feeding error-proofing bill, plan price bill, quality status temp, product-in bill, process exchange card.
+    // Feeding error-proofing bill, plan price bill, quality status temp, product-in bill, process exchange card.
     public class BillTests
     {
-        #region 上料防错单 (job 8)
+        #region 上料防错单
 
         // Card 100 has process lines 1 and 2; feeding bill iID is on card line iCardEntry, with two fed lines (3 + 4.5).
         private static void AddFeedingBill(long iID, long iCardEntry)
@@ -111,7 +111,7 @@ namespace Tests
 
         #endregion
 
-        #region 计划单价单、生产质量状态临时表 (jobs 9, 10)
+        #region 计划单价单、生产质量状态临时表
 
         [Fact]
         public void PlanPriceBillAddShowModify()
@@ -224,7 +224,7 @@ namespace Tests
 
         #endregion
 
-        #region 产品入库单 (job 11)
+        #region 产品入库单
 
         // Production order 500 line 1 (material 11, K3 workshop 7) in K3 and in this system.
         private static void AddProductionOrder()
@@ -406,7 +406,7 @@ namespace Tests
 
         #endregion
 
-        #region 工序流转卡 (job 12)
+        #region 工序流转卡
 
         [Fact]
         public void ProcessCardShowsEachLineWithItsOwnDates()

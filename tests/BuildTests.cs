@@ -5,7 +5,7 @@ using Xunit;
 
 namespace Tests
 {
-    // Jobs that need no database: the process card's base-34 serials and ClsPub's conversions.
+    // What needs no database: the process card's base-34 serials and ClsPub's conversions.
     public class BuildTests
     {
         [Fact]

@@ -12,7 +12,7 @@ using Xunit;
 
 namespace Tests
 {
-    // Job 16: the query-condition forms. F7 in a value cell opens the lookup of the row's field; F6 is not open yet.
+    // The query-condition forms. F7 in a value cell opens the lookup of the row's field; F6 is not open yet.
     // Keys are typed as X key events into the grid's editing control: Mono's SendKeys turns {F7} into V and needs an active window.
     public class QueryFormTests
     {

@@ -9,7 +9,7 @@ using Xunit;
 
 namespace Tests
 {
-    // Jobs 1-3: the source-bill picker (Cls_S_* over frmHlpBillList), its list as data, and lines by bill number.
+    // The source-bill picker (Cls_S_* over frmHlpBillList), its list as data, and lines by bill number.
     public class SourceBillTests
     {
         // In the open help list: select the given grid rows and press OK.

@@ -5,7 +5,7 @@ using Xunit;
 
 namespace Tests
 {
-    // Job 13: WMS scan table upkeep (ClsKF_PonderationBillMain_Temp_Ctl) and the procedures of 05_WMS_Ctl.sql.
+    // WMS scan table upkeep (ClsKF_PonderationBillMain_Temp_Ctl) and the procedures of 05_WMS_Ctl.sql.
     public class WmsCtlTests
     {
         const string Temp = "KF_PonderationBillMain_Temp";

@@ -5,7 +5,7 @@ using Xunit;
 
 namespace Tests
 {
-    // Jobs 14 and 15: the WMS scan-table and audit-table queries (ClsKF_PonderationBillMain_Temp_View,
+    // The WMS scan-table and audit-table queries (ClsKF_PonderationBillMain_Temp_View,
     // ClsKF_PonderationBillMain_Audit_Temp_View) over the scan rows, the WMS stock and K3's stock.
     public class WmsViewTests
     {
